@@ -1,0 +1,10 @@
+namespace MTexasPokerFrame
+{
+    public class BackToGameResponse : BaseResponse
+    {
+        public BackToGameResponse() :
+            base()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace MTexasPokerFrame
+{
+using System.Runtime.CompilerServices;
+
+public class CTexasPokerCardType
+{
+    public static TexasPokerCardType fromInt(int v)
+    {
+        if ((v > 0) && (v < 6))
+        {
+            return (TexasPokerCardType)v;
+        }
+        return TexasPokerCardType.TexasPokerCardType_User;
+    }
+}
+}
