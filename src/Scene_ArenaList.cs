@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using SimpleJson;
 using MTexasPokerUI;
 using MTexasPokerFrame;
 using LanraVio;

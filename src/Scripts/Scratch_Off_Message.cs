@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using LanraVio;
 using LitJson;
-using MineViaFrame;
-using MineViaUI;
+using MTexasPokerFrame;
+using MTexasPokerUI;
 
 public class Scratch_Off_Message : MonoBehaviour 
 {

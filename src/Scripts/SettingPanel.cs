@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using LanraVio;
-using MineViaUI;
+using MTexasPokerUI;
 
 public class SettingPanel : MonoBehaviour {
 
@@ -300,8 +300,8 @@ public class SettingPanel : MonoBehaviour {
 	
 	public void clickGameHelper(){
         //切换场景时管理器,电台置空
-        MineViaUI.TablePresenter.Instance.TableScene = null;
-        MineViaUI.TablePresenter.Instance.TableConnection = null;
+        MTexasPokerUI.TablePresenter.Instance.TableScene = null;
+        MTexasPokerUI.TablePresenter.Instance.TableConnection = null;
         Scene_Guide.setCG(false);
         StartCoroutine(SwitchSceneGuide());
 	}
@@ -316,7 +316,7 @@ public class SettingPanel : MonoBehaviour {
 	}
     private IEnumerator SwitchSceneLogin()
     {
-        MineViaUI.LobbyPresenter.Instance.LobbyConnection = null;
+        MTexasPokerUI.LobbyPresenter.Instance.LobbyConnection = null;
         async = Application.LoadLevelAsync(ScriptVariable.Scene_Login);
         yield return async;
     }

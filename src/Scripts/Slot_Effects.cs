@@ -1,5 +1,5 @@
 using UnityEngine;
-using MineViaUI;
+using MTexasPokerUI;
 
 public class Slot_Effects : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using System;
-using com.mz.texaspoker.phone.othersdk;
 
 namespace MTexasPokerFrame
 {

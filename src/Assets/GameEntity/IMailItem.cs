@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using com.mz.texaspoker.gameengine;
 
 namespace MTexasPokerFrame {
 	public class Mails {

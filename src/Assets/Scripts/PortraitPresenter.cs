@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using MTUnityUIPlugin;
 using System.Collections.Generic;
 using MTexasPokerFrame;
 
@@ -311,7 +310,7 @@ namespace MTexasPokerUI
 		}
 		
 		
-	public void UpdatePlayerPortrait(int PlayerID, AVATAR_PORTRAIT portrait, UI2DSprite sprite, Action action)
+	public void UpdatePlayerPortrait(int PlayerID, AVATAR_PORTRAIT portrait, UI2DSprite sprite, Action action = null)
 	{
 			if (DictUserID2PortraitID.ContainsKey(PlayerID))
 			{

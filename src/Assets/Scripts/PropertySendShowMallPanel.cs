@@ -107,7 +107,7 @@ public class PropertySendShowMallPanel : MonoBehaviour {
 					MyPropertyMallItemScript script = bagitemGo.GetComponent<MyPropertyMallItemScript>();
                     script.MyPropertyItem = (MTexasPokerFrame.MyProperty)MTexasPokerUI.PropertyPresenter.Instance.MyPropertyArray.Properties[i];
 
-                    PropertyPopWindow.PopType popType = (State.Property_Send == propertyState) ? PropertyPopWindow.PopType.PopType_Present : PropertyPopWindow.PopType.PopType_Buy;
+                    PropertyPopWindow.PopType popType = (State.Property_Send == propertyState) ? PropertyPopWindow.PopType.Pop_Send : PropertyPopWindow.PopType.Pop_Buy;
 					script.setPopType(popType);
 					script.UserId = UserId;
 					script.setBaseRoot(baseRoot);
@@ -139,7 +139,7 @@ public class PropertySendShowMallPanel : MonoBehaviour {
                     MyPropertyMallItemScript script = bagitemGo.GetComponent<MyPropertyMallItemScript>();
                     script.StonePropertyItem = (MTexasPokerFrame.StoneProperty)MTexasPokerUI.PropertyPresenter.Instance.MyPropertyArray.Stones[i];
                     
-                    PropertyPopWindow.PopType popType = (State.Property_Send == propertyState) ? PropertyPopWindow.PopType.PopType_Present : PropertyPopWindow.PopType.PopType_Buy;
+                    PropertyPopWindow.PopType popType = (State.Property_Send == propertyState) ? PropertyPopWindow.PopType.Pop_Send : PropertyPopWindow.PopType.Pop_Buy;
                     script.setPopType(popType);
                     script.UserId = UserId;
                     script.setBaseRoot(baseRoot);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LanraVio;
-using LanraVioText;
 using MTexasPokerFrame;
 
 namespace MTexasPokerUI

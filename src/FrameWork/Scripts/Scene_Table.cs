@@ -313,7 +313,7 @@ public class Scene_Table : MonoBehaviour {
 						seatInfo.Site = index;
 						seatInfo.Player = player;
 					}
-					if (player.getPlayerRole() == MTexasPokerFrame.TexasPokerPlayerRole.TexasPokerPlayerRole_Dealer) {
+					if (player.getPlayerRole() == MTexasPokerFrame.PlayerRole.Dealer) {
 						dealerPosition = index;
 						SetDealerPosition(seatInfo, false);
 					}
@@ -1257,7 +1257,7 @@ public class Scene_Table : MonoBehaviour {
 						seatInfo = SeatInfo(index);
 						seatInfo.Site = index;
 						seatInfo.Player = p;
-						if (p.getPlayerRole() == MTexasPokerFrame.TexasPokerPlayerRole.TexasPokerPlayerRole_Dealer) {
+						if (p.getPlayerRole() == MTexasPokerFrame.PlayerRole.Dealer) {
 							dealerPosition = index;
 							SetDealerPosition(seatInfo, false);
 						}

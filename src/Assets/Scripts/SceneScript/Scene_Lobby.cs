@@ -6,7 +6,6 @@ using System;
 using LitJson;
 using MTexasPokerUI;
 using MTexasPokerFrame;
-using MTexasPokerSocket;
 
 public class Scene_Lobby : MonoBehaviour
 {   

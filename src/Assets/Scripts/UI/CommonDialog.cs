@@ -12,7 +12,7 @@ public class CommonDialog : MonoBehaviour {
 	
 	}
 
-	public static CommonDialog ShowCommonDialog(Transform parent, string content, string title){
+	public static CommonDialog ShowCommonDialog(Transform parent, string content, string title = null){
 		GameObject dialogPrefab = Resources.Load("CommonDialogPrefab") as GameObject;
 		if (dialogPrefab == null) {
 			Debug.LogError("CommonDialogPrefab is null");

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HttpService;
-using MyPinery;
-using SaveData;
 using MTexasPokerUI;
 using MTexasPokerFrame;
 

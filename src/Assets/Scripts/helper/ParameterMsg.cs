@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using LitJson;
-using com.mz.commons.@event;
 
 namespace MTexasPokerFrame {
 		public class Contest{

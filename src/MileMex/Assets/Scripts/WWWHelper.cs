@@ -467,7 +467,7 @@ namespace MTexasPokerFrame
             return true;
         }
 
-        public static IEnumerator DownloadAndSaveFile(string url, Action<string, string> callback)
+        public static IEnumerator DownloadAndSaveFile(string url, Action<string, string> callback = null)
         {
             if (string.IsNullOrEmpty(url))
             {

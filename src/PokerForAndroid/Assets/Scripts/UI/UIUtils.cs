@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MTexasPokerFrame;
-using MTexasPokerAI;
-using MTUIWidgetInterface;
 using MTexasPokerUI;
-using MTPBProtocol;
 using LanraVio;
 public  class UIUtils:MonoBehaviour {
 	public static int ModalWidget_Refcount = 0;

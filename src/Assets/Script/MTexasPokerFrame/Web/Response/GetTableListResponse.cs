@@ -1,6 +1,5 @@
 namespace MTexasPokerFrame
 {
-	using SimpleJson;
     using LitJson;
     using System;
 	using System.Collections;

@@ -1,12 +1,7 @@
-using JsonFx.Json;
 using System;
 using UnityEngine;
 using MTexasPokerFrame;
-using DataAction;
-using dataconfig;
 using MTexasPokerUI;
-using Erosion;
-using MTexasPokerUI.MExtern;
 
 public class Table_Action : MonoBehaviour
 {

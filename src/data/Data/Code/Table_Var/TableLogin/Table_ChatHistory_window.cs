@@ -1,10 +1,8 @@
-using JsonFx.Json;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MTexasPokerUI;
 using MTexasPokerFrame;
-using dataconfig;
 
 public class Table_ChatHistory_window : MonoBehaviour
 {

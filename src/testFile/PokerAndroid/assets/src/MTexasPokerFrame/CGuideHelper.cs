@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using System.Runtime.Remoting.Messaging;
 using System;
 
 namespace MTexasPokerFrame
