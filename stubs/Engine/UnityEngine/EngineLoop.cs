@@ -17,14 +17,12 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
 
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
-        internal static string levelName = "";
-        internal static float levelLoadedAt;
+        public static string LevelName { get; private set; } = "";
         internal static Vector3 mouse;
         static readonly object gate = new object();
         static readonly List<KeyValuePair<string, AsyncOperation>> loads = new List<KeyValuePair<string, AsyncOperation>>();
         static readonly List<Action> posted = new List<Action>();
         static readonly HashSet<KeyCode> keysQueued = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>();
-        static readonly bool[] held = new bool[3], heldBefore = new bool[3];
         static double lastFrame = -1;
 
         internal static void Write(string line)
@@ -42,7 +40,7 @@ namespace UnityEngine
             double now = clock.Elapsed.TotalSeconds;
             float dt = deltaTime >= 0 ? deltaTime : lastFrame < 0 ? 0.02f : (float)Math.Min(0.1, now - lastFrame);
             lastFrame = now;
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt;
             Time.time += Time.deltaTime;
             Time.frameCount++;
             lock (gate)
@@ -66,7 +64,6 @@ namespace UnityEngine
                 if (mb.started && Scene.Live(mb)) Scene.Call(mb, "LateUpdate");
             Scene.FlushDestroys();
             DoLoads();
-            lock (gate) Array.Copy(held, heldBefore, held.Length);
         }
 
         static void Guard(Action a)
@@ -85,13 +82,11 @@ namespace UnityEngine
             Resources.Forget();
             PlayerPrefs.Forget();
             lock (gate) { loads.Clear(); posted.Clear(); keysQueued.Clear(); keysNow.Clear(); }
-            Array.Clear(held, 0, 3); Array.Clear(heldBefore, 0, 3);
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
-            lastFrame = -1; levelName = ""; levelLoadedAt = 0; mouse = Vector3.zero; QuitRequested = false;
+            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
+            lastFrame = -1; LevelName = ""; mouse = Vector3.zero; QuitRequested = false;
         }
 
         // ---- scenes ----
-        internal static bool LoadPending { get { lock (gate) return loads.Count > 0; } }
         internal static AsyncOperation QueueLoad(string name)
         {
             var op = new AsyncOperation();
@@ -103,8 +98,7 @@ namespace UnityEngine
         {
             if (!Scenes.TryGetValue(name, out Action build)) { Debug.LogError("Level '" + name + "' couldn't be loaded: not in the scene list"); return; }
             Scene.ClearForLoad();
-            levelName = name;
-            levelLoadedAt = Time.time;
+            LevelName = name;
             Guard(build);
         }
         static void DoLoads()
@@ -139,11 +133,7 @@ namespace UnityEngine
         // ---- input ----
         public static void PressKey(KeyCode key) { lock (gate) keysQueued.Add(key); }
         internal static bool KeyDown(KeyCode key) { lock (gate) return keysNow.Contains(key); }
-        internal static bool AnyKeyDown() { lock (gate) return keysNow.Count > 0; }
         public static void SetMousePosition(float x, float y) { mouse = new Vector3(x, y, 0); }
-        public static void SetMouseButton(int button, bool down) { lock (gate) held[button] = down; }
-        internal static bool MouseHeld(int b) { lock (gate) return b >= 0 && b < 3 && held[b]; }
-        internal static bool MouseEdge(int b, bool down) { lock (gate) return b >= 0 && b < 3 && held[b] == down && heldBefore[b] != down; }
 
         // ---- the scene as text ----
         public static List<GameObject> RootObjects() { return Scene.Roots(); }

@@ -9,28 +9,11 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Scene.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Scene.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started"); return new Coroutine { done = true }; }
-            var e = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
-            return Scene.StartCoroutine(this, e, methodName);
-        }
-        public void StopCoroutine(string methodName) { Scene.StopCoroutines(this, c => c.method == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Scene.StopCoroutines(this, c => c.Holds(routine)); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Scene.StopCoroutines(this, c => true); }
-
+        public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Scene.StartCoroutine(this, routine); }
         public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Scene.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Scene.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return Scene.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Scene.IsInvoking(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -43,10 +26,7 @@ namespace UnityEngine
         internal float resumeAt;
         internal int frame;
         internal volatile bool done;
-        internal string method;
         internal Coroutine() { }
-
-        internal bool Holds(IEnumerator e) { foreach (IEnumerator x in stack) if (ReferenceEquals(x, e)) return true; return false; }
 
         internal bool Ready()
         {
@@ -90,14 +70,10 @@ namespace UnityEngine
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         volatile bool finished;
         public bool isDone { get { return finished; } internal set { finished = value; } }
-        public float progress { get { return finished ? 1f : 0f; } }
-        public int priority;
-        public bool allowSceneActivation = true;
     }
 }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -14,9 +13,7 @@ namespace UnityEngine
         internal int id = System.Threading.Interlocked.Increment(ref nextId);
         internal bool destroyed;
         string objName = "";
-        public HideFlags hideFlags;
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
         public static implicit operator bool(Object o) { return !Dead(o); }
@@ -34,7 +31,6 @@ namespace UnityEngine
         public static void Destroy(Object o, float t) { Scene.QueueDestroy(o, t); }
         public static void DestroyObject(Object o) { Scene.QueueDestroy(o, 0f); }
         public static void DestroyObject(Object o, float t) { Scene.QueueDestroy(o, t); }
-        public static void DestroyImmediate(Object o) { Scene.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject g = o as GameObject ?? (o is Component c ? c.gameObject : null);
@@ -42,10 +38,7 @@ namespace UnityEngine
         }
         public static Object Instantiate(Object original) { return Scene.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Scene.Clone(original, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Scene.Clone(original, null, null); }
         public static Object[] FindObjectsOfType(Type type) { return Scene.FindAll(type, true).ToArray(); }
-        public static Object FindObjectOfType(Type type) { var l = Scene.FindAll(type, true); return l.Count > 0 ? l[0] : null; }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
     }
 
@@ -59,22 +52,13 @@ namespace UnityEngine
             get { return (object)go != null ? go.name : base.name; }
             set { if ((object)go != null) go.name = value; else base.name = value; }
         }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
         public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
         public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() where T : Component { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string method) { go.SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { go.SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value, SendMessageOptions o) { go.SendMessage(method, value, o); }
-        public void BroadcastMessage(string method) { go.BroadcastMessage(method, null); }
-        public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value); }
     }
 
     public class Behaviour : Component
@@ -91,7 +75,6 @@ namespace UnityEngine
                     Scene.Call(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return en && (object)go != null && go.activeInHierarchy; } }
     }
 
     public sealed class GameObject : Object
@@ -111,10 +94,6 @@ namespace UnityEngine
             comps.Add(tr);
             Scene.AddRoot(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public Transform transform { get { return tr; } }
         public GameObject gameObject { get { return this; } }
@@ -123,7 +102,6 @@ namespace UnityEngine
         {
             get { return selfActive && !destroyed && ((object)tr.parentT == null ? !isAsset : tr.parentT.go.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (value == selfActive) return;
@@ -131,7 +109,6 @@ namespace UnityEngine
             selfActive = value;
             Scene.ActiveChanged(this, was);
         }
-        public bool CompareTag(string t) { return tag == t; }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
@@ -175,15 +152,7 @@ namespace UnityEngine
             foreach (Component c in g.comps) if (c is T x) l.Add(x);
             foreach (Transform k in g.tr.kids.ToArray()) Collect(k.go, inactive, l);
         }
-        public T GetComponentInParent<T>() where T : Component
-        {
-            for (Transform t = tr; (object)t != null; t = t.parentT)
-                if (t.go.GetComponentIfAny(typeof(T)) is T x) return x;
-            return null;
-        }
 
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool any = false;
@@ -191,13 +160,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && Scene.CallWith(mb, method, value)) any = true;
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogWarning("SendMessage " + method + " has no receiver on " + name);
-        }
-        public void BroadcastMessage(string method) { BroadcastMessage(method, null); }
-        public void BroadcastMessage(string method, object value)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform k in tr.kids.ToArray()) k.go.BroadcastMessage(method, value);
         }
 
         // Finds an object by name, or by a path from a root object; makes a blank one when none exists.
@@ -218,12 +180,6 @@ namespace UnityEngine
             if ((object)root == null) root = new GameObject(segs[0]);
             return segs.Length == 1 ? root : root.transform.Find(string.Join("/", segs, 1, segs.Length - 1)).gameObject;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] a = FindGameObjectsWithTag(tag);
-            return a.Length > 0 ? a[0] : null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var l = new List<GameObject>();
@@ -241,9 +197,9 @@ namespace UnityEngine
         public bool hasChanged = true;
 
         internal Transform() { }
-        public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public Transform parent { get { return parentT; } set { SetParent(value); } }
+        // Keeps the world position, as Unity's parent setter does.
+        void SetParent(Transform p)
         {
             if (ReferenceEquals(p, parentT)) return;
             for (Transform t = p; (object)t != null; t = t.parentT) if (ReferenceEquals(t, this)) return;
@@ -252,7 +208,7 @@ namespace UnityEngine
             if ((object)parentT != null) parentT.kids.Remove(this); else Scene.RemoveRoot(go);
             parentT = p;
             if ((object)p != null) p.kids.Add(this); else Scene.AddRoot(go);
-            if (worldPositionStays) position = wp;
+            position = wp;
             hasChanged = true;
             Scene.ActiveChanged(go, was);
         }
@@ -260,11 +216,6 @@ namespace UnityEngine
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int i) { return kids[i]; }
         public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; (object)t != null; t = t.parentT) if (ReferenceEquals(t, p)) return true; return false; }
-        public void DetachChildren() { foreach (Transform k in kids.ToArray()) k.parent = null; }
-        public int GetSiblingIndex() { return (object)parentT == null ? 0 : parentT.kids.IndexOf(this); }
-        public void SetAsLastSibling() { if ((object)parentT != null) { parentT.kids.Remove(this); parentT.kids.Add(this); } }
-        public void SetAsFirstSibling() { if ((object)parentT != null) { parentT.kids.Remove(this); parentT.kids.Insert(0, this); } }
 
         // Finds a child by name or '/' path; each missing segment is made as a new blank child.
         public Transform Find(string path)
@@ -285,7 +236,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; hasChanged = true; } }
         public Vector3 localScale { get { return ls; } set { ls = value; hasChanged = true; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; hasChanged = true; } }
-        public Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
+        Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         public Vector3 position
         {
             get { return (object)parentT == null ? lp : parentT.TransformPoint(lp); }
@@ -297,16 +248,12 @@ namespace UnityEngine
             set { localRotation = (object)parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
+        Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, d = p - position;
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
-        public void Translate(Vector3 d) { position = position + d; }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
         public void LookAt(Vector3 target, Vector3 up) { rotation = Quaternion.LookRotation(target - position, up); }
     }
 }

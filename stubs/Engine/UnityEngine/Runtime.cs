@@ -12,13 +12,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
-        public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "4.6.9f1"; } }
-        public static int targetFrameRate = -1;
-        public static bool runInBackground = true;
 
         // UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/Program.
         public static string persistentDataPath
@@ -43,14 +37,10 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "Cache"); } }
 
-        public static string loadedLevelName { get { return EngineLoop.levelName; } }
-        public static bool isLoadingLevel { get { return EngineLoop.LoadPending; } }
         public static void LoadLevel(string name) { EngineLoop.QueueLoad(name); }
         public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.QueueLoad(name); }
         public static void Quit() { EngineLoop.RequestQuit(); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 
     // Kept in PlayerPrefs.json under persistentDataPath, written on each change.
@@ -88,7 +78,6 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             string v = Get(key, "f");
@@ -99,9 +88,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, "i", value.ToString()); }
         public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
-        public static bool HasKey(string key) { lock (gate) return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) { Prefs.Remove(key); Write(); } }
-        public static void DeleteAll() { lock (gate) { Prefs.Clear(); Write(); } }
         public static void Save() { lock (gate) Write(); }
     }
 
@@ -109,12 +95,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float timeSinceLevelLoad { get { return time - EngineLoop.levelLoadedAt; } }
-        public static float realtimeSinceStartup { get { return (float)EngineLoop.clock.Elapsed.TotalSeconds; } }
+        internal static int frameCount;
     }
 
     public static class Screen
@@ -122,35 +103,21 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static float dpi { get { return 96f; } }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { EngineLoop.Write(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { EngineLoop.Write("Warning: " + (message ?? "Null")); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { EngineLoop.Write("Error: " + (message ?? "Null")); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { EngineLoop.Write("Exception: " + e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 
     public static class Input
     {
         public static Vector3 mousePosition { get { return EngineLoop.mouse; } }
         public static bool GetKeyDown(KeyCode key) { return EngineLoop.KeyDown(key); }
-        public static bool GetKey(KeyCode key) { return EngineLoop.KeyDown(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return EngineLoop.AnyKeyDown(); } }
-        public static bool GetMouseButton(int button) { return EngineLoop.MouseHeld(button); }
-        public static bool GetMouseButtonDown(int button) { return EngineLoop.MouseEdge(button, true); }
-        public static bool GetMouseButtonUp(int button) { return EngineLoop.MouseEdge(button, false); }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
     }
 
@@ -162,8 +129,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { hit = default(RaycastHit); return false; }
     }
 
     // Text files under any Resources folder of the game's sources; blank placeholders for everything else.
@@ -203,7 +168,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
             lock (gate)
@@ -281,11 +245,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string method, params object[] args) { }
-        public T Call<T>(string method, params object[] args) { return default(T); }
         public void CallStatic(string method, params object[] args) { }
-        public T CallStatic<T>(string method, params object[] args) { return default(T); }
-        public T GetStatic<T>(string field) { return default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject

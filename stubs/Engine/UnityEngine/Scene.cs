@@ -171,7 +171,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(mb, args);
-                if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
         }
@@ -194,7 +194,7 @@ namespace UnityEngine
                 else
                 {
                     if (mb.awoken && mb.en) Call(mb, "OnDisable");
-                    StopCoroutines(mb, x => true);
+                    StopCoroutines(mb);
                 }
                 if (g.activeInHierarchy != now) return;
             }
@@ -244,7 +244,7 @@ namespace UnityEngine
             {
                 if (act && mb.awoken && mb.en) Call(mb, "OnDisable");
                 if (mb.awoken) Call(mb, "OnDestroy");
-                StopCoroutines(mb, x => true);
+                StopCoroutines(mb);
                 CancelInvokes(mb, null);
             }
             c.destroyed = true;
@@ -343,9 +343,9 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e)
         {
-            var c = new Coroutine { owner = mb, method = method };
+            var c = new Coroutine { owner = mb };
             if (e == null) { c.done = true; return c; }
             if (mb.destroyed || (object)mb.go == null || !mb.go.activeInHierarchy)
             {
@@ -358,9 +358,9 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> which)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
-            lock (gate) foreach (Coroutine c in coroutines) if (ReferenceEquals(c.owner, mb) && which(c)) c.done = true;
+            lock (gate) foreach (Coroutine c in coroutines) if (ReferenceEquals(c.owner, mb)) c.done = true;
         }
         internal static void RunCoroutines()
         {
@@ -377,11 +377,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour mb, string name)
         {
             lock (gate) foreach (Inv i in invokes) if (ReferenceEquals(i.mb, mb) && (name == null || i.name == name)) i.dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            lock (gate) foreach (Inv i in invokes) if (!i.dead && ReferenceEquals(i.mb, mb) && (name == null || i.name == name)) return true;
-            return false;
         }
         internal static void RunInvokes()
         {

@@ -14,9 +14,6 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         internal readonly List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
             files.Add(Tuple.Create(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
@@ -24,7 +21,9 @@ namespace UnityEngine
         internal HttpContent Content()
         {
             if (files.Count == 0) return new FormUrlEncodedContent(fields);
-            var m = new MultipartFormDataContent();
+            string boundary = "----UnityFormBoundary" + Guid.NewGuid().ToString("N");
+            var m = new MultipartFormDataContent(boundary);
+            m.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("multipart/form-data; boundary=" + boundary);
             foreach (var f in fields) m.Add(new StringContent(f.Value, Encoding.UTF8), f.Key);
             foreach (var f in files)
             {
@@ -34,7 +33,6 @@ namespace UnityEngine
             }
             return m;
         }
-        public byte[] data { get { return Content().ReadAsByteArrayAsync().Result; } }
     }
 
     public sealed class WWW : IDisposable
@@ -46,13 +44,11 @@ namespace UnityEngine
         string err;
         Texture2D tex;
         public string url { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; private set; }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
             this.url = url;
-            responseHeaders = new Dictionary<string, string>();
             HttpRequestMessage req;
             try
             {
@@ -70,10 +66,6 @@ namespace UnityEngine
                 using (HttpResponseMessage res = await client.SendAsync(req, cancel.Token))
                 {
                     byte[] b = await res.Content.ReadAsByteArrayAsync();
-                    var h = new Dictionary<string, string>();
-                    foreach (var x in res.Headers) h[x.Key.ToUpperInvariant()] = string.Join(",", x.Value);
-                    foreach (var x in res.Content.Headers) h[x.Key.ToUpperInvariant()] = string.Join(",", x.Value);
-                    responseHeaders = h;
                     Finish(b, res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase);
                 }
             }
@@ -90,7 +82,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
@@ -103,9 +94,6 @@ namespace UnityEngine
                 return tex;
             }
         }
-        public void LoadImageIntoTexture(Texture2D t) { t.LoadImage(bytes); }
         public void Dispose() { if (!done) cancel.Cancel(); }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
     }
 }
