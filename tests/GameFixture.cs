@@ -28,6 +28,23 @@ namespace Tests
             return new PlayerHost();
         }
 
+        // A new player whose account was saved by an earlier start: the start logs it in and opens the lobby.
+        public PlayerHost StartInLobby(out StandIn.Player account)
+        {
+            PlayerHost player = NewPlayer();
+            string name = "p" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@mail.example";
+            lock (Server.State.Sync)
+            {
+                account = Server.State.CreateAccount(name, "secret1", false).Player;
+            }
+            UnityEngine.PlayerPrefs.SetString(LanraVio.ScriptVariable.key_playername, name);
+            UnityEngine.PlayerPrefs.SetString(LanraVio.ScriptVariable.key_playerpwd, "secret1");
+            player.Load("scene_loading");
+            Assert.True(player.Pump(() => UnityEngine.EngineLoop.LevelName == "scene_lobby", 20), "the lobby did not open");
+            player.Pump(null, 1);
+            return player;
+        }
+
         public void Dispose()
         {
             Server.Stop();

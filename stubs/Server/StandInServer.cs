@@ -41,6 +41,12 @@ namespace StandIn
             LobbyApi.Register(this);
             LobbyStartApi.Register(this);
             PayApi.Register(this);
+            ContestApi.Register(this);
+            SlotApi.Register(this);
+            ScratchApi.Register(this);
+            MallApi.Register(this);
+            MailApi.Register(this);
+            FriendsApi.Register(this);
             Tables = new Tables(this);
         }
 

@@ -13,7 +13,7 @@ namespace StandIn
         public Player Player;
     }
 
-    public sealed class Player
+    public sealed partial class Player
     {
         public int Id;
         public string Name;
@@ -62,7 +62,7 @@ namespace StandIn
     public sealed class Award { public int Id; public string Name; public long Money; }
 
     /// <summary>All state of the stand-in servers. Lock <see cref="Sync"/> when touching it from outside.</summary>
-    public sealed class GameState
+    public sealed partial class GameState
     {
         public readonly object Sync = new object();
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
