@@ -320,6 +320,7 @@ public class Scene_Login : MonoBehaviour
                     bool success = JsonUtil.getBoolValue(response, "success");
                     if (success)
                     {
+                        mtUserName = register_userName; mtUserPwd = register_pwd;
                         StartCoroutine(WWWHelper.LoginMTAccount(register_userName, register_pwd, LoginMT_Callback));                        
                     }
                     else

@@ -17,6 +17,14 @@ public class PlayerHost
         { "scene_tablelist", "Scene_ArenaList" }, { "scene_contestlist", "Scene_ContestList" }, { "scene_table", "Scene_Table" },
         { "scene_guide", "Scene_Guide" }, { "scene_switch", "Scene_Switch" }, { "SlotMachine", "Slot_Machine" },
     };
+    // Scene objects the game's code reaches both through a script's field and by a path ("Type.field" or any "field"):
+    // the field holds the object at that path, as the scene had it.
+    public static readonly Dictionary<string, string> FieldPaths = new Dictionary<string, string>
+    {
+        { "baseRoot", "UI Root" }, { "Scene_Lobby.mailPanel", "UI Root/MailBoxPanel" }, { "Scene_Lobby.UserinfoGameObject", "UI Root/info" },
+        { "UserInfomationPanel.MyFriendPanel", "UI Root/info/MyFriends" }, { "Scene_Lobby.PortraitSelectPanel", "UI Root/PortraitSelectPanel" },
+        { "PortaitPanelSelect.GridTransform", "UI Root/PortraitSelectPanel/Scroll View/Grid" }, { "MyFriendsPanel.FriendsGrid", "UI Root/info/MyFriends/Scroll View/Grid" },
+    };
     public const double FrameSeconds = 1.0 / 30;
     public readonly Assembly Game = Assembly.Load("Assembly-CSharp");
 
@@ -25,11 +33,13 @@ public class PlayerHost
     {
         EngineLoop.Reset();
         EngineLoop.AssetType = AssetType;
+        EngineLoop.FieldPath = (c, f) => FieldPaths.TryGetValue(c.GetType().Name + "." + f, out string p) || FieldPaths.TryGetValue(f, out p) ? p : null;
         foreach (var s in SceneScripts)
         {
             string script = s.Value;
             EngineLoop.Scenes[s.Key] = () => Build(script);
         }
+        SceneContent.Prefabs();
     }
 
     // The game loads prefabs from the top folder, prefabs/ and li_zi/, sounds from sound/, text from config/, pictures from the rest.
@@ -51,7 +61,7 @@ public class PlayerHost
     }
 
     // Every scene has the NGUI root with its camera; the scene script sits on an object of its own name under
-    // the root, where its code looks for the UIRoot (the slot machine's on the UI camera, where its scripts look for it).
+    // the root, where its code looks for the UIRoot (the slot machine's and the lobby's on the UI camera, where their scripts look for them).
     void Build(string script)
     {
         var root = new GameObject("UI Root");
@@ -63,12 +73,13 @@ public class PlayerHost
         Type t = GameType(script);
         if (t == null) { Debug.LogError("scene script " + script + " not found"); return; }
         GameObject holder = cam;
-        if (script != "Slot_Machine")
+        if (script != "Slot_Machine" && script != "Scene_Lobby")
         {
             holder = new GameObject(script);
             holder.transform.parent = root.transform;
         }
         holder.AddComponent(t);
+        SceneContent.Add(script, root);
     }
 
     public bool Quit { get { return quit || EngineLoop.QuitRequested; } }
@@ -121,6 +132,7 @@ public class PlayerHost
                 case "mouse":
                     EngineLoop.SetMousePosition(F(a[1]), F(a[2]));
                     return "";
+                case "pause": case "resume": EngineLoop.Pause(a[0] == "pause"); return "";
                 case "wait": Pump(null, F(a[1])); return "";
                 case "quit": quit = true; return "";
                 default: return "error: unknown command " + a[0] + "\n";
@@ -146,9 +158,18 @@ public class PlayerHost
         return l;
     }
 
-    // An object by its path from a root, else the first active object whose path ends with it.
+    // An object by its path from a root, else the first active object whose path ends with it; a last segment
+    // "name[n]" is the n-th (from 1) of the same-named children.
     public GameObject Find(string path)
     {
+        int br = path.IndexOf('[');
+        if (br > 0 && path.EndsWith("]") && int.TryParse(path.Substring(br + 1, path.Length - br - 2), out int n))
+        {
+            int cut = path.LastIndexOf('/', br);
+            GameObject parent = cut > 0 ? Find(path.Substring(0, cut)) : null;
+            string name = path.Substring(cut + 1, br - cut - 1);
+            return parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject).Where(o => o.name == name).Skip(n - 1).FirstOrDefault();
+        }
         GameObject g = EngineLoop.FindExisting(path);
         if (g != null) return g;
         foreach (var kv in EngineLoop.ActiveObjects())
@@ -170,6 +191,8 @@ public class PlayerHost
             if (g.GetComponentIfAny<UISprite>() is UISprite s) sb.Append(" sprite=").Append(s.spriteName);
             if (g.GetComponentIfAny<UIToggle>() is UIToggle t) sb.Append(" toggle=").Append(t.value);
             if (g.GetComponentIfAny<UIProgressBar>() is UIProgressBar p) sb.Append(" value=").Append(p.value.ToString("0.##", CultureInfo.InvariantCulture));
+            if (g.GetComponentIfAny<UI2DSprite>() is UI2DSprite d && d.sprite2D != null && d.sprite2D.texture != null) sb.Append(" picture=").Append(d.sprite2D.texture.name);
+            if (g.GetComponentIfAny<UniWebView>() is UniWebView w && w.visible) sb.Append(" web=").Append(Q(w.html ?? w.url));
             if (g.GetComponentIfAny<UIButton>() != null || g.GetComponentIfAny<UIEventTrigger>() != null) sb.Append(" (button)");
             foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>())
                 if (mb.GetType().Assembly == Game) sb.Append(" [").Append(mb.GetType().Name).Append(']');
@@ -180,7 +203,7 @@ public class PlayerHost
     static string Q(string s) { return "\"" + (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n") + "\""; }
 
     // Types into the UIInput at PATH (made, as the scene would have held it, when the parent exists) and shows
-    // the text in its "Label" child as NGUI's input does; an object with only a UILabel gets the text.
+    // the text in its "Label" child as NGUI's input does; an object with only a UILabel gets the text, a slider the value.
     string Set(string path, string text)
     {
         GameObject g = Find(path);
@@ -188,6 +211,7 @@ public class PlayerHost
         if (g == null && cut > 0 && Find(path.Substring(0, cut)) is GameObject parent)
             g = parent.transform.Find(path.Substring(cut + 1)).gameObject;
         if (g == null) return "error: no object " + path + "\n";
+        if (g.GetComponentIfAny<UIProgressBar>() is UIProgressBar bar) { bar.value = F(text); return ""; }
         if (g.GetComponentIfAny<UIInput>() == null && g.GetComponentIfAny<UILabel>() is UILabel l) { l.text = text; return ""; }
         UIInput i = g.GetComponent<UIInput>();
         i.value = text;
@@ -241,11 +265,16 @@ public class PlayerHost
         if (r is System.Collections.IEnumerator e && target is MonoBehaviour mb) { mb.StartCoroutine(e); return ""; }
         return m.ReturnType == typeof(void) ? "" : (r ?? "null") + "\n";
     }
-    static object Convert(string s, Type t)
+    object Convert(string s, Type t)
     {
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.Parse(t, s, true);
         if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+        if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+        {
+            GameObject g = Find(s) ?? throw new ArgumentException("no object " + s);
+            return t == typeof(GameObject) ? g : t == typeof(Transform) ? g.transform : (object)g.GetComponent(t);
+        }
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 }

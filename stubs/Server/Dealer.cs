@@ -25,8 +25,13 @@ namespace StandIn
         public string Hand = "Initial";
         public long Sn, Pot, CurrentBet, MinRaise;
         public int DealerIdx = -1, Turn = -1;
+        /// <summary>The seat at <see cref="Turn"/> has been asked to act (7) and has not yet acted.</summary>
+        public bool Asking;
         Timer timer;
         int gen;
+        /// <summary>A contest table: its contest, and what the contest does before each hand instead of a cash table's buy-ins (false: no hand now).</summary>
+        public long ContestId = -1;
+        public Func<bool> BeforeHand;
 
         public Table(StandInServer s, Tables t, int id, Arena a) { server = s; tables = t; Id = id; A = a; }
 
@@ -43,7 +48,7 @@ namespace StandIn
             return new JsonObject
             {
                 ["IP"] = server.Host, ["PORT"] = server.TablePort, ["TABLE_ID"] = Id, ["TABLE_NAME"] = A.Name, ["GAME_TYPE"] = A.GameType,
-                ["GAME_CAPACITY"] = 6, ["GAME_LIMIT_TYPE"] = A.LimitType, ["LOCALE_NAME"] = new JsonObject { ["zh_CN"] = A.Name },
+                ["GAME_CAPACITY"] = A.Capacity, ["GAME_LIMIT_TYPE"] = A.LimitType, ["LOCALE_NAME"] = new JsonObject { ["zh_CN"] = A.Name },
             };
         }
 
@@ -53,7 +58,7 @@ namespace StandIn
         {
             int i = FreeSeat();
             if (i < 0) return;
-            Seats[i] = new Seat { No = SeatNos[i], BotId = id, BotNick = "机器人" + (id % 1000), Balance = A.MaxMoney / 2 };
+            Seats[i] = new Seat { No = SeatNos[i], BotId = id, BotNick = "机器人" + (id % 1000), Balance = A.MaxMoney / 2, Wallet = A.MaxMoney * 5 };
         }
 
         public void Sit(Player p)
@@ -81,13 +86,21 @@ namespace StandIn
                 s.Folded = true;
                 ToAll(15, new JsonObject { ["PLAYER_ID"] = s.Id, ["IS_FREE_HOSTING"] = false });
             }
-            if (s.Human) s.P.Money += s.Balance;
+            if (s.Human) s.P.Money += s.Balance + s.Pending;
+            s.Pending = 0;
             s.Balance = 0;
             if (Running) departed.Add(s);
             var quit = new JsonObject { ["PLAYER_ID"] = s.Id, ["TABLE_ID"] = Id, ["CONTEST_ID"] = -1, ["SEAT_NO"] = s.No };
             ToAll(30, quit, tellHim ? null : s.P);
             Seats[i] = null;
             if (Running && (hisTurn || Occupied().Count(x => x.Live) < 2)) Advance();
+        }
+
+        /// <summary>REFRESH_MONEY_PREREQUISITE (35): asks a player whose chips fell below the big blind to buy more; he sits out meanwhile.</summary>
+        public void AskTopUp(Seat s)
+        {
+            s.AskedTopUp = true;
+            if (s.P.Table != null) s.P.Table.Send(35, 1, new JsonObject { ["TABLE_ID"] = Id, ["PLAYER_ID"] = s.Id });
         }
 
         // ---- messages ----
@@ -111,9 +124,9 @@ namespace StandIn
                 var o = new JsonObject
                 {
                     ["PLAYER_ID"] = s.Id, ["SEAT_NO"] = s.No, ["USERNICK"] = s.Nick, ["USERNAME"] = s.Human ? s.P.Name : s.Nick,
-                    ["BALANCE"] = s.Balance, ["PLAYER_IN_GAME"] = Running && s.InHand, ["USER_STATUS"] = 0, ["ACTION"] = s.LastAction,
+                    ["BALANCE"] = s.Balance, ["PLAYER_IN_GAME"] = Running ? s.InHand : s.Balance > 0, ["USER_STATUS"] = s.Away ? 2 : 0, ["USER_MONEY"] = s.Human ? s.P.Money : s.Wallet, ["ACTION"] = s.LastAction,
                     ["PLAYER_ROLE"] = i == DealerIdx ? "Dealer" : i == sb ? "SmallBlind" : i == bb ? "BigBlind" : "Normal",
-                    ["BET_AMOUNT"] = s.Bet, ["MT_AVATAR_ID"] = s.Human ? s.P.AvatarId : 1 + s.BotId % 8, ["USER_LEVEL"] = s.Human ? s.P.Level : 1,
+                    ["BET_AMOUNT"] = s.Bet, ["MT_AVATAR_ID"] = s.Human ? s.P.AvatarId : 1 + s.BotId % 2, ["USER_LEVEL"] = s.Human ? s.P.Level : 1,
                     ["GENDER"] = s.Human ? s.P.Gender == 1 : true, ["USER_THUMBNAIL_URL"] = "", ["USER_THUMBNAIL_CODE"] = 0,
                 };
                 if (s.Human && s.P == viewer && s.Hole != null && Running) o["PLAYER_CARDS"] = Card.List(s.Hole);
@@ -121,7 +134,7 @@ namespace StandIn
             }
             return new JsonObject
             {
-                ["TABLE_ID"] = Id, ["CONTEST_ID"] = -1, ["GAME_TABLE_BET_LOW"] = A.SB, ["GAME_TABLE_BET_HIGH"] = A.BB, ["TABLE_SN"] = Sn,
+                ["TABLE_ID"] = Id, ["CONTEST_ID"] = ContestId, ["GAME_TABLE_BET_LOW"] = A.SB, ["GAME_TABLE_BET_HIGH"] = A.BB, ["TABLE_SN"] = Sn,
                 ["CONTEST_FINAL_TABLE"] = 0, ["HAND"] = Hand, ["BOXTIME"] = 0, ["OPEN_BOX"] = 0, ["BOXTIMES"] = 0, ["SPEED_TYPE"] = 3,
                 ["POT_AMOUNT"] = Pot + Occupied().Sum(x => x.Bet), ["MAIN_POT_AMOUNT"] = pots.Count > 0 ? pots[0].Amount : 0,
                 ["CARDS"] = Card.List(Board), ["SIDE_POOL_LIST"] = J.Arr(pots.Skip(1), x => new JsonObject { ["SIDE_AMOUNT"] = x.Amount }),
@@ -176,20 +189,24 @@ namespace StandIn
         {
             timer?.Dispose(); timer = null;
             DateTime now = DateTime.UtcNow;
-            foreach (Seat s in Humans().ToList())
+            if (BeforeHand != null) { if (!BeforeHand()) { Hand = "Initial"; return; } }
+            else foreach (Seat s in Humans().ToList())
             {
                 bool gone = s.P.Table == null || s.P.Table.Closed;
-                if (gone && (now - s.P.TableSeen).TotalSeconds > 60 || s.Balance < A.BB && s.P.Money + s.Balance < A.MinMoney) Leave(s, true);
-                else if (s.Balance < A.BB) { long add = Math.Min(s.P.Money, A.MaxMoney - s.Balance); s.P.Money -= add; s.Balance += add; }
+                if (s.StandAfterHand || gone && ((now - s.P.TableSeen).TotalSeconds > 60 || s.Balance + s.Pending < A.BB)) { Leave(s, true); continue; }
+                s.Balance += s.Pending;
+                s.Pending = 0;
+                if (s.Balance >= A.BB) s.AskedTopUp = false;
+                else if (!s.AskedTopUp) AskTopUp(s);
             }
-            if (!Humans().Any(s => s.P.Table != null && !s.P.Table.Closed)) { Hand = "Initial"; return; }
-            foreach (Seat s in Occupied().Where(x => !x.Human && x.Balance < A.BB)) s.Balance = A.MaxMoney / 2;
+            if (BeforeHand == null && !Humans().Any(s => s.P.Table != null && !s.P.Table.Closed)) { Hand = "Initial"; return; }
+            foreach (Seat s in Occupied().Where(x => BeforeHand == null && !x.Human && x.Balance < A.BB)) { long add = Math.Min(s.Wallet, A.MaxMoney / 2 - s.Balance); s.Wallet -= add; s.Balance += add; }
             departed.Clear();
             Board.Clear();
             Pot = 0;
             foreach (Seat s in Occupied())
             {
-                s.InHand = s.Balance > 0; s.Folded = s.AllIn = s.Acted = false;
+                s.InHand = s.Balance > 0 && !s.Away && (BeforeHand != null || !s.Human || s.Balance >= A.BB); s.Folded = s.AllIn = s.Acted = false;
                 s.Bet = s.Total = 0; s.LastAction = 0; s.Hole = null;
             }
             if (Occupied().Count(x => x.InHand) < 2) { Hand = "Initial"; Later(5, StartHand); return; }
@@ -231,6 +248,7 @@ namespace StandIn
         /// <summary>Next turn, or the end of the betting round, or of the hand.</summary>
         void Advance()
         {
+            Asking = false;
             if (!Running) return;
             var live = Occupied().Where(x => x.Live).ToList();
             if (live.Count <= 1) { Collect(); Finish(); return; }
@@ -244,6 +262,7 @@ namespace StandIn
         void Prompt()
         {
             Seat s = Seats[Turn];
+            Asking = true;
             long toCall = Math.Max(0, CurrentBet - s.Bet), raiseMin = toCall + MinRaise;
             var actions = new JsonArray { 1 };
             int reason = 0;
@@ -256,16 +275,17 @@ namespace StandIn
                 ["BET_AMOUNT"] = s.Bet, ["CALL_AMOUNT"] = Math.Min(toCall, s.Balance), ["RAISE_AMOUNT"] = Math.Min(raiseMin, s.Balance),
                 ["MINI_RAISE_AMOUNT"] = MinRaise, ["CANNOT_RAISE_REASON"] = reason, ["REMIANING_TIME"] = TurnSeconds,
             });
-            if (!s.Human) Later(1.2, () => Act(s, toCall > 0 ? 3 : 2, toCall));
-            else Later(TurnSeconds + 2, () => Act(s, toCall > 0 ? 1 : 2, 0));
+            if (!s.Human) Later(tables.BotSeconds, () => Act(s, toCall > 0 ? 3 : 2, toCall));
+            else Later(s.Away ? 0.5 : TurnSeconds + 2, () => Act(s, toCall > 0 ? 1 : 2, 0));
         }
 
         /// <summary>Applies an action (TexasPokerAction number) of the seat whose turn it is; amounts are what the seat adds.</summary>
         public bool Act(Seat s, int action, long amount)
         {
-            if (!Running || Turn < 0 || Seats[Turn] != s || !s.CanAct) return false;
+            if (!Running || !Asking || Seats[Turn] != s || !s.CanAct) return false;
             long toCall = Math.Max(0, CurrentBet - s.Bet);
             if (action == 2 && toCall > 0) return false;
+            Asking = false;
             if (action == 3 && toCall == 0) action = 2;
             if (action == 4 && CurrentBet > 0) action = 5;
             switch (action)
@@ -406,6 +426,7 @@ namespace StandIn
                 ToAll(26, new JsonObject { ["WIN_AMOUNT"] = pay.amount, ["PLAYER_ID"] = pay.seat.Id, ["POT_TYPE"] = pay.potType, ["SEAT_NO"] = pay.seat.No });
             }
             foreach (Seat s in Humans().Where(x => x.InHand)) s.P.Experience += winnersList.Contains(s) ? 30 : 10;
+            foreach (Seat s in Humans().Where(x => x.InHand)) s.P.RecordHand(pays.Where(x => x.seat == s).Sum(x => x.amount), values.TryGetValue(s, out HandValue v) ? v : null, s.Hole, Board, Omaha);
             Pot = 0;
             foreach (Seat s in Occupied()) s.Total = 0;
             departed.Clear();

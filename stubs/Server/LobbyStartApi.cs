@@ -1,4 +1,4 @@
-// Part of the stand-in for the game's servers: the HTTP calls the lobby makes when it opens (user info, mail count, portraits, mall, properties, scratch awards, resources).
+// Part of the stand-in for the game's servers: the HTTP calls the lobby makes (user info, mail count, portraits, mall, properties, scratch awards, resources, friends ranking, activities).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,6 +125,40 @@ namespace StandIn
             http.Route("/json/getallguaguakaaward.do", Auth(st, (r, p) => new JsonObject
             {
                 ["awards"] = J.Arr(st.ScratchAwards, a => new JsonObject { ["id"] = a.Id, ["name"] = a.Name, ["imgurl"] = st.ImageBase + "awards/" + a.Id + ".png" }),
+            }));
+
+            // This week's friends ranking: the player and the friends by the money won since the week began.
+            http.Route("/json/getmtfriendrank.do", Auth(st, (r, p) =>
+            {
+                var all = p.Friends.Select(id => st.PlayerById(id)).Where(x => x != null).Append(p).OrderByDescending(x => x.WeekWon).ThenBy(x => x.Id).ToList();
+                return new JsonObject { ["items"] = J.Arr(Enumerable.Range(0, all.Count), i => new JsonObject
+                {
+                    ["usernick"] = all[i].Nick, ["userid"] = all[i].Id, ["amount"] = all[i].WeekWon, ["rank"] = i + 1,
+                }) };
+            }));
+
+            // The activities: the seven-day log-in awards and this week's top winners (content is a JSON string).
+            http.Route("/json/luckevents.do", Auth(st, (r, p) =>
+            {
+                DateTime monday = GameState.MondayOf(DateTime.Today);
+                string from = monday.ToString("yyyy-MM-dd 00:00:00"), to = monday.AddDays(6).ToString("yyyy-MM-dd 23:59:59");
+                var days = J.Arr(Enumerable.Range(0, st.SevenDayAwards.Length), i => new JsonArray("第" + (i + 1) + "天", st.SevenDayAwards[i] + "游戏币"));
+                var top = st.Players.Values.Where(x => x.WeekWon > 0).OrderByDescending(x => x.WeekWon).ThenBy(x => x.Id).Take(5).ToList();
+                var winners = J.Arr(Enumerable.Range(0, top.Count), i => new JsonArray((i + 1).ToString(), top[i].Nick, top[i].WeekWon.ToString()));
+                var events = new[]
+                {
+                    (1, "七日登录奖励", "每天首次登录领取奖励，连续登录天数越多奖励越多，断一天从第1天重新开始。", new JsonArray("天数", "奖励"), days),
+                    (2, "本周赢家榜", "本周赢取游戏币最多的玩家，每周一零点重新排名。", new JsonArray("名次", "昵称", "赢取"), winners),
+                };
+                return new JsonObject { ["items"] = J.Arr(events.Where(e => r.Long("eventid") == 0 || r.Long("eventid") == e.Item1), e => new JsonObject
+                {
+                    ["eid"] = e.Item1, ["title"] = e.Item2, ["image"] = st.ImageBase + "events/" + e.Item1 + ".png",
+                    ["content"] = new JsonObject
+                    {
+                        ["starttime"] = from, ["endtime"] = to, ["bannerurl"] = st.ImageBase + "events/" + e.Item1 + "_banner.png",
+                        ["info"] = e.Item3, ["canbuy"] = false, ["table"] = new JsonObject { ["titles"] = e.Item4, ["values"] = e.Item5 },
+                    }.ToJsonString(J.Opts),
+                }) };
             }));
 
             http.Route("/json/getresources.do", r => HttpResponse.Json(new JsonObject { ["resources"] = J.Arr(st.Resources, u => u) }));

@@ -21,10 +21,15 @@ namespace StandIn
                 int[] yuan = { 6, 30, 68, 128 };
                 for (int i = 0; i < yuan.Length; i++)
                     st.PayItems.Add(new PayItem { RateId = i + 1, ProductId = "1_1_" + yuan[i], Price = yuan[i], Points = yuan[i] * 10000L, PriceName = yuan[i] + "元" });
+                string[] cards = { "初级周卡", "初级月卡", "中级周卡", "中级月卡" };
+                int[] cardYuan = { 12, 40, 30, 98 };
+                for (int i = 0; i < cards.Length; i++)
+                    st.PayItems.Add(new PayItem { RateId = 10 + i, ProductId = "2_1_" + cardYuan[i], Price = cardYuan[i], Points = cardYuan[i] * 10000L, PriceName = cards[i], Type = 2 });
             }
 
             server.Http.Route("/api/ExchangeRateList.aspx", r =>
             {
+                if (st.PayItems.Count == 0) return new HttpResponse { Status = 503, ContentType = "text/plain", Body = Encoding.UTF8.GetBytes("pay list unavailable") };
                 var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<ExchangeRateList>");
                 foreach (PayItem i in st.PayItems)
                     sb.Append("<Item><RateId>").Append(i.RateId).Append("</RateId><ProductId>").Append(SecurityElement.Escape(i.ProductId))
@@ -42,6 +47,9 @@ namespace StandIn
             {
                 PayItem item = st.PayItems.FirstOrDefault(i => i.ProductId == r["productid"]);
                 if (item == null) return new JsonObject { ["success"] = false, ["msg"] = "商品不存在" };
+                decimal money;
+                if (!decimal.TryParse(r["ordermoney"], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out money) || money != item.Price || r.Long("producttype") != item.Type)
+                    return new JsonObject { ["success"] = false, ["msg"] = "订单金额与商品价格不符" };
                 var o = new PayOrder { Id = GameState.Token().Substring(0, 16), Player = p, Item = item };
                 st.Orders[o.Id] = o;
                 return new JsonObject
@@ -56,7 +64,8 @@ namespace StandIn
                 PayOrder o;
                 st.Orders.TryGetValue(r["orderId"], out o);
                 string text = o == null ? "订单不存在" : SecurityElement.Escape(o.Item.PriceName) + " → " + o.Item.Points + "游戏币：" + (o.Paid ? "已支付" : "等待支付");
-                return HttpResponse.Text("<html><body><p>" + text + "</p></body></html>", "text/html; charset=utf-8");
+                string close = "http://api.example/pay/page.do?orderId=" + Uri.EscapeDataString(r["orderId"]) + "&amp;closepanel=1";
+                return HttpResponse.Text("<html><body><p>" + text + "</p><a href=\"" + close + "\">关闭</a></body></html>", "text/html; charset=utf-8");
             });
         }
     }

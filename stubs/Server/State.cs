@@ -30,6 +30,7 @@ namespace StandIn
         public readonly Dictionary<int, long> Properties = new Dictionary<int, long>();
         public readonly Dictionary<int, long> Stones = new Dictionary<int, long>();
         public readonly List<Mail> Mails = new List<Mail>();
+        public readonly HashSet<int> Friends = new HashSet<int>();
         public Session Lobby;
         public Session Table;
         public DateTime TableSeen = DateTime.UtcNow;
@@ -94,7 +95,8 @@ namespace StandIn
             StoneKinds.Add(new StoneKind { Id = 2, Name = "蓝宝石" });
             foreach (var k in PropertyKinds)
                 Mall.Add(new Goods { Id = k.Id, GoodsType = 0, Name = k.Name, Description = k.Name, GemstoneType = 0, Price = k.Price, PropertyTypeId = k.Id, PropertyType = k.Type });
-            long[] award = { 1000, 5000, 20000, 100000 };
+            // at least five: the ticket fills eight cells with no award more than twice
+            long[] award = { 500, 1000, 2000, 5000, 20000, 100000 };
             for (int i = 0; i < award.Length; i++) ScratchAwards.Add(new Award { Id = i + 1, Name = award[i] + "金币", Money = award[i] });
             Resources.Add(ImageBase + "resources/lobby_banner.png");
             Resources.Add(ImageBase + "resources/loading_bg.png");
@@ -120,6 +122,7 @@ namespace StandIn
             var a = new Account { Name = name, Password = password, IsGuest = guest, Player = p };
             Accounts[name] = a;
             Players[p.Id] = p;
+            MailApi.Welcome(this, p);
             return a;
         }
 

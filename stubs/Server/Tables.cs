@@ -8,7 +8,7 @@ namespace StandIn
 {
     public sealed class Arena
     {
-        public int Id, GameType = 1, Level, LimitType = 2;
+        public int Id, GameType = 1, Level, LimitType = 2, Capacity = 6;
         public string Name;
         public long SB, BB, MinMoney, MaxMoney;
         public bool AllIn;
@@ -44,7 +44,11 @@ namespace StandIn
         public int BotId;
         public string BotNick;
         public long Balance, Bet, Total;
+        /// <summary>Chips bought that join the stack at the next hand; a bot's own money it refills from.</summary>
+        public long Pending, Wallet;
         public bool InHand, Folded, AllIn, Acted;
+        /// <summary>Sitting out (temp away); asked to top up (35) since the chips fell below the big blind; stands up after this hand.</summary>
+        public bool Away, AskedTopUp, StandAfterHand;
         public int LastAction;
         public Card[] Hole;
         public int Id { get { return P != null ? P.Id : BotId; } }
@@ -61,6 +65,8 @@ namespace StandIn
         public readonly List<Table> All = new List<Table>();
         public Random Rng = new Random();
         public int BotsPerTable = 3;
+        /// <summary>How long a stand-in opponent thinks before it checks or calls (scaled by the dealer's pace).</summary>
+        public double BotSeconds = 1.2;
         int nextTableId = 101, nextBotId = 900001;
 
         public Tables(StandInServer s)
@@ -124,7 +130,7 @@ namespace StandIn
                 Player p = s.PlayerOf(ses, b);
                 if (p == null) return;
                 long tid = J.L(b, "TABLE_ID");
-                foreach (Table t in All.Where(x => (tid <= 0 || x.Id == tid) && x.SeatOf(p) != null).ToList()) t.Leave(t.SeatOf(p), false);
+                foreach (Table t in All.Where(x => (tid <= 0 || x.Id == tid) && x.ContestId <= 0 && x.SeatOf(p) != null).ToList()) t.Leave(t.SeatOf(p), false);
             });
 
             // Bet 12, Call 13, Check 14, Fold 15, Raise 16, All-in 17
@@ -147,31 +153,77 @@ namespace StandIn
             // JoinGameTablePrerequisiteCommand: what a top-up may take.
             s.On(5, (ses, b) =>
             {
-                Player p = s.PlayerOf(ses, b);
-                Table t = Find(J.L(b, "TABLE_ID"));
-                Seat seat = t == null || p == null ? null : t.SeatOf(p);
+                Seat seat = SeatFor(ses, b, out Table t);
                 if (seat == null) { ses.Send(5, 2, new JsonObject()); return; }
                 ses.Send(5, 1, new JsonObject
                 {
-                    ["PREREQUISITES"] = new JsonObject { ["MIN_MONEY"] = t.A.MinMoney, ["MAX_MONEY"] = t.A.MaxMoney, ["BALANCE"] = seat.Balance, ["USER_MONEY"] = p.Money },
+                    ["PREREQUISITES"] = new JsonObject { ["MIN_MONEY"] = t.A.MinMoney, ["MAX_MONEY"] = t.A.MaxMoney, ["BALANCE"] = seat.Balance + seat.Pending, ["USER_MONEY"] = seat.P.Money },
                 });
             });
 
-            // AddMoneyCommand: top the chips at the table up to the arena's maximum from the player's money.
+            // AddMoneyCommand: tops the chips up to the arena's maximum from the player's money (at the next hand if he is in this one).
             s.On(329, (ses, b) =>
             {
-                Player p = s.PlayerOf(ses, b);
-                Table t = Find(J.L(b, "TABLE_ID"));
-                Seat seat = t == null || p == null ? null : t.SeatOf(p);
-                long add = seat == null || seat.InHand ? 0 : Math.Min(p.Money, t.A.MaxMoney - seat.Balance);
+                Seat seat = SeatFor(ses, b, out Table t);
+                long add = seat == null ? 0 : Math.Min(seat.P.Money, t.A.MaxMoney - seat.Balance - seat.Pending);
                 if (add <= 0) { ses.Send(329, 2, new JsonObject { ["MONEY_TAKEN"] = 0 }); return; }
-                p.Money -= add;
-                seat.Balance += add;
+                TakeIn(t, seat, add);
                 ses.Send(329, 1, new JsonObject { ["MONEY_TAKEN"] = add, ["BALANCE"] = seat.Balance });
             });
 
-            // BackToGameCommand
-            s.On(82, (ses, b) => ses.Send(82, 1, new JsonObject { ["TABLE_ID"] = J.L(b, "TABLE_ID") }));
+            // RefreshMoneyCommand: buys MONEY_TAKEN more chips, keeping the stack within the arena's buy-in range.
+            s.On(36, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                long add = J.L(b, "MONEY_TAKEN"), total = seat == null ? 0 : seat.Balance + seat.Pending + add;
+                bool ok = seat != null && add > 0 && add <= seat.P.Money && total >= t.A.MinMoney && total <= t.A.MaxMoney;
+                if (ok) TakeIn(t, seat, add);
+                ses.Send(36, ok ? 1 : 2, new JsonObject { ["MONEY_TAKEN"] = ok ? add : 0, ["BALANCE"] = seat == null ? 0 : seat.Balance });
+            });
+
+            // TempAwayCommand: sits out from the next hand (folds or checks at once when asked meanwhile).
+            s.On(83, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                if (seat != null) seat.Away = true;
+                ses.Send(83, seat != null ? 1 : 2, new JsonObject { ["TABLE_ID"] = J.L(b, "TABLE_ID") });
+            });
+
+            // BackToGameCommand: plays again from the next hand; the client is reset (33) and, when it replies, sent the table.
+            s.On(82, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                if (seat != null) seat.Away = false;
+                ses.Send(82, seat != null ? 1 : 2, new JsonObject { ["TABLE_ID"] = J.L(b, "TABLE_ID") });
+                if (seat != null) ses.Send(33, 1, new JsonObject { ["TABLE_ID"] = t.Id });
+            });
+
+            // ReplyResetCommand
+            s.On(33, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                if (seat != null) ses.Send(20, 1, t.StatusFor(seat.P));
+            });
+
+            // ShowPrivateCardCommand: after a hand, the player's own cards of that hand are shown to the table (18).
+            s.On(84, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                var cards = (b["CARDS"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(c => new Card(J.I(c, "CARD_COLOR"), J.I(c, "CARD_NUMBER"))).ToList();
+                bool ok = seat != null && t.Hand == "Finished" && seat.Hole != null && cards.Count == seat.Hole.Length && seat.Hole.All(cards.Contains);
+                if (!ok) { ses.Send(84, 2, new JsonObject()); return; }
+                t.ToAll(18, new JsonObject { ["FINAL_CARDS"] = new JsonArray(new JsonObject { ["PLAYER_ID"] = seat.Id, ["CARDS"] = Card.List(seat.Hole) }) });
+            });
+
+            // StandUpCommand: leaves the seat now (2), or after the hand he plays in (1); 0 when not seated.
+            s.On(52, (ses, b) =>
+            {
+                Seat seat = SeatFor(ses, b, out Table t);
+                int type = seat == null ? 0 : t.Running && seat.Live ? 1 : 2;
+                if (type == 1) seat.StandAfterHand = true;
+                ses.Send(52, 1, new JsonObject { ["STANDUP_TYPE"] = type });
+                if (type == 2) t.Leave(seat, false);
+            });
 
             // ChatCommand: table chat to the table, loudspeaker (channel 5) to every lobby.
             s.On(29, (ses, b) =>
@@ -186,6 +238,7 @@ namespace StandIn
                 };
                 if (channel == 5)
                 {
+                    if (!p.TakeSpeaker()) return;
                     foreach (Player o in st.Players.Values) if (o.Lobby != null && !o.Lobby.Closed) o.Lobby.Send(29, 1, msg);
                     return;
                 }
@@ -195,6 +248,23 @@ namespace StandIn
         }
 
         public Table Find(long id) { return All.FirstOrDefault(t => t.Id == id); }
+
+        /// <summary>The seat of the command's player at the command's table; the socket becomes his table channel.</summary>
+        Seat SeatFor(Session ses, JsonObject b, out Table t)
+        {
+            Player p = server.PlayerOf(ses, b);
+            t = Find(J.L(b, "TABLE_ID"));
+            Seat seat = t == null || p == null ? null : t.SeatOf(p);
+            if (seat != null) p.Table = ses;
+            return seat;
+        }
+
+        /// <summary>Chips bought from the player's money: on the stack now, or at the next hand if he is in this one.</summary>
+        static void TakeIn(Table t, Seat s, long add)
+        {
+            s.P.Money -= add;
+            if (t.Running && s.InHand) s.Pending += add; else s.Balance += add;
+        }
 
         long SeatedBalance(Player p)
         {

@@ -115,4 +115,8 @@ public class UIRoot : MonoBehaviour
 			return Math.Clamp(Screen.height, minimumHeight, maximumHeight);
 		}
 	}
+	// As NGUI does, the root scales the UI so that its virtual pixels meet the camera's world (2 units span the screen's height).
+	void Awake() { Rescale(); }
+	void Update() { Rescale(); }
+	void Rescale() { float s = 2f / activeHeight; transform.localScale = new Vector3(s, s, s); }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
     }
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 
     public class AudioClip : Object
     {

@@ -12,6 +12,14 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         // The asset type an untyped Resources.Load(path) stands for when no file holds it (default: a prefab).
         public static Func<string, Type> AssetType;
+        // The path from a root of the scene object a script's null public field was set to (null: a blank child named after the field).
+        public static Func<Component, string, string> FieldPath;
+        // Gives a prefab its game scripts and marks it complete: GetComponent adds no other game script to it or its copies.
+        public static void PrefabScripts(GameObject prefab, params Type[] scripts)
+        {
+            foreach (Type t in scripts) if (prefab.GetComponentIfAny(t) == null) prefab.AddComponent(t);
+            prefab.fixedScripts = true;
+        }
         public static event Action Quitting;
         public static event Action<string> Logged;
         public static bool QuitRequested { get; private set; }
@@ -32,7 +40,7 @@ namespace UnityEngine
         }
 
         // ---- frame ----
-        // One frame: input, posted actions, scene loads, Start, Update, coroutines, Invoke, LateUpdate, destroys.
+        // One frame: input, posted actions, scene loads, Start, FixedUpdate (once), Update, coroutines, Invoke, LateUpdate, destroys.
         // deltaTime is the real time since the last frame (at most 0.1 s) unless given.
         public static void RunFrame() { RunFrame(-1f); }
         public static void RunFrame(float deltaTime)
@@ -56,6 +64,8 @@ namespace UnityEngine
 
             foreach (MonoBehaviour mb in Scene.ActiveBehaviours())
                 if (!mb.started && Scene.Live(mb)) { mb.started = true; Scene.Call(mb, "Start"); }
+            foreach (MonoBehaviour mb in Scene.ActiveBehaviours())
+                if (mb.started && Scene.Live(mb)) Scene.Call(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in Scene.ActiveBehaviours())
                 if (mb.started && Scene.Live(mb)) Scene.Call(mb, "Update");
             Scene.RunCoroutines();

@@ -81,7 +81,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new List<Component>();
         readonly Transform tr;
-        internal bool selfActive = true, dontDestroy, isAsset;
+        internal bool selfActive = true, dontDestroy, isAsset, fixedScripts;
         public string tag = "Untagged";
         public int layer;
 
@@ -119,7 +119,7 @@ namespace UnityEngine
         public Component GetComponent(Type t)
         {
             Component c = GetComponentIfAny(t);
-            if ((object)c == null && Scene.CanAdd(t)) c = Scene.Add(this, t);
+            if ((object)c == null && Scene.CanAdd(t) && !(fixedScripts && Scene.IsGameScript(t))) c = Scene.Add(this, t);
             return c;
         }
         public T GetComponentIfAny<T>() where T : Component { return (T)GetComponentIfAny(typeof(T)); }
@@ -236,7 +236,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; hasChanged = true; } }
         public Vector3 localScale { get { return ls; } set { ls = value; hasChanged = true; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; hasChanged = true; } }
-        Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
+        public Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         public Vector3 position
         {
             get { return (object)parentT == null ? lp : parentT.TransformPoint(lp); }

@@ -128,7 +128,23 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
+        // The ray runs along +z: it hits the nearest active, enabled box collider whose box holds its x, y within distance.
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
+        {
+            hit = default(RaycastHit);
+            float best = float.MaxValue;
+            foreach (Object o in Scene.FindAll(typeof(BoxCollider), true))
+            {
+                var b = (BoxCollider)o;
+                Vector3 s = b.transform.lossyScale, c = b.transform.position + Vector3.Scale(s, b.center), h = Vector3.Scale(s, b.size) * 0.5f;
+                float z = c.z - Math.Abs(h.z) - ray.origin.z;
+                if (!b.enabled || Math.Abs(ray.origin.x - c.x) > Math.Abs(h.x) || Math.Abs(ray.origin.y - c.y) > Math.Abs(h.y)) continue;
+                if (z > distance || c.z + Math.Abs(h.z) < ray.origin.z || z >= best) continue;
+                best = z;
+                hit.collider = b;
+            }
+            return hit.collider != null;
+        }
     }
 
     // Text files under any Resources folder of the game's sources; blank placeholders for everything else.

@@ -105,7 +105,9 @@ namespace UnityEngine
                     continue;
                 }
                 if (!Fillable(ft) || f.GetValue(c) != null || fillDepth > 3) continue;
-                object v = Make(c.go, f.Name, ft, asset);
+                string path = asset ? null : EngineLoop.FieldPath?.Invoke(c, f.Name);
+                object v = path == null ? Make(c.go, f.Name, ft, asset)
+                    : ft == typeof(GameObject) ? GameObject.Find(path) : ft == typeof(Transform) ? GameObject.Find(path).transform : (object)GameObject.Find(path).GetComponent(ft);
                 if (v != null) f.SetValue(c, v);
             }
         }
@@ -124,6 +126,7 @@ namespace UnityEngine
             return go.transform.Find(name).gameObject.GetComponent(t);
         }
         static bool IsAsset(GameObject g) { return g.transform.root.gameObject.isAsset; }
+        internal static bool IsGameScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != engine; }
 
         // ---- life cycle ----
         internal static void Wake(MonoBehaviour mb)
@@ -282,7 +285,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject s, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             var d = new GameObject(s.name) { tag = s.tag, layer = s.layer };
-            d.selfActive = s.selfActive;
+            d.selfActive = s.selfActive; d.fixedScripts = s.fixedScripts;
             if ((object)parent != null) { RemoveRoot(d); d.transform.parentT = parent; parent.kids.Add(d.transform); }
             map[s] = d;
             map[s.transform] = d.transform;

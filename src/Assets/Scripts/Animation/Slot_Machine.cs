@@ -515,7 +515,7 @@ public class Slot_Machine : MonoBehaviour {
 
 		slotScale.isShowEffects = true;
 	}
-	public List<SlotResult> my_result;
+	public List<SlotResult> my_result = new List<SlotResult>();
 	public void handleResult(List<SlotResult> result) {
 		if(my_result != null)
 		{
@@ -577,6 +577,7 @@ public class Slot_Machine : MonoBehaviour {
 			GameContext.Instance.Player.setBalance(slotResult.Balance)	;
 		}
 		s_balance = Util.numberToString(slotResult.Balance);
+		balance = slotResult.Balance;
 
 
 
@@ -615,7 +616,7 @@ public class Slot_Machine : MonoBehaviour {
 			}
 			for(int i = 0; i < slotPanels.Length; i++) {
 				Slot_Panel slotPanel = slotPanels[i].GetComponent<Slot_Panel>();
-				if(slotPanel != null && slotPanel.curStep == Slot_Panel.ReelStep.Wait)	{
+				if(slotPanel != null && slotPanel.curStep == Slot_Panel.ReelStep.None)	{
 					slotPanel.curStep = Slot_Panel.ReelStep.Wait;
 					slotPanel.WaitStep_Time_Duration = this.WaitStep_Time_Duration * i;
 					slotPanel.curTime = 0;

@@ -1232,6 +1232,7 @@ namespace MTexasPokerUI
 					
 					if(tableScene != null)
 					{
+						TablePresenter.Instance.sendGameTableStatusCommand();
 						tableScene.hideLoading_ChangeTable();
 						CommonDialog cd = CommonDialog.ShowCommonDialog(tableScene.transform, "牌桌已成功切换到：" + r90.getTableName() + "(ID:" + r90.getTableID() + ")", "提示");
 						cd.setButton(CommonDialog.CommonButton.ButtonMiddle, "确定", null); 

@@ -99,7 +99,8 @@ public  class UIUtils:MonoBehaviour {
 		}
 		
 		string loadName= "NetWorkIssueLoading";
-		Transform issueLoading = root.transform.Find(loadName);
+		Transform issueLoading = null;
+		foreach (Transform child in root.transform) if (child.name == loadName) issueLoading = child;
 		if(bShow && issueLoading == null){
 			CommonLoading loadingObj = CommonLoading.ShowCommonLoading(root.transform, "网络不给力，努力连接中...");
 			if(loadingObj){

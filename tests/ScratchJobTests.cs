@@ -1,0 +1,94 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // The scratch ticket: the lobby's button with the tickets held, and a ticket scratched with the pointer.
+    [Collection("game")]
+    public class ScratchJobTests
+    {
+        private readonly GameFixture game;
+
+        public ScratchJobTests(GameFixture game)
+        {
+            this.game = game;
+        }
+
+        private static string Label(PlayerHost player, string path)
+        {
+            GameObject g = player.Find(path);
+            return g == null ? "" : g.GetComponent<UILabel>().text;
+        }
+
+        private static bool Active(PlayerHost player, string path)
+        {
+            GameObject g = player.Find(path);
+            return g != null && g.activeInHierarchy;
+        }
+
+        // Opens a ticket from the lobby's button, draws it, and scratches every cell: press, the pointer over each cell, release.
+        private static Lobby_ScratchTickes Scratch(PlayerHost player, bool drawn)
+        {
+            player.Execute("click UI Root/ScratchButton");
+            Lobby_ScratchTickes ticket = player.Find("UI Root/GuaGuaKa").GetComponent<Lobby_ScratchTickes>();
+            player.Execute("call Lobby_ScratchTickes.RequestInfo");
+            Assert.Equal(drawn, player.Pump(() => ticket.awardId != 0, drawn ? 10 : 1));
+            player.Execute("call Lobby_ScratchTickes.StartScratchData");
+            player.Execute("call Lobby_ScratchTickes.onScratcherPress");
+            for (int i = 0; i < 8; i++)
+            {
+                Vector2 c = SceneContent.CellCentre(i);
+                float k = Screen.height / 640f;
+                Assert.Equal("", player.Execute(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", Screen.width / 2f + c.x * k, Screen.height / 2f + c.y * k)));
+                player.Pump(null, 0.1);
+            }
+            player.Execute("call Lobby_ScratchTickes.onScratcherRelease");
+            return ticket;
+        }
+
+        [Fact]
+        public void LobbyButtonShowsTheTicketsHeld()
+        {
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            Assert.True(player.Pump(() => Label(player, "UI Root/ScratchButton/countLabel") == "3", 10));
+            lock (game.Server.State.Sync) account.ScratchTickets = 5;
+            player.Execute("call GuaGuaScript.RefreshAward");
+            Assert.True(player.Pump(() => Label(player, "UI Root/ScratchButton/countLabel") == "5", 10));
+        }
+
+        [Fact]
+        public void ScratchingTheCellsShowsTheAwardWonAndGrantsIt()
+        {
+            var st = game.Server.State;
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            long money = account.Money;
+            lock (st.Sync) st.ScratchWinPercent = 100;
+            Lobby_ScratchTickes ticket;
+            try { ticket = Scratch(player, true); }
+            finally { lock (st.Sync) st.ScratchWinPercent = 50; }
+            StandIn.Award award = st.ScratchAwards.First(a => a.Id == ticket.hjid);
+            Assert.True(player.Pump(() => Label(player, "UI Root/GuaGuaKa/showWin/Label") == award.Name, 10));
+            Assert.False(Active(player, "UI Root/GuaGuaKa/showLose"));
+            Assert.Equal(3, Enumerable.Range(0, 8).Count(i => Active(player, "UI Root/GuaGuaKa/gameObjects/Award_" + i + "/win_" + i)));
+            lock (st.Sync) Assert.Equal((2, money + award.Money), (account.ScratchTickets, account.Money));
+            Assert.True(player.Pump(() => Label(player, "UI Root/ScratchButton/countLabel") == "2", 10));
+            player.Execute("call Lobby_ScratchTickes.OnCloseButton");
+            player.Pump(null, 0.1);
+            Assert.Null(player.Find("UI Root/GuaGuaKa"));
+        }
+
+        [Fact]
+        public void WithNoTicketTheServerRefusesAndTheTicketShowsNoWin()
+        {
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            long money = account.Money;
+            lock (game.Server.State.Sync) account.ScratchTickets = 0;
+            Scratch(player, false);
+            Assert.True(player.Pump(() => Active(player, "UI Root/GuaGuaKa/showLose"), 10));
+            player.Pump(null, 0.5);
+            Assert.False(Active(player, "UI Root/GuaGuaKa/showWin"));
+            lock (game.Server.State.Sync) Assert.Equal((0, money), (account.ScratchTickets, account.Money));
+        }
+    }
+}
