@@ -78,26 +78,6 @@ public class EventDelegate
 		}
 	}
 
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
-	}
-
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		list.Clear();
-		return Add(list, callback);
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null) return;
-		list.Clear();
-		Add(list, del);
-	}
-
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null || callback == null) return null;
@@ -111,15 +91,5 @@ public class EventDelegate
 	{
 		if (list == null || del == null || list.Contains(del)) return;
 		list.Add(del);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		return list != null && callback != null && list.Remove(new EventDelegate(callback));
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate del)
-	{
-		return list != null && del != null && list.Remove(del);
 	}
 }

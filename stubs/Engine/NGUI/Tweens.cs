@@ -71,7 +71,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
