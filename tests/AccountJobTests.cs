@@ -206,6 +206,32 @@ namespace Tests
             Assert.Contains("UI Root/Scene_Login [Scene_Login]", player.Execute("show"));
         }
 
+        [Fact]
+        public void TheBackKeyInTheLobbyOfAnAndroidBuildAsksAndQuitsOnlyWhenConfirmed()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+            try
+            {
+                StandIn.Player account;
+                PlayerHost player = game.StartInLobby(out account);
+                player.Execute("key Escape");
+                player.Pump(null, 0.3);
+                Assert.Contains("CommonDialogPrefab/Content label=\"您确定要退出游戏么？\"", player.Execute("show"));
+                player.Execute("click CommonDialogPrefab/ButtonRight");
+                player.Pump(null, 0.3);
+                Assert.DoesNotContain("您确定要退出游戏么？", player.Execute("show"));
+                Assert.False(player.Quit);
+                player.Execute("key Escape");
+                player.Pump(null, 0.3);
+                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                Assert.True(player.Quit);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+            }
+        }
+
         [Theory]
         [InlineData("OnClickWeiXinButton", "weixin")]
         [InlineData("OnClickWeiboButton", "weibo")]

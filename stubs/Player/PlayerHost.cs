@@ -183,7 +183,7 @@ public class PlayerHost
         var sb = new StringBuilder();
         foreach (var kv in EngineLoop.ActiveObjects())
         {
-            if (under != null && kv.Key != under && !kv.Key.StartsWith(under + "/")) continue;
+            if (under != null && !("/" + kv.Key + "/").Contains("/" + under + "/")) continue;
             GameObject g = kv.Value;
             sb.Append(kv.Key);
             if (g.GetComponentIfAny<UILabel>() is UILabel l) sb.Append(" label=").Append(Q(l.text));

@@ -1,5 +1,5 @@
 // Stand-in for the UnityEngine static services: Application, PlayerPrefs, Time, Screen, Debug, Input, Handheld,
-// Physics, Resources, and the Android bridge (never reached on a desktop player).
+// Physics, Resources, and the Android bridge (a no-op; reached only when UNITY_PLATFORM names Android).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,15 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        // UNITY_PLATFORM (a RuntimePlatform name, e.g. Android), else a desktop player.
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                RuntimePlatform p;
+                return Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out p) ? p : RuntimePlatform.WindowsPlayer;
+            }
+        }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
