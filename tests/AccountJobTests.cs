@@ -64,7 +64,9 @@ namespace Tests
         [Fact]
         public void RegisterCreatesTheAccountLogsInAndTheFirstLogInOpensTheGuide()
         {
-            PlayerHost player = AtLogin();
+            PlayerHost player = game.NewPlayer();
+            player.Load("scene_loading");
+            Assert.True(player.Pump(() => In("scene_login"), 15));
             string name = NewName();
             Register(player, name, "secret1", "secret1");
             Assert.True(player.Pump(() => In("scene_guide"), 15));
@@ -73,6 +75,12 @@ namespace Tests
             Assert.Equal("secret1", a.Password);
             Assert.Equal(a.Player.Id, GameContext.Instance.Player.getID());
             Assert.Equal(name, PlayerPrefs.GetString(ScriptVariable.key_playername));
+            // the guide's hand, before the lobby has loaded the server's avatars: every seat shows its portrait
+            player.Execute("call Scene_Guide.gotoTable");
+            Assert.True(player.Pump(() => In("scene_table") && player.Execute("show UI Root/Scene_Table/seats").Contains("playerNameLabel label=\"我\""), 10));
+            Assert.Equal(4, player.Execute("show UI Root/Scene_Table/seats").Split("playerPortraitTexture picture=").Length - 1);
+            CommonGuide.StartGuideHelp = false;
+            GuideHelper.Instance.StopHelp();
         }
 
         [Theory]

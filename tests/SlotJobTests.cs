@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using MTexasPokerFrame;
@@ -202,37 +203,61 @@ namespace Tests
             Assert.True(player.Pump(() => player.Show("UI Root/ChongZhi").Contains("goldLabel label=\"6万\""), 10));
         }
 
+        // Two openings after two winning spins: a won round then a lost one, then a won round collected. Each round's card
+        // joins the row at its left (the row keeps four), and the money follows each stake.
         [Fact]
-        public void RedBlackStakesTheLastWinOnTheChosenColour()
+        public void RedBlackStakesTheLastWinOnTheChosenColourRoundAfterRound()
         {
             PlayerHost player = Enter(out StandIn.Player account);
-            long won = 0;
-            for (int k = 2; k < 30 && won == 0; k++) // seed 2's spin wins
+            var errors = new List<string>();
+            Action<string> keep = l => { if (l.Contains("Exception")) lock (errors) errors.Add(l); };
+            EngineLoop.Logged += keep;
+            try
             {
-                k = PlainDraw(k);
-                won = (long)Spin(player, account).Last()["WIN_AMOUNT"];
+                string[] suits = { "Spades", "hearts", "club", "diamond" };
+                var shown = new List<string>();
+                int k = 2; // seed 2's spin wins
+                foreach (bool[] rounds in new[] { new[] { true, false }, new[] { true } })
+                {
+                    long stake = 0;
+                    for (; k < 60 && stake == 0; k++)
+                    {
+                        k = PlainDraw(k);
+                        stake = (long)Spin(player, account).Last()["WIN_AMOUNT"];
+                    }
+                    Assert.True(stake > 0, "no winning spin");
+                    Assert.True(Active(player, "UI Root/Camera/Red_Back_Button"));
+                    player.Execute("call Slot_Machine.OnRedBackClick");
+                    Assert.Equal(Util.numberToString(stake), Label(player, "UI Root/Camera/Red_Back/WinNum"));
+                    Assert.Equal(Util.numberToString(stake * 2), Label(player, "UI Root/Camera/Red_Back/TwoMultiple"));
+                    foreach (bool win in rounds)
+                    {
+                        player.Pump(null, 0.2);
+                        lock (game.Server.State.Sync) game.Server.State.SlotRng = new System.Random(100 + shown.Count);
+                        int suit = new System.Random(100 + shown.Count).Next(4);
+                        long money = account.Money;
+                        player.Execute((suit % 2 == 1) == win ? "call Black_Red_Message.OnRedButton" : "call Black_Red_Message.OnBlackButton");
+                        Assert.True(player.Pump(() => Active(player, "Red_Back/win") || Active(player, "Red_Back/lose"), 10));
+                        Assert.Equal(win, Active(player, "Red_Back/win"));
+                        Assert.Equal(money + (win ? stake : -stake), account.Money);
+                        shown.Insert(0, suits[suit]);
+                        UISprite[] row = null;
+                        Assert.True(player.Pump(() => (row = player.Find("UI Root/Camera/Red_Back/pokerGround").GetComponentsInChildren<UISprite>()).Length == 4
+                            && shown.Take(4).Select((c, i) => row.Any(s => s.name == i.ToString() && s.spriteName == c && s.transform.localPosition.x == 230 + 70 * i)).All(b => b), 5),
+                            string.Join(",", shown) + " shown as " + string.Join(",", row.Select(s => s.name + ":" + s.spriteName + "@" + s.transform.localPosition.x)));
+                        stake = win ? stake * 2 : 0;
+                        Assert.Equal(Util.numberToString(stake), Label(player, "UI Root/Camera/Red_Back/WinNum"));
+                        Assert.True(player.Pump(() => !Active(player, "Red_Back/win") && !Active(player, "Red_Back/lose"), 5));
+                    }
+                    if (stake > 0) player.Execute("call Black_Red_Message.OnRayWinNum");
+                    Assert.True(player.Pump(() => !Active(player, "UI Root/Camera/Red_Back"), 5));
+                }
+                lock (errors) Assert.Empty(errors);
             }
-            Assert.True(won > 0, "no winning spin");
-            Assert.True(Active(player, "UI Root/Camera/Red_Back_Button"));
-            player.Execute("call Slot_Machine.OnRedBackClick");
-            Assert.Equal(Util.numberToString(won), Label(player, "UI Root/Camera/Red_Back/WinNum"));
-            Assert.Equal(Util.numberToString(won * 2), Label(player, "UI Root/Camera/Red_Back/TwoMultiple"));
-            player.Pump(null, 0.2);
-            long money = account.Money;
-            player.Execute("call Black_Red_Message.OnRedButton");
-            Assert.True(player.Pump(() => Active(player, "Red_Back/win") || Active(player, "Red_Back/lose"), 10));
-            long gamble;
-            lock (game.Server.State.Sync) gamble = account.SlotGamble;
-            Assert.Equal(gamble > 0, Active(player, "Red_Back/win"));
-            Assert.Equal(money - won + gamble, account.Money);
-            string card = player.Find("UI Root/Camera/Red_Back/pokerGround/0").GetComponent<UISprite>().spriteName;
-            Assert.Equal(gamble > 0, card == "hearts" || card == "diamond");
-            if (gamble > 0)
+            finally
             {
-                Assert.Equal(Util.numberToString(won * 2), Label(player, "UI Root/Camera/Red_Back/WinNum"));
-                player.Execute("call Black_Red_Message.OnRayWinNum");
+                EngineLoop.Logged -= keep;
             }
-            Assert.True(player.Pump(() => !Active(player, "UI Root/Camera/Red_Back"), 5));
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
 // (also the columns its win lines are drawn on) and its auto/stop buttons, the scratch-ticket buttons of the lobby and
 // the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed),
-// the log-in screen's bottom buttons and the guide's pages.
+// the log-in screen's bottom buttons, the guide's pages and the red/black cards.
 using UnityEngine;
 
 public static class SceneContent
@@ -98,5 +98,9 @@ public static class SceneContent
         }
         sm.AutoButton = new[] { root.transform.Find("Content/auto/start_auto").gameObject, root.transform.Find("Content/auto/stop_auto").gameObject };
         sm.AutoButton[1].SetActive(false);
+        // The red/black cards: their speed (virtual pixels a second), and the new card grows from a point as it is dealt.
+        var redBlack = sm.Red_Back.GetComponent<Black_Red_Message>();
+        redBlack.speed = 600;
+        redBlack.poker.GetComponent<UISprite>().width = redBlack.poker.GetComponent<UISprite>().height = 2;
     }
 }

@@ -142,9 +142,9 @@ public class Black_Red_Message : MonoBehaviour
 			for(int i=0;i<m_poker.Length;i++)
 			{
 				int index=int.Parse(m_poker[i].name);
-				PlayerPrefs.SetString(my_name+index,m_poker[index].GetComponent<UISprite>().spriteName);
-				m_poker[index].transform.localPosition=new Vector3(230+70*index,34,0);
-				m_poker[index].GetComponent<UISprite>().depth =6-index;
+				PlayerPrefs.SetString(my_name+index,m_poker[i].GetComponent<UISprite>().spriteName);
+				m_poker[i].transform.localPosition=new Vector3(230+70*index,34,0);
+				m_poker[i].GetComponent<UISprite>().depth =6-index;
 				if(index>3||m_poker[i].transform.localPosition.x >440)							
 					Destroy(m_poker[i].gameObject);
 			}	
@@ -293,7 +293,7 @@ public class Black_Red_Message : MonoBehaviour
 		for(int i=0;i<my_poker.Length;i++)
 		{
 			int index=int.Parse(my_poker[i].name);
-			my_poker[index].transform.name=(index+1).ToString();
+			my_poker[i].transform.name=(index+1).ToString();
 		}
 		m_AtPoker.transform.parent =pokerGround.transform ;
 		PlayerPrefs.SetString("poker_"+"0",PokerName[SRBR.result]);		
