@@ -135,6 +135,27 @@ namespace Tests
             Assert.True(player.Pump(() => GameContext.Instance.isMyContest(c.Id), 8));
         }
 
+        // A card further down the list, pressed by its path as a user taps it, shows its contest and signs up for it.
+        [Fact]
+        public void AnyCardOfTheListOpensItsDetailsAndSignsUp()
+        {
+            PlayerHost player = Lobby(out StandIn.Player me);
+            player.Execute("call Scene_Lobby.OnContestButtonClick");
+            Assert.True(Shows(player, "titleLabel label=\"奥马哈锦标赛"));
+            Contest c = Server(() => game.Server.State.Contests.Last(x => x.Listed && x.Name == "奥马哈锦标赛" && x.Status == 2));
+            player.Pump(null, 0.2);
+            int n = 1 + player.Find(List + "/grid").transform.Cast<Transform>().Where(t => t.name == "cards2").ToList()
+                .FindIndex(t => t.GetComponent<Cards2Ctrller>().curContest?.getID() == c.Id);
+            Assert.True(n > 1);
+            player.Execute("call grid/cards2[" + n + "] Cards2Ctrller.OnCardPress");
+            player.Execute("call grid/cards2[" + n + "] Cards2Ctrller.OnCardClick");
+            Assert.True(player.Pump(() => Label(player, List + "/prizeInfo1") == Server(() => c.Bonus(1)) + "游戏币", 8));
+            player.Execute("call Scene_ContestList.OnClickButtonShowDetail");
+            Assert.Equal("5000游戏币", Label(player, List + "/regFee"));
+            player.Execute("call Scene_ContestList.OnClickButtonDetailBoxSignup");
+            Assert.True(player.Pump(() => Server(() => c.EntryOf(me)) != null, 8));
+        }
+
         [Fact]
         public void WithdrawGivesTheFeeBack()
         {

@@ -129,11 +129,11 @@ namespace Tests
             });
             OpenFriends(player);
             Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 2, 5));
-            player.Execute("call MyFriendCellScript.OnDeleteFriendButton");
+            player.Execute("call \"FriendsGrid/friendCell(Clone)[2]\" MyFriendCellScript.OnDeleteFriendButton");
             player.Execute("call PropertySendDoneWindow.OnDeleteFriendButton");
             Assert.True(MailJobTests.Shows(player, "Content label=\"删除好友成功\""));
             Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 1, 5));
-            Assert.Single(Server(() => me.Friends.ToList()));
+            Assert.Equal(a.Id, Server(() => me.Friends.Single()));
 
             // The friends panel deletes its centred friend; one who has left the list meanwhile gives the failure.
             player.Execute("call MyFriendsPanel.queryFriends");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using MTexasPokerUI;
@@ -82,6 +83,24 @@ namespace Tests
             Assert.True(Shows(player, "GoldMoneyLabel label=\"0\""));
             Assert.Equal((2L, 0L), Server(() => (me.Owned(101), me.Money)));
             Assert.Contains(Plugins.Analytics.Events, e => e.name == "purchase" && (long)e.values["count"] == 2);
+        }
+
+        [Fact]
+        public void BuyAGoodFurtherDownTheList()
+        {
+            PlayerHost player = Lobby(out StandIn.Player me);
+            player.Execute("call Scene_Lobby.OnPropertyButtonClick");
+            Assert.True(Shows(player, "nameLabel label=\"十元门票\""));
+            player.Execute("call PropertyMallPanel.OnInterActivePropertyButton");
+            Assert.True(Shows(player, "nameLabel label=\"鲜花\""));
+            int n = 1 + player.Find(Grid).transform.Cast<UnityEngine.Transform>().ToList()
+                .FindIndex(t => t.Find("nameLabel").GetComponent<UILabel>().text == "经验卡");
+            Assert.True(n > 1);
+            player.Execute("call \"Scroll View/Grid/PropertyMallItem[" + n + "]\" PropertyMallItemScript.clickMallProperty");
+            Assert.Contains("contentLabel label=\"经验卡\"", player.Show(Left));
+            player.Execute(Button);
+            Assert.True(Shows(player, "Content label=\"购买成功\""));
+            Assert.Equal((1L, 18000L), Server(() => (me.Owned(12), me.Money)));
         }
 
         [Fact]

@@ -238,11 +238,15 @@ public class PlayerHost
         return "";
     }
 
-    // TYPE.METHOD ARG...: the public method of that type's component in the scene (an active one first).
+    // [PATH] TYPE.METHOD ARG...: the public method of that type's component on the object at PATH, else in the scene (an active one first).
     string Call(List<string> a)
     {
+        string path = a.Count > 1 && (a[0].IndexOf('.') < 0 || a[0].Contains('/')) ? a[0] : null;
+        GameObject at = path == null ? null : Find(path);
+        if (path != null && at == null) return "error: no object " + path + "\n";
+        if (path != null) a = a.Skip(1).ToList();
         int dot = a.Count > 0 ? a[0].LastIndexOf('.') : -1;
-        if (dot < 1) return "usage: call TYPE.METHOD [ARG...]\n";
+        if (dot < 1) return "usage: call [PATH] TYPE.METHOD [ARG...]\n";
         Type t = GameType(a[0].Substring(0, dot)) ?? typeof(UIButton).Assembly.GetType(a[0].Substring(0, dot));
         if (t == null) return "error: no type " + a[0].Substring(0, dot) + "\n";
         string name = a[0].Substring(dot + 1);
@@ -254,9 +258,9 @@ public class PlayerHost
         if (!m.IsStatic)
         {
             var roots = EngineLoop.RootObjects();
-            target = EngineLoop.ActiveObjects().Select(kv => kv.Value.GetComponentIfAny(t)).FirstOrDefault(c => c != null)
+            target = at != null ? at.GetComponentIfAny(t) : EngineLoop.ActiveObjects().Select(kv => kv.Value.GetComponentIfAny(t)).FirstOrDefault(c => c != null)
                 ?? Resources.FindObjectsOfTypeAll(t).OfType<Component>().FirstOrDefault(c => roots.Contains(c.transform.root.gameObject));
-            if (target == null) return "error: no " + t.Name + " in the scene\n";
+            if (target == null) return "error: no " + t.Name + (at != null ? " on " + path : " in the scene") + "\n";
         }
         var ps = m.GetParameters();
         var vals = new object[args.Length];
