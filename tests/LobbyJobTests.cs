@@ -166,10 +166,11 @@ namespace Tests
             Assert.True(Shows(player, "systemMessage/msgLabel label=\"[系统公告]  " + second + "\""));
             player.Execute("call SystemMessage.onCurrentClicked");
             Assert.True(player.Find("UI Root/Camera/systemMessage/history").activeInHierarchy);
-            string history = player.Show("UI Root/Camera/systemMessage/grid");
+            string history = player.Show("UI Root/Camera/systemMessage/history/grid");
             Assert.True(Index(history, first) < Index(history, second));
             player.Execute("call SystemMessage.onHideClicked");
             Assert.False(player.Find("UI Root/Camera/systemMessage/history").activeInHierarchy);
+            Assert.DoesNotContain(first, player.Execute("show"));
 
             Server(() => { LobbyApi.Push(me, 37, new JsonObject { ["prize"] = 500, ["count"] = 10 }); return 0; });
             Assert.True(Shows(player, "Content label=\"恭喜完成10手获得了第500金币\""));

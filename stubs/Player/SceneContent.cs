@@ -1,6 +1,6 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
 // (also the columns its win lines are drawn on) and its auto/stop buttons, the scratch-ticket buttons of the lobby and
-// the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed),
+// the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed, holding its rows),
 // the log-in screen's bottom buttons and the guide's pages.
 using UnityEngine;
 
@@ -67,6 +67,13 @@ public static class SceneContent
         }
     }
 
+    // The lobby marquee's history, closed, with the grid of its rows in it.
+    static void Marquee(SystemMessage marquee)
+    {
+        marquee.grid.transform.parent = marquee.history.transform;
+        marquee.history.SetActive(false);
+    }
+
     // The guide's pages, the last one offering the lobby or the guided hand.
     static void GuidePages(Scene_Guide guide)
     {
@@ -80,7 +87,7 @@ public static class SceneContent
         TableContent.Add(script, root);
         if (script == "Scene_Lobby") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaScript>();
         if (script == "Scene_Lobby") LobbyInfo(root.transform.Find("info"));
-        if (script == "Scene_Lobby") root.GetComponentInChildren<Scene_Lobby>().systemMessage.GetComponent<SystemMessage>().history.SetActive(false);
+        if (script == "Scene_Lobby") Marquee(root.GetComponentInChildren<Scene_Lobby>().systemMessage.GetComponent<SystemMessage>());
         if (script == "Scene_Table") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaTableScript>();
         if (script == "Scene_Login") LoginButtons(root.transform.Find("Scene_Login/BottonPanel"));
         if (script == "Scene_Guide") GuidePages(root.GetComponentInChildren<Scene_Guide>());
