@@ -94,6 +94,11 @@ namespace Tests
             player.Execute("call Slot_Machine.OnReturnPlayReferral");
             Assert.False(Active(player, "UI Root/Camera/playReferral"));
             lock (game.Server.State.Sync) Assert.NotNull(account.Slot);
+            player.Execute("call Slot_Machine.OnReturn");
+            Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_lobby", 10));
+            player.Execute("call Scene_Lobby.OnTigerMachineButtonClick");
+            Assert.True(player.Pump(() => EngineLoop.LevelName == "SlotMachine" && Label(player, "UI Root/Camera/ULNickNameLabel") != "", 15));
+            Assert.False(Active(player, "UI Root/Camera/playReferral"));
         }
 
         [Fact]
@@ -194,8 +199,11 @@ namespace Tests
         public void OddsSettingsAndRechargeOpenFromTheMachine()
         {
             PlayerHost player = Enter(out StandIn.Player account);
+            Assert.False(Active(player, "UI Root/Camera/oddsButton"));
             player.Execute("call Slot_Machine.OnOddsButton");
             Assert.True(Active(player, "UI Root/Camera/oddsButton"));
+            player.Execute("click UI Root/Camera/oddsButton/close");
+            Assert.False(Active(player, "UI Root/Camera/oddsButton"));
             player.Execute("call Slot_Machine.OnSettingButtonClick");
             Assert.NotNull(player.Find("UI Root/Camera/setting(Clone)").GetComponent<SettingPanel>());
             player.Execute("call Slot_Machine.OnPropertyButtonClick");

@@ -1,5 +1,5 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
-// (also the columns its win lines are drawn on) and its auto/stop buttons, the scratch-ticket buttons of the lobby and
+// (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket buttons of the lobby and
 // the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed, holding its rows),
 // the log-in screen's bottom buttons and the guide's pages.
 using UnityEngine;
@@ -105,5 +105,9 @@ public static class SceneContent
         }
         sm.AutoButton = new[] { root.transform.Find("Content/auto/start_auto").gameObject, root.transform.Find("Content/auto/stop_auto").gameObject };
         sm.AutoButton[1].SetActive(false);
+        // The help, the odds panel (its close button closes it) and the win display start closed.
+        foreach (GameObject g in new[] { sm.playReferral, sm.oddsButton, sm.ShowWin, sm.WinEffects }) g.SetActive(false);
+        GameObject odds = sm.oddsButton;
+        odds.transform.Find("close").gameObject.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => odds.SetActive(false)));
     }
 }
