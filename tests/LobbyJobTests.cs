@@ -125,6 +125,11 @@ namespace Tests
                 Assert.True(Shows(player, "Content label=\"首次登录奖励 20000\""));
                 Assert.True(player.Pump(() => { lock (log) return log.Contains("Miretro:7-Days3000|2"); }, 5));
                 Assert.True(player.Find("UI Root/Camera/SevenLoginPanel").activeInHierarchy);
+                player.Pump(null, 0.2);
+                string days = player.Show("UI Root/Camera/SevenLoginPanel");
+                Assert.Equal(Enumerable.Range(1, 7).Select(i => "day" + i + (i < 3 ? "/DoneObject" : i == 3 ? "/highlightObject" : "/normalObject")),
+                    days.Split('\n').Where(l => l.EndsWith("Object")).Select(l => l.Substring(l.IndexOf("day"))));
+                Assert.Contains("day3/award label=\"3000游戏币\"", days);
                 Assert.Equal(23000L, Server(() => me.Money));
                 player.Execute("call Scene_Lobby.SevenLoginHide");
                 Assert.False(player.Find("UI Root/Camera/SevenLoginPanel").activeInHierarchy);

@@ -1,7 +1,7 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
-// (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket buttons of the lobby and
-// the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed, holding its rows),
-// the log-in screen's bottom buttons and the guide's pages.
+// (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket
+// buttons of the lobby and the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby's seven log-in
+// days, the lobby marquee's history (closed, holding its rows), the log-in screen's bottom buttons and the guide's pages.
 using UnityEngine;
 
 public static class SceneContent
@@ -67,6 +67,25 @@ public static class SceneContent
         }
     }
 
+    // The seven days of the log-in award on the lobby's panel, each with its normal, highlighted and done look and its award.
+    // Their Start (the normal look) ran as the lobby loaded, before the lobby closed the panel: here each starts in that
+    // look with its script switched off, so that opening the panel does not run Start over the days the game marks.
+    static readonly int[] SevenDayAwards = { 1000, 2000, 3000, 5000, 8000, 10000, 20000 };
+    static void SevenDays(GameObject panel)
+    {
+        var days = panel.GetComponent<SevenLoginPanelScript>();
+        days.DaysArray = new GameObject[SevenDayAwards.Length];
+        for (int i = 0; i < days.DaysArray.Length; i++)
+        {
+            var day = panel.transform.Find("day" + (i + 1)).gameObject.AddComponent<SevenLoginItemScript>();
+            day.transform.Find("award").gameObject.GetComponent<UILabel>().text = SevenDayAwards[i] + "游戏币";
+            day.highlightObject.SetActive(false);
+            day.DoneObject.SetActive(false);
+            day.enabled = false;
+            days.DaysArray[i] = day.gameObject;
+        }
+    }
+
     // The lobby marquee's history, closed, with the grid of its rows in it.
     static void Marquee(SystemMessage marquee)
     {
@@ -87,6 +106,7 @@ public static class SceneContent
         TableContent.Add(script, root);
         if (script == "Scene_Lobby") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaScript>();
         if (script == "Scene_Lobby") LobbyInfo(root.transform.Find("info"));
+        if (script == "Scene_Lobby") SevenDays(root.GetComponentInChildren<Scene_Lobby>().SevenLoginPanel);
         if (script == "Scene_Lobby") Marquee(root.GetComponentInChildren<Scene_Lobby>().systemMessage.GetComponent<SystemMessage>());
         if (script == "Scene_Table") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaTableScript>();
         if (script == "Scene_Login") LoginButtons(root.transform.Find("Scene_Login/BottonPanel"));
