@@ -75,19 +75,18 @@ namespace Tests
         public void DraggingTheSlidersSetsTheVolumesAndDownToNothingSwitchesThemOff()
         {
             PlayerHost player = SettingsInLobby();
+            player.Execute("set setting(Clone)/musiceSlider 0.6");
+            Assert.Equal(0.6f, PlayerPrefs.GetFloat(ScriptVariable.key_settingMusic, 1f), 3);
             foreach (string v in new[] { "0.5", "0.4", "0.3" })
             {
                 player.Execute("set setting(Clone)/musiceSlider " + v);
-                player.Execute("call SettingPanel.OnChangeMusicValue");
                 player.Execute("set setting(Clone)/effectSlider " + v);
-                player.Execute("call SettingPanel.OnChangeEffectValue");
             }
             Assert.Equal(0.3f, Music().volume, 3);
             Assert.Equal(0.3f, PlayerPrefs.GetFloat(ScriptVariable.key_settingEffect, 1f), 3);
             Assert.True(On(player, "musicControl"));
 
             player.Execute("set setting(Clone)/musiceSlider 0");
-            player.Execute("call SettingPanel.OnChangeMusicValue");
             Assert.Equal(0f, Music().volume);
             Assert.False(On(player, "musicControl"));
             Assert.Equal(0, PlayerPrefs.GetInt(ScriptVariable.key_settingMusicOn, 1));

@@ -1,7 +1,8 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
 // (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket
-// buttons of the lobby and the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby's seven log-in
-// days, the lobby marquee's history (closed, holding its rows), the log-in screen's bottom buttons and the guide's pages.
+// buttons of the lobby and the table, the reel symbol prefab, the settings sliders, the scratch ticket's eight cells,
+// the lobby's seven log-in days, the lobby marquee's history (closed, holding its rows), the log-in screen's bottom
+// buttons and the guide's pages.
 using UnityEngine;
 
 public static class SceneContent
@@ -22,6 +23,12 @@ public static class SceneContent
         EngineLoop.PrefabScripts((GameObject)Resources.Load("MailItem"), typeof(MailItem));
         EngineLoop.PrefabScripts((GameObject)Resources.Load("MailMoreItem"), typeof(MailMoreItem), typeof(PlayerMoreItem));
         EngineLoop.PrefabScripts((GameObject)Resources.Load("prefabs/friend_seek"), typeof(PlayerSearchCellScript));
+
+        // The settings panel's music and effect sliders, wired to the panel, left half way by the panel's maker.
+        var setting = ((GameObject)Resources.Load("prefabs/setting")).AddComponent<SettingPanel>();
+        setting.musiceSlider.value = setting.effectSlider.value = 0.5f;
+        setting.musiceSlider.onChange.Add(new EventDelegate(setting, "OnChangeMusicValue"));
+        setting.effectSlider.onChange.Add(new EventDelegate(setting, "OnChangeEffectValue"));
 
         var ticket = ((GameObject)Resources.Load("prefabs/GuaGuaKa")).AddComponent<Lobby_ScratchTickes>();
         for (int i = 0; i < 8; i++)

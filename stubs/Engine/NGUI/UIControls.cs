@@ -84,6 +84,9 @@ public class UIProgressBar : MonoBehaviour
 			EventDelegate.Execute(onChange);
 		}
 	}
+
+	// As NGUI does, the listeners get the starting value once.
+	void Start() { EventDelegate.Execute(onChange); }
 }
 
 public class UISlider : UIProgressBar

@@ -328,6 +328,8 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (v is Object) return map.TryGetValue(v, out object n) ? n : v;
+            // An NGUI event delegate is copied as Unity serializes it: a target inside the copy becomes the copy's.
+            if (v is EventDelegate d && d.target != null && map.TryGetValue(d.target, out object to)) return new EventDelegate((MonoBehaviour)to, d.methodName);
             if (v is Array a)
             {
                 var copy = (Array)a.Clone();
