@@ -1,7 +1,8 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
-// (also the columns its win lines are drawn on) and its auto/stop buttons, the scratch-ticket buttons of the lobby and
-// the table, the reel symbol prefab, the scratch ticket's eight cells, the lobby marquee's history (closed),
-// the log-in screen's bottom buttons, the guide's pages and the red/black cards.
+// (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket
+// buttons of the lobby and the table, the reel symbol prefab, the settings sliders, the scratch ticket's eight cells,
+// the lobby's seven log-in days, the lobby marquee's history (closed, holding its rows), the log-in screen's bottom
+// buttons, the guide's pages and the red/black cards.
 using UnityEngine;
 
 public static class SceneContent
@@ -22,6 +23,12 @@ public static class SceneContent
         EngineLoop.PrefabScripts((GameObject)Resources.Load("MailItem"), typeof(MailItem));
         EngineLoop.PrefabScripts((GameObject)Resources.Load("MailMoreItem"), typeof(MailMoreItem), typeof(PlayerMoreItem));
         EngineLoop.PrefabScripts((GameObject)Resources.Load("prefabs/friend_seek"), typeof(PlayerSearchCellScript));
+
+        // The settings panel's music and effect sliders, wired to the panel, left half way by the panel's maker.
+        var setting = ((GameObject)Resources.Load("prefabs/setting")).AddComponent<SettingPanel>();
+        setting.musiceSlider.value = setting.effectSlider.value = 0.5f;
+        setting.musiceSlider.onChange.Add(new EventDelegate(setting, "OnChangeMusicValue"));
+        setting.effectSlider.onChange.Add(new EventDelegate(setting, "OnChangeEffectValue"));
 
         var ticket = ((GameObject)Resources.Load("prefabs/GuaGuaKa")).AddComponent<Lobby_ScratchTickes>();
         for (int i = 0; i < 8; i++)
@@ -67,6 +74,32 @@ public static class SceneContent
         }
     }
 
+    // The seven days of the log-in award on the lobby's panel, each with its normal, highlighted and done look and its award.
+    // Their Start (the normal look) ran as the lobby loaded, before the lobby closed the panel: here each starts in that
+    // look with its script switched off, so that opening the panel does not run Start over the days the game marks.
+    static readonly int[] SevenDayAwards = { 1000, 2000, 3000, 5000, 8000, 10000, 20000 };
+    static void SevenDays(GameObject panel)
+    {
+        var days = panel.GetComponent<SevenLoginPanelScript>();
+        days.DaysArray = new GameObject[SevenDayAwards.Length];
+        for (int i = 0; i < days.DaysArray.Length; i++)
+        {
+            var day = panel.transform.Find("day" + (i + 1)).gameObject.AddComponent<SevenLoginItemScript>();
+            day.transform.Find("award").gameObject.GetComponent<UILabel>().text = SevenDayAwards[i] + "游戏币";
+            day.highlightObject.SetActive(false);
+            day.DoneObject.SetActive(false);
+            day.enabled = false;
+            days.DaysArray[i] = day.gameObject;
+        }
+    }
+
+    // The lobby marquee's history, closed, with the grid of its rows in it.
+    static void Marquee(SystemMessage marquee)
+    {
+        marquee.grid.transform.parent = marquee.history.transform;
+        marquee.history.SetActive(false);
+    }
+
     // The guide's pages, the last one offering the lobby or the guided hand.
     static void GuidePages(Scene_Guide guide)
     {
@@ -80,7 +113,8 @@ public static class SceneContent
         TableContent.Add(script, root);
         if (script == "Scene_Lobby") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaScript>();
         if (script == "Scene_Lobby") LobbyInfo(root.transform.Find("info"));
-        if (script == "Scene_Lobby") root.GetComponentInChildren<Scene_Lobby>().systemMessage.GetComponent<SystemMessage>().history.SetActive(false);
+        if (script == "Scene_Lobby") SevenDays(root.GetComponentInChildren<Scene_Lobby>().SevenLoginPanel);
+        if (script == "Scene_Lobby") Marquee(root.GetComponentInChildren<Scene_Lobby>().systemMessage.GetComponent<SystemMessage>());
         if (script == "Scene_Table") root.transform.Find("ScratchButton").gameObject.AddComponent<GuaGuaTableScript>();
         if (script == "Scene_Login") LoginButtons(root.transform.Find("Scene_Login/BottonPanel"));
         if (script == "Scene_Guide") GuidePages(root.GetComponentInChildren<Scene_Guide>());
@@ -98,6 +132,10 @@ public static class SceneContent
         }
         sm.AutoButton = new[] { root.transform.Find("Content/auto/start_auto").gameObject, root.transform.Find("Content/auto/stop_auto").gameObject };
         sm.AutoButton[1].SetActive(false);
+        // The help, the odds panel (its close button closes it) and the win display start closed.
+        foreach (GameObject g in new[] { sm.playReferral, sm.oddsButton, sm.ShowWin, sm.WinEffects }) g.SetActive(false);
+        GameObject odds = sm.oddsButton;
+        odds.transform.Find("close").gameObject.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => odds.SetActive(false)));
         // The red/black cards: their speed (virtual pixels a second), and the new card grows from a point as it is dealt.
         var redBlack = sm.Red_Back.GetComponent<Black_Red_Message>();
         redBlack.speed = 600;
