@@ -199,13 +199,15 @@ namespace Tests
         }
 
         // Signs up for the three-player contest that starts when full, and answers yes when asked to switch to it.
-        PlayerHost AtStartedContest(out StandIn.Player me, out Contest c)
+        PlayerHost AtStartedContest(out StandIn.Player me, out Contest c, Action<StandIn.Player> setUp = null)
         {
-            PlayerHost player = ContestList(out me, out c, "三人快赛");
+            PlayerHost player = ContestList(out me, out c, "三人快赛", setUp);
             SignUp(player);
             Contest cc = c;
             Assert.True(player.Pump(() => Server(() => cc.Status) == 4, 8));
             Assert.True(Says(player, "是否切换到比赛？", 12));
+            player.Pump(null, 1);
+            Assert.Equal(2, player.Show().Split("是否切换到比赛？").Length); // asked once
             player.Execute("click CommonDialogPrefab/ButtonLeft");
             Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_table" && Label(player, Table + "/tableName") == "三人快赛", 10));
             return player;
@@ -229,7 +231,13 @@ namespace Tests
         [Fact]
         public void StartingContestMovesThePlayerToItsTable()
         {
-            PlayerHost player = AtStartedContest(out StandIn.Player me, out Contest c);
+            // An earlier late registration, seated in a running contest that is the list's first card.
+            PlayerHost player = AtStartedContest(out StandIn.Player me, out Contest c, p =>
+            {
+                Contest late = ContestApi.Add(game.Server, new Contest { Name = "先报名赛", Bots = 2, StartAt = DateTime.Now.AddDays(-1), LateRegMinutes = 30 });
+                late.Entries.Add(new ContestEntry { P = p, Nick = p.Nick, Popped = true });
+                ContestApi.Start(game.Server, late);
+            });
             Assert.Equal(me.Nick.Substring(0, 6) + "...", Label(player, Table + "/seats/seat0/playerNameLabel"));
             Assert.Equal(Server(() => c.EntryOf(me).Table.Id), TablePresenter.Instance.TableData.ID);
         }

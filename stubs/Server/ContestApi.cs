@@ -155,18 +155,19 @@ namespace StandIn
             {
                 Player p = server.PlayerOf(ses, b);
                 Contest c = st.ContestById(J.L(b, "CONTEST_ID"));
-                int code = Check(c, p), sub = 0;
+                int code = Check(c, p);
+                ContestEntry e = null;
                 if (code == 0 && c.Password.Length > 0 && J.S(b, "CONTEST_PWD") != c.Password) code = 9;
                 if (code == 0)
                 {
-                    var e = new ContestEntry { P = p, Nick = p.Nick };
+                    e = new ContestEntry { P = p, Nick = p.Nick };
                     if (J.B(b, "USE_TICKET")) { if (CanTicket(c, p)) { e.Paid = 1; p.Tickets -= c.Tickets; } else code = 11; }
                     else if (J.I(b, "CURRENCY_TYPE") == 1) { if (CanDiamonds(c, p)) { e.Paid = 2; p.Diamonds -= c.Diamonds; } else code = 4; }
                     else if (p.Money >= c.Fee) p.Money -= c.Fee;
                     else code = 4;
-                    if (code == 0) sub = Enter(server, c, e);
                 }
-                ses.Send(23, p == null || c == null ? 2 : 1, new JsonObject { ["CONTEST_ID"] = J.L(b, "CONTEST_ID"), ["CONTEST_REG_ERROR"] = code, ["CONTEST_REG_SUB_ERROR"] = sub });
+                ses.Send(23, p == null || c == null ? 2 : 1, new JsonObject { ["CONTEST_ID"] = J.L(b, "CONTEST_ID"), ["CONTEST_REG_ERROR"] = code, ["CONTEST_REG_SUB_ERROR"] = code == 0 && c.Status == 4 ? 1 : 0 });
+                if (code == 0) Enter(server, c, e); // after the reply: the client takes the sign-up before the list changes it brings (74, 48)
             });
 
             // WithdrawContestCommand: before the start only; the fee goes back the way it was paid.
@@ -351,15 +352,14 @@ namespace StandIn
             Enter(s, c, new ContestEntry { BotId = id, Nick = "机器人" + id % 1000 });
         }
 
-        /// <summary>A paid sign-up: a running contest seats at once (1: late sign-up; the client asks for the table itself), a full one starts.</summary>
-        static int Enter(StandInServer s, Contest c, ContestEntry e)
+        /// <summary>A paid sign-up: a running contest seats at once (a late sign-up; the client asks for the table itself), a full one starts.</summary>
+        static void Enter(StandInServer s, Contest c, ContestEntry e)
         {
             c.Entries.Add(e);
             int late = c.Status == 4 ? 1 : 0;
             if (late == 1) { e.Popped = true; SeatEntry(s, c, e); }
             else if (c.Entries.Count >= c.Capacity) { c.Status = 3; Start(s, c); }
             Tell48(s, c);
-            return late;
         }
 
         /// <summary>The contest's time came or it is full: it starts at its tables (or is cancelled with too few players), and its next occurrence is listed.</summary>
