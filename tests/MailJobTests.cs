@@ -184,21 +184,31 @@ namespace Tests
         [Fact]
         public void ContestPrizeIsExchangedForCoinsByItsMailLink()
         {
-            Prize prize = null;
-            PlayerHost player = Lobby(game, out StandIn.Player me, (st, p) => prize = MailApi.SendPrize(st, p, 77, "周末赛", 2, 30000, ("iPad", 0)));
+            // The player wins 三人快赛: he fills it, and the bots have lost their chips before its first hand.
+            PlayerHost player = Lobby(game, out StandIn.Player me, (st, p) =>
+            {
+                var c = st.Contests.Last(x => x.Listed && x.Name == "三人快赛" && x.Status == 2);
+                c.Entries.Add(new ContestEntry { P = p, Nick = p.Nick });
+                ContestApi.Start(game.Server, c);
+                foreach (var s in c.Tables[0].Occupied().Where(x => !x.Human)) s.Balance = 0;
+            });
+            Assert.True(player.Pump(() => Server(() => me.Prizes.Count) == 1, 10), "no prize for the winner");
             long before = Server(() => me.Money);
             string link = ReadNewest(player, "submitAwardUSerInfo");
             player.Execute("call UniWebView.Navigate " + link);
-            Assert.True(Shows(player, "labelObj label=\"iPad\""));
+            Assert.True(Shows(player, "labelObj label=\"快赛奖牌\""));
             player.Execute("call MailAwardInfoPanelScript.OnClickExchangeButton");
             player.Execute("call AwardExchangeMoney.onSubmitButton");
             Assert.True(Shows(player, "Content label=\"兑换成功\""));
-            Assert.Equal(before + 30000, Server(() => me.Money));
-            Assert.True(player.Pump(() => GameContext.Instance.Player.getMoney() == before + 30000, 5), "userinfo.do over https did not refresh the money");
+            Assert.Equal(before + 5000, Server(() => me.Money));
+            Assert.True(player.Pump(() => GameContext.Instance.Player.getMoney() == before + 5000, 5), "userinfo.do over https did not refresh the money");
+            player.Execute("call AwardExchangeMoney.onSubmitButton");
+            Assert.True(Shows(player, "Content label=\"兑换失败\""));
+            Assert.Equal(before + 5000, Server(() => me.Money));
 
             ReadNewest(player, "submitAwardUSerInfo");
             player.Execute("call UniWebView.Navigate " + link);
-            Assert.True(Shows(player, "兑换了30000游戏币！"));
+            Assert.True(Shows(player, "兑换了5000游戏币！"));
         }
 
         [Fact]

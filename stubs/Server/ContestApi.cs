@@ -45,6 +45,8 @@ namespace StandIn
         public long Id;
         public int GameType = 1;
         public string Name, Password = "", Award;
+        /// <summary>The coins the winner's award can be exchanged for (getawardinfo.do's echangeMoney).</summary>
+        public long AwardMoney;
         public long Fee, Diamonds, StartChips = 3000, BaseBlind = 10, RebuyFee, RebuyChip;
         public int Tickets, Capacity = 6, MinPlayers = 2, Bots, PeriodMinutes = 60, LateRegMinutes, BlindMinutes = 2, RebuyLimit, RebuyMinutes;
         /// <summary>ContestStatus: Register 2, RegFull 3, Run 4, Completed 5, Canceled 6.</summary>
@@ -84,11 +86,11 @@ namespace StandIn
         {
             GameState st = server.State;
             DateTime now = DateTime.Now;
-            Add(server, new Contest { Name = "德州每日锦标赛", Fee = 2000, Award = "冠军金杯", Bots = 2, StartAt = now.AddMinutes(30), RebuyFee = 2000, RebuyChip = 3000, RebuyLimit = 2, RebuyMinutes = 20 });
+            Add(server, new Contest { Name = "德州每日锦标赛", Fee = 2000, Award = "冠军金杯", AwardMoney = 20000, Bots = 2, StartAt = now.AddMinutes(30), RebuyFee = 2000, RebuyChip = 3000, RebuyLimit = 2, RebuyMinutes = 20 });
             Add(server, new Contest { Name = "奥马哈锦标赛", GameType = 2, Fee = 5000, Bots = 1, StartAt = now.AddMinutes(45) });
             Add(server, new Contest { Name = "密码邀请赛", Fee = 1000, Password = "8888", Bots = 3, StartAt = now.AddMinutes(20) });
             Add(server, new Contest { Name = "门票赛", Fee = 10000, Tickets = 1, Diamonds = 50, Bots = 2, StartAt = now.AddMinutes(60) });
-            Add(server, new Contest { Name = "三人快赛", Fee = 1000, Capacity = 3, Bots = 2, StartAt = now.AddMinutes(90), PeriodMinutes = 30, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 10 });
+            Add(server, new Contest { Name = "三人快赛", Fee = 1000, Award = "快赛奖牌", AwardMoney = 5000, Capacity = 3, Bots = 2, StartAt = now.AddMinutes(90), PeriodMinutes = 30, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 10 });
             Add(server, new Contest { Name = "延迟报名赛", Fee = 1000, Capacity = 9, Bots = 4, LateRegMinutes = 120, StartAt = now, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 30 }); // starts at the first tick
             st.ContestClock = new Timer(_ =>
             {
@@ -476,7 +478,7 @@ namespace StandIn
             long bonus = c.Bonus(rank);
             e.P.Money += bonus;
             var info = new JsonObject { ["bonus"] = bonus, ["customGems"] = 0, ["points"] = 10 * (c.Entries.Count - rank) };
-            if (rank == 1 && c.Award != null) { info["award"] = new JsonObject { ["name"] = c.Award }; MailApi.SendPrize(s.State, e.P, c.Id, c.Name, rank, 0, (c.Award, 0)); }
+            if (rank == 1 && c.Award != null) { info["award"] = new JsonObject { ["name"] = c.Award }; MailApi.SendPrize(s.State, e.P, c.Id, c.Name, rank, c.AwardMoney, (c.Award, 0)); }
             Tell(e.P, 37, new JsonObject { ["CONTEST_ID"] = c.Id, ["PLAYER_ID"] = e.Id, ["RANK"] = rank, ["CONTEST_NAME"] = c.Name, ["CONTEST_RESULT_INFO"] = info });
         }
 
