@@ -178,7 +178,7 @@ namespace StandIn
                 Player p = server.PlayerOf(ses, b);
                 Contest c = st.ContestById(J.L(b, "CONTEST_ID"));
                 ContestEntry e = c == null ? null : c.EntryOf(p);
-                int code = e == null ? 1 : c.Status != 2 && c.Status != 3 ? 2 : 0;
+                int code = e == null ? 1 : c.Status != 2 ? 2 : 0; // a full one starts within the second
                 if (code == 0)
                 {
                     c.Entries.Remove(e);
@@ -354,13 +354,13 @@ namespace StandIn
             Enter(s, c, new ContestEntry { BotId = id, Nick = "机器人" + id % 1000 });
         }
 
-        /// <summary>A paid sign-up: a running contest seats at once (a late sign-up; the client asks for the table itself), a full one starts.</summary>
+        /// <summary>A paid sign-up: a running contest seats at once (a late sign-up; the client asks for the table itself), a full one starts a second later.</summary>
         static void Enter(StandInServer s, Contest c, ContestEntry e)
         {
             c.Entries.Add(e);
             int late = c.Status == 4 ? 1 : 0;
             if (late == 1) { e.Popped = true; SeatEntry(s, c, e); }
-            else if (c.Entries.Count >= c.Capacity) { c.Status = 3; Start(s, c); }
+            else if (c.Entries.Count >= c.Capacity) { c.Status = 3; c.StartAt = DateTime.Now.AddSeconds(1); } // the clock starts it: well after the sign-up's reply
             Tell48(s, c);
         }
 
