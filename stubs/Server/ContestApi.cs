@@ -45,6 +45,8 @@ namespace StandIn
         public long Id;
         public int GameType = 1;
         public string Name, Password = "", Award;
+        /// <summary>The coins the winner's award can be exchanged for (getawardinfo.do's echangeMoney).</summary>
+        public long AwardMoney;
         public long Fee, Diamonds, StartChips = 3000, BaseBlind = 10, RebuyFee, RebuyChip;
         public int Tickets, Capacity = 6, MinPlayers = 2, Bots, PeriodMinutes = 60, LateRegMinutes, BlindMinutes = 2, RebuyLimit, RebuyMinutes;
         /// <summary>ContestStatus: Register 2, RegFull 3, Run 4, Completed 5, Canceled 6.</summary>
@@ -84,11 +86,11 @@ namespace StandIn
         {
             GameState st = server.State;
             DateTime now = DateTime.Now;
-            Add(server, new Contest { Name = "德州每日锦标赛", Fee = 2000, Award = "冠军金杯", Bots = 2, StartAt = now.AddMinutes(30), RebuyFee = 2000, RebuyChip = 3000, RebuyLimit = 2, RebuyMinutes = 20 });
+            Add(server, new Contest { Name = "德州每日锦标赛", Fee = 2000, Award = "冠军金杯", AwardMoney = 20000, Bots = 2, StartAt = now.AddMinutes(30), RebuyFee = 2000, RebuyChip = 3000, RebuyLimit = 2, RebuyMinutes = 20 });
             Add(server, new Contest { Name = "奥马哈锦标赛", GameType = 2, Fee = 5000, Bots = 1, StartAt = now.AddMinutes(45) });
             Add(server, new Contest { Name = "密码邀请赛", Fee = 1000, Password = "8888", Bots = 3, StartAt = now.AddMinutes(20) });
             Add(server, new Contest { Name = "门票赛", Fee = 10000, Tickets = 1, Diamonds = 50, Bots = 2, StartAt = now.AddMinutes(60) });
-            Add(server, new Contest { Name = "三人快赛", Fee = 1000, Capacity = 3, Bots = 2, StartAt = now.AddMinutes(90), PeriodMinutes = 30, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 10 });
+            Add(server, new Contest { Name = "三人快赛", Fee = 1000, Award = "快赛奖牌", AwardMoney = 5000, Capacity = 3, Bots = 2, StartAt = now.AddMinutes(90), PeriodMinutes = 30, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 10 });
             Add(server, new Contest { Name = "延迟报名赛", Fee = 1000, Capacity = 9, Bots = 4, LateRegMinutes = 120, StartAt = now, RebuyFee = 1000, RebuyChip = 3000, RebuyLimit = 1, RebuyMinutes = 30 }); // starts at the first tick
             st.ContestClock = new Timer(_ =>
             {
@@ -155,18 +157,19 @@ namespace StandIn
             {
                 Player p = server.PlayerOf(ses, b);
                 Contest c = st.ContestById(J.L(b, "CONTEST_ID"));
-                int code = Check(c, p), sub = 0;
+                int code = Check(c, p);
+                ContestEntry e = null;
                 if (code == 0 && c.Password.Length > 0 && J.S(b, "CONTEST_PWD") != c.Password) code = 9;
                 if (code == 0)
                 {
-                    var e = new ContestEntry { P = p, Nick = p.Nick };
+                    e = new ContestEntry { P = p, Nick = p.Nick };
                     if (J.B(b, "USE_TICKET")) { if (CanTicket(c, p)) { e.Paid = 1; p.Tickets -= c.Tickets; } else code = 11; }
                     else if (J.I(b, "CURRENCY_TYPE") == 1) { if (CanDiamonds(c, p)) { e.Paid = 2; p.Diamonds -= c.Diamonds; } else code = 4; }
                     else if (p.Money >= c.Fee) p.Money -= c.Fee;
                     else code = 4;
-                    if (code == 0) sub = Enter(server, c, e);
                 }
-                ses.Send(23, p == null || c == null ? 2 : 1, new JsonObject { ["CONTEST_ID"] = J.L(b, "CONTEST_ID"), ["CONTEST_REG_ERROR"] = code, ["CONTEST_REG_SUB_ERROR"] = sub });
+                ses.Send(23, p == null || c == null ? 2 : 1, new JsonObject { ["CONTEST_ID"] = J.L(b, "CONTEST_ID"), ["CONTEST_REG_ERROR"] = code, ["CONTEST_REG_SUB_ERROR"] = code == 0 && c.Status == 4 ? 1 : 0 });
+                if (code == 0) Enter(server, c, e); // after the reply: the client takes the sign-up before the list changes it brings (74, 48)
             });
 
             // WithdrawContestCommand: before the start only; the fee goes back the way it was paid.
@@ -175,7 +178,7 @@ namespace StandIn
                 Player p = server.PlayerOf(ses, b);
                 Contest c = st.ContestById(J.L(b, "CONTEST_ID"));
                 ContestEntry e = c == null ? null : c.EntryOf(p);
-                int code = e == null ? 1 : c.Status != 2 && c.Status != 3 ? 2 : 0;
+                int code = e == null ? 1 : c.Status != 2 ? 2 : 0; // a full one starts within the second
                 if (code == 0)
                 {
                     c.Entries.Remove(e);
@@ -351,15 +354,14 @@ namespace StandIn
             Enter(s, c, new ContestEntry { BotId = id, Nick = "机器人" + id % 1000 });
         }
 
-        /// <summary>A paid sign-up: a running contest seats at once (1: late sign-up; the client asks for the table itself), a full one starts.</summary>
-        static int Enter(StandInServer s, Contest c, ContestEntry e)
+        /// <summary>A paid sign-up: a running contest seats at once (a late sign-up; the client asks for the table itself), a full one starts a second later.</summary>
+        static void Enter(StandInServer s, Contest c, ContestEntry e)
         {
             c.Entries.Add(e);
             int late = c.Status == 4 ? 1 : 0;
             if (late == 1) { e.Popped = true; SeatEntry(s, c, e); }
-            else if (c.Entries.Count >= c.Capacity) { c.Status = 3; Start(s, c); }
+            else if (c.Entries.Count >= c.Capacity) { c.Status = 3; c.StartAt = DateTime.Now.AddSeconds(1); } // the clock starts it: well after the sign-up's reply
             Tell48(s, c);
-            return late;
         }
 
         /// <summary>The contest's time came or it is full: it starts at its tables (or is cancelled with too few players), and its next occurrence is listed.</summary>
@@ -476,7 +478,7 @@ namespace StandIn
             long bonus = c.Bonus(rank);
             e.P.Money += bonus;
             var info = new JsonObject { ["bonus"] = bonus, ["customGems"] = 0, ["points"] = 10 * (c.Entries.Count - rank) };
-            if (rank == 1 && c.Award != null) { info["award"] = new JsonObject { ["name"] = c.Award }; MailApi.SendPrize(s.State, e.P, c.Id, c.Name, rank, 0, (c.Award, 0)); }
+            if (rank == 1 && c.Award != null) { info["award"] = new JsonObject { ["name"] = c.Award }; MailApi.SendPrize(s.State, e.P, c.Id, c.Name, rank, c.AwardMoney, (c.Award, 0)); }
             Tell(e.P, 37, new JsonObject { ["CONTEST_ID"] = c.Id, ["PLAYER_ID"] = e.Id, ["RANK"] = rank, ["CONTEST_NAME"] = c.Name, ["CONTEST_RESULT_INFO"] = info });
         }
 
