@@ -110,8 +110,8 @@ namespace Tests
             Assert.Equal(winners[0].Balance.ToString(), Label(player, T + "/tableAction/winAmount"));
         }
 
-        // On the flop an auto-call is sent at the turn; on the turn it is dropped, as the call amount changed meanwhile.
-        // The test plays the opponents.
+        // On the flop an auto-call is sent at the turn. After a checked turn, an auto check on the river checks by itself, and
+        // an auto-call there is dropped, as the call amount changed meanwhile. The test plays the opponents.
         [Fact]
         public void AnAutoCallIsSentWhenTheTurnComesUnlessTheAmountChanged()
         {
@@ -133,10 +133,24 @@ namespace Tests
             Assert.False(Active(player, Actions + "/fold/foldButton"));
 
             Opponent(player, t, 3, 200);
+            Opponent(player, t, 2);
+            Opponent(player, t, 2);
+            MyTurn(player);
+            player.Execute("call Scene_Table.onCheckClicked");
+            Opponent(player, t, 2);
+            const string AutoCheck = T + "/tableAction/autoActions/autoCheckButton";
+            Assert.True(player.Pump(() => Active(player, AutoCheck), 3));
+            player.Execute("click " + AutoCheck);
+            Opponent(player, t, 2);
+            Opponent(player, t, 2);
+            Assert.True(player.Pump(() => Server(() => t.SeatOf(me).LastAction) == 2, 1.5));
+            Assert.False(Active(player, Actions + "/fold/foldButton"));
+
             Opponent(player, t, 4, 300);
             Assert.True(player.Pump(() => Active(player, Auto) && Label(player, Auto + "/auto_call_lable") == "300", 3));
             player.Execute("click " + Auto);
             Opponent(player, t, 5, 900);
+            Opponent(player, t, 3, 900);
             MyTurn(player);
             Assert.Equal("900", Label(player, T + "/tableAction/callLabel"));
             Assert.Equal(0, Server(() => t.SeatOf(me).Bet));

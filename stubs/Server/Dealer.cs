@@ -332,14 +332,13 @@ namespace StandIn
             return true;
         }
 
-        /// <summary>Ends a betting round: bets go to the pot, and the client is told the pots (21).</summary>
+        /// <summary>Ends a betting round: bets go to the pot, and the client is told the pots (21), unchanged when nobody bet.</summary>
         void Collect()
         {
             long bets = Occupied().Concat(departed).Sum(x => x.Bet);
             foreach (Seat s in Occupied().Concat(departed)) { s.Bet = 0; s.Acted = false; if (s.LastAction != 1 && s.LastAction != 6) s.LastAction = 0; }
             CurrentBet = 0;
             MinRaise = A.BB;
-            if (bets == 0 && Hand != "Preflop") return;
             Pot += bets;
             var pots = Pots();
             ToAll(21, new JsonObject
