@@ -139,6 +139,19 @@ namespace Tests
             Assert.Equal(lines > 0, player.Find("UI Root/Content/reels").GetComponentsInChildren<Slot_Cube>().Any(c => c.slotEffetcs.activeInHierarchy));
         }
 
+        // The balance kept after a spin is the server's after its free spins too; the next spin shows it less the stake.
+        [Fact]
+        public void FreeSpinWinsAreInTheBalance()
+        {
+            PlayerHost player = Enter(out StandIn.Player account);
+            lock (game.Server.State.Sync) game.Server.State.SlotRng = new System.Random(13); // three bonus symbols, two free spins that win
+            Assert.Equal(3, Spin(player, account).Count);
+            long money;
+            lock (game.Server.State.Sync) money = account.Money;
+            player.Execute("call Slot_Machine.doRoll");
+            Assert.Equal(Util.numberToString(money - 50), Label(player, "UI Root/Camera/ULBalance"));
+        }
+
         [Fact]
         public void StakeAboveTheBalanceShowsTheHint()
         {

@@ -95,6 +95,7 @@ namespace StandIn
                 var history = new JsonArray();
                 int bonus = Spin(st, p, bet, 1, history);
                 for (int i = 0, free = bonus >= 4 ? 3 : bonus == 3 ? 2 : 0; i < free; i++) Spin(st, p, bet, 2, history);
+                foreach (JsonNode item in history) item["BALANCE"] = p.Money;
                 p.SlotLast = history;
                 s.Send(20011, 1, new JsonObject { ["SLOT_HISTORY"] = history.DeepClone() });
             });
