@@ -40,7 +40,7 @@ namespace Tests
         }
 
         readonly double pace;
-        public void Dispose() { game.Server.DealerPace = pace; }
+        public void Dispose() { game.Server.DealerPace = pace; game.Server.Tables.BotsPerTable = 3; }
 
         T Server<T>(Func<T> f) { lock (game.Server.State.Sync) return f(); }
 
@@ -136,6 +136,23 @@ namespace Tests
             Assert.Equal("德州新手场 5/10", t.A.Name);
             Assert.Equal(20000, Server(() => me.Money + t.SeatOf(me).Balance));
             Assert.InRange(Server(() => t.SeatOf(me).Balance), t.A.MinMoney, t.A.MaxMoney);
+        }
+
+        // With the all-in switch on, a card seats the player at an all-in table of its arena. Two opponents, so he is the
+        // big blind of the first hand: while they act, his auto actions offer all-in, sent when his turn comes.
+        [Fact]
+        public void AnAllInCardSeatsThePlayerAtAnAllInTable()
+        {
+            PlayerHost player = ArenaList(out StandIn.Player me);
+            player.Execute("call Scene_ArenaList.OnAllInButton");
+            game.Server.DealerPace = 0.2;
+            game.Server.Tables.BotsPerTable = 2;
+            player.Execute("click " + Card);
+            const string Auto = Table + "/tableAction/autoActions/autoAllinButton";
+            Assert.True(player.Pump(() => player.Find(Auto)?.activeInHierarchy == true, 5));
+            Assert.True(TableOf(me).A.AllIn);
+            player.Execute("click " + Auto);
+            Assert.True(player.Pump(() => Server(() => TableOf(me).SeatOf(me).AllIn), 5));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace StandIn
             {
                 int type = J.I(b, "GAME_TYPE", 1);
                 var levels = new JsonArray();
-                foreach (var g in st.Arenas.Where(x => x.GameType == type).GroupBy(x => x.Level).OrderBy(g => g.Key))
+                foreach (var g in st.Arenas.Where(x => x.GameType == type && !x.AllIn).GroupBy(x => x.Level).OrderBy(g => g.Key))
                     levels.Add(new JsonObject { ["GAME_LEVEL"] = g.Key, ["ARENAE_LIST"] = J.Arr(g, a => a.ToJson(server)) });
                 s.Send(303, 1, new JsonObject { ["GAME_TYPE"] = type, ["GAME_TABLES"] = levels });
             });

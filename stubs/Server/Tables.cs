@@ -34,6 +34,9 @@ namespace StandIn
                         Id = id++, GameType = type, Level = lv + 1, Name = (type == 2 ? "奥马哈" : "德州") + names[lv] + " " + bb[lv] / 2 + "/" + bb[lv],
                         SB = bb[lv] / 2, BB = bb[lv], MinMoney = bb[lv] * 20, MaxMoney = bb[lv] * 200,
                     });
+            // Each arena's all-in tables: the same arena number, joined with IS_ALLIN.
+            foreach (Arena a in st.Arenas.ToList())
+                st.Arenas.Add(new Arena { Id = a.Id, GameType = a.GameType, Level = a.Level, Name = a.Name, SB = a.SB, BB = a.BB, MinMoney = a.MinMoney, MaxMoney = a.MaxMoney, AllIn = true });
         }
     }
 
@@ -93,11 +96,11 @@ namespace StandIn
                 ses.Send(90, 1, body);
             });
 
-            // JoinArenaCommand: a seat at a table of the chosen arena.
+            // JoinArenaCommand: a seat at a table of the chosen arena (at one of its all-in tables when IS_ALLIN).
             s.On(304, (ses, b) =>
             {
                 Player p = s.PlayerOf(ses, b);
-                Arena a = st.Arenas.FirstOrDefault(x => x.Id == J.L(b, "GAME_ARENA_ID"));
+                Arena a = st.Arenas.FirstOrDefault(x => x.Id == J.L(b, "GAME_ARENA_ID") && x.AllIn == J.B(b, "IS_ALLIN"));
                 Table t = p == null || a == null ? null : SeatAt(p, a);
                 if (t == null)
                 {
