@@ -358,8 +358,7 @@ namespace StandIn
         static void Enter(StandInServer s, Contest c, ContestEntry e)
         {
             c.Entries.Add(e);
-            int late = c.Status == 4 ? 1 : 0;
-            if (late == 1) { e.Popped = true; SeatEntry(s, c, e); }
+            if (c.Status == 4) { e.Popped = true; SeatEntry(s, c, e); }
             else if (c.Entries.Count >= c.Capacity) { c.Status = 3; c.StartAt = DateTime.Now.AddSeconds(1); } // the clock starts it: well after the sign-up's reply
             Tell48(s, c);
         }
