@@ -57,7 +57,7 @@ namespace Tests
             });
             OpenFriends(player);
             Assert.True(MailJobTests.Shows(player, "friendCell(Clone)/PlayerNameLabel label=\"好友甲" + me.Id + "\""));
-            Assert.Equal(1, Count(player.Show(Friends + "/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]"));
+            Assert.Equal(1, Count(player.Show(Friends + "/FriendsScrollView/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]"));
 
             player.Execute("call MyFriendsPanel.queryFriends");
             Assert.True(MailJobTests.Shows(player, "MyFriends/WinLostLabel label=\"1赢3输\""));
@@ -128,11 +128,11 @@ namespace Tests
                 BeFriends(p, b = NewPlayer(st, "删乙" + p.Id));
             });
             OpenFriends(player);
-            Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 2, 5));
+            Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsScrollView/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 2, 5));
             player.Execute("call \"FriendsGrid/friendCell(Clone)[2]\" MyFriendCellScript.OnDeleteFriendButton");
             player.Execute("call PropertySendDoneWindow.OnDeleteFriendButton");
             Assert.True(MailJobTests.Shows(player, "Content label=\"删除好友成功\""));
-            Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 1, 5));
+            Assert.True(player.Pump(() => Count(player.Show(Friends + "/FriendsScrollView/FriendsGrid"), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 1, 5));
             Assert.Equal(a.Id, Server(() => me.Friends.Single()));
 
             // The friends panel deletes its centred friend; one who has left the list meanwhile gives the failure.
@@ -141,6 +141,26 @@ namespace Tests
             lock (game.Server.State.Sync) { me.Friends.Clear(); a.Friends.Clear(); b.Friends.Clear(); }
             player.Execute("call MyFriendsPanel.OnDeleteFriendButton");
             Assert.True(MailJobTests.Shows(player, "Content label=\"删除好友失败\""));
+        }
+
+        // A delete after which no friend is left (the other one left the list meanwhile) hides the list with its rows.
+        [Fact]
+        public void DeletingTheLastFriendLeavesNoRowAndShowsTheNoFriendLook()
+        {
+            StandIn.Player a = null, b = null;
+            PlayerHost player = MailJobTests.Lobby(game, out StandIn.Player me, (st, p) =>
+            {
+                BeFriends(p, a = NewPlayer(st, "末甲" + p.Id));
+                BeFriends(p, b = NewPlayer(st, "末乙" + p.Id));
+            });
+            OpenFriends(player);
+            Assert.True(player.Pump(() => Count(player.Show(Friends), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 2, 5));
+            lock (game.Server.State.Sync) { me.Friends.Remove(a.Id); a.Friends.Remove(me.Id); }
+            player.Execute("call \"FriendsGrid/friendCell(Clone)[2]\" MyFriendCellScript.OnDeleteFriendButton");
+            player.Execute("call PropertySendDoneWindow.OnDeleteFriendButton");
+            Assert.True(MailJobTests.Shows(player, "MyFriends/NoFriendObject"));
+            Assert.Empty(Server(() => me.Friends));
+            Assert.DoesNotContain("friendCell", player.Show(Friends));
         }
     }
 }

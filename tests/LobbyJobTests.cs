@@ -166,9 +166,9 @@ namespace Tests
             PlayerHost player = Lobby(out StandIn.Player me);
             string first = "今晚八点锦标赛 " + Guid.NewGuid().ToString("N").Substring(0, 6), second = "服务器将于明早维护";
             LobbyApi.Announce(game.Server, first);
-            Assert.True(Shows(player, "systemMessage/msgLabel label=\"[系统公告]  " + first + "\""));
+            Assert.True(Shows(player, "systemMessage/current/msgLabel label=\"[系统公告]  " + first + "\""));
             LobbyApi.Announce(game.Server, second);
-            Assert.True(Shows(player, "systemMessage/msgLabel label=\"[系统公告]  " + second + "\""));
+            Assert.True(Shows(player, "systemMessage/current/msgLabel label=\"[系统公告]  " + second + "\""));
             player.Execute("call SystemMessage.onCurrentClicked");
             Assert.True(player.Find("UI Root/Camera/systemMessage/history").activeInHierarchy);
             string history = player.Show("UI Root/Camera/systemMessage/history/grid");
@@ -176,6 +176,7 @@ namespace Tests
             player.Execute("call SystemMessage.onHideClicked");
             Assert.False(player.Find("UI Root/Camera/systemMessage/history").activeInHierarchy);
             Assert.DoesNotContain(first, player.Execute("show"));
+            Assert.DoesNotContain(second, player.Execute("show"));
 
             Server(() => { LobbyApi.Push(me, 37, new JsonObject { ["prize"] = 500, ["count"] = 10 }); return 0; });
             Assert.True(Shows(player, "Content label=\"恭喜完成10手获得了第500金币\""));

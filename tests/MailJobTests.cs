@@ -198,6 +198,7 @@ namespace Tests
             player.Execute("call UniWebView.Navigate " + link);
             Assert.True(Shows(player, "labelObj label=\"快赛奖牌\""));
             player.Execute("call MailAwardInfoPanelScript.OnClickExchangeButton");
+            Assert.True(Shows(player, "MoneyLabel/Label label=\"5,000\""));
             player.Execute("call AwardExchangeMoney.onSubmitButton");
             Assert.True(Shows(player, "Content label=\"兑换成功\""));
             Assert.Equal(before + 5000, Server(() => me.Money));

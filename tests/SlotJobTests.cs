@@ -158,6 +158,33 @@ namespace Tests
             Assert.Equal(Util.numberToString(money - 50), Label(player, "UI Root/Camera/ULBalance"));
         }
 
+        // Five bonus symbols give five free spins that play as a chain by themselves; the chain's total is shown and is the
+        // double-up's stake.
+        [Fact]
+        public void LongFreeSpinChainPlaysByItselfAndItsTotalCanBeDoubledUp()
+        {
+            PlayerHost player = Enter(out StandIn.Player account);
+            Slot_Machine sm = Machine(player);
+            lock (game.Server.State.Sync) game.Server.State.SlotRng = new System.Random(45); // five bonus symbols; the chain wins 350
+            JsonArray before = Last(account);
+            player.Execute("call Slot_Machine.doRoll");
+            Assert.True(player.Pump(() => Last(account) != before, 5));
+            JsonArray spun = Last(account);
+            Assert.Equal(6, spun.Count);
+            string total = Util.numberToString(spun.Sum(r => (long)r["WIN_AMOUNT"]));
+            Assert.True(player.Pump(() => Active(player, "UI Root/Camera/ShowWin"), 60), "the chain did not play through");
+            Assert.Equal((long)spun[5]["ID"], sm.slotResult.ID);
+            Assert.Equal(total, Label(player, "ShowWin/ShowWinLabel"));
+            Assert.Equal(total, Label(player, "UI Root/Camera/ULWinAmount"));
+            player.Execute("call Slot_Machine.OnRedBackClick");
+            Assert.Equal(total, Label(player, "UI Root/Camera/Red_Back/WinNum"));
+            long money = account.Money;
+            player.Pump(null, 0.2);
+            player.Execute("call Black_Red_Message.OnRedButton");
+            Assert.True(player.Pump(() => Active(player, "Red_Back/win") || Active(player, "Red_Back/lose"), 10));
+            Assert.Equal(money + (Active(player, "Red_Back/win") ? 350 : -350), account.Money);
+        }
+
         [Fact]
         public void StakeAboveTheBalanceShowsTheHint()
         {

@@ -24,6 +24,7 @@ public class PlayerHost
         { "baseRoot", "UI Root" }, { "Scene_Lobby.mailPanel", "UI Root/MailBoxPanel" }, { "Scene_Lobby.UserinfoGameObject", "UI Root/info" },
         { "UserInfomationPanel.MyFriendPanel", "UI Root/info/MyFriends" }, { "Scene_Lobby.PortraitSelectPanel", "UI Root/PortraitSelectPanel" },
         { "PortaitPanelSelect.GridTransform", "UI Root/PortraitSelectPanel/Scroll View/Grid" }, { "MyFriendsPanel.FriendsGrid", "UI Root/info/MyFriends/Scroll View/Grid" },
+        { "MyFriendsPanelTable.FriendsGrid", "UI Root/info/MyFriends/FriendsScrollView/FriendsGrid" },
     };
     public const double FrameSeconds = 1.0 / 30;
     public readonly Assembly Game = Assembly.Load("Assembly-CSharp");
@@ -119,7 +120,7 @@ public class PlayerHost
         {
             switch (a[0])
             {
-                case "show": return Show(rest.Length > 0 ? rest : null);
+                case "show": return Show(rest.Length > 0 ? Unquote(rest) : null);
                 case "set":
                     if (a.Count < 2) return "usage: set PATH TEXT\n";
                     return Set(a[1], a.Count > 2 ? string.Join(" ", a.Skip(2)) : "");

@@ -1,8 +1,9 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
-// (also the columns its win lines are drawn on), its auto/stop buttons and its panels (closed), the scratch-ticket
-// buttons of the lobby and the table, the reel symbol prefab, the settings sliders, the scratch ticket's eight cells,
-// the lobby's seven log-in days, the lobby marquee's history (closed, holding its rows), the log-in screen's bottom
-// buttons, the guide's pages and the red/black cards.
+// (also the columns its win lines are drawn on), its auto/stop buttons, its panels (closed) and the yellow start button
+// of a long free-spin chain with that button's clip, the scratch-ticket buttons of the lobby and the table, the reel
+// symbol prefab, the settings sliders, the scratch ticket's eight cells, the lobby's seven log-in days, the lobby
+// marquee's history (closed, holding its rows) and message, the log-in screen's bottom buttons, the guide's pages and
+// the red/black cards.
 using UnityEngine;
 
 public static class SceneContent
@@ -93,10 +94,11 @@ public static class SceneContent
         }
     }
 
-    // The lobby marquee's history, closed, with the grid of its rows in it.
+    // The lobby marquee's history, closed, with the grid of its rows in it, and the message's label in the message.
     static void Marquee(SystemMessage marquee)
     {
         marquee.grid.transform.parent = marquee.history.transform;
+        marquee.msgLabel.transform.parent = marquee.current.transform;
         marquee.history.SetActive(false);
     }
 
@@ -134,6 +136,15 @@ public static class SceneContent
         sm.AutoButton[1].SetActive(false);
         // The help, the odds panel (its close button closes it) and the win display start closed.
         foreach (GameObject g in new[] { sm.playReferral, sm.oddsButton, sm.ShowWin, sm.WinEffects }) g.SetActive(false);
+        sm.ShowWinLabel.transform.parent = sm.ShowWin.transform;
+        // A long free-spin chain's yellow start button (its spins left on its second sprite): its clip's end starts the chain.
+        var effects = sm.slotScale.gameObject.GetComponent<Slot_Effects>();
+        Transform yellow = root.transform.Find("Content/start/start_button_yellow");
+        yellow.gameObject.AddComponent<UISprite>();
+        yellow.Find("left").gameObject.AddComponent<UISprite>();
+        yellow.gameObject.SetActive(false);
+        yellow.gameObject.AddComponent<ClipEnd>().Play(1f, effects.starAutoRoll);
+        effects.tex_yellow = new[] { yellow };
         GameObject odds = sm.oddsButton;
         odds.transform.Find("close").gameObject.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => odds.SetActive(false)));
         // The red/black cards: their speed (virtual pixels a second), and the new card grows from a point as it is dealt.
@@ -141,4 +152,16 @@ public static class SceneContent
         redBlack.speed = 600;
         redBlack.poker.GetComponent<UISprite>().width = redBlack.poker.GetComponent<UISprite>().height = 2;
     }
+}
+
+// An animation clip of the scene, on its object: each time the object is shown, the clip plays for its length and its
+// end event calls the script's method it was set up with.
+public class ClipEnd : MonoBehaviour
+{
+    float length, played;
+    System.Action atEnd;
+
+    public void Play(float length, System.Action atEnd) { this.length = length; this.atEnd = atEnd; }
+    void OnEnable() { played = 0; }
+    void Update() { if (played < length && (played += Time.deltaTime) >= length) atEnd(); }
 }

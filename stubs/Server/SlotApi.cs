@@ -78,7 +78,7 @@ namespace StandIn
                 s.Send(20001, 1, new JsonObject { ["GAME_ARENA_ID"] = m.ArenaId, ["MIN_BET"] = m.MinBet, ["MAX_BET"] = m.MaxBet, ["BALANCE"] = p.Money });
             });
 
-            // SlotRollCommand: a paid spin, then the free spins its bonus symbols give.
+            // SlotRollCommand: a paid spin, then the free spins its bonus symbols give (three: 2, four: 3, five or more: 5).
             server.On(20011, (s, b) =>
             {
                 Player p = server.PlayerOf(s, b);
@@ -94,7 +94,7 @@ namespace StandIn
                 p.SlotRounds = 0;
                 var history = new JsonArray();
                 int bonus = Spin(st, p, bet, 1, history);
-                for (int i = 0, free = bonus >= 4 ? 3 : bonus == 3 ? 2 : 0; i < free; i++) Spin(st, p, bet, 2, history);
+                for (int i = 0, free = bonus >= 5 ? 5 : bonus == 4 ? 3 : bonus == 3 ? 2 : 0; i < free; i++) Spin(st, p, bet, 2, history);
                 foreach (JsonNode item in history) item["BALANCE"] = p.Money;
                 p.SlotLast = history;
                 s.Send(20011, 1, new JsonObject { ["SLOT_HISTORY"] = history.DeepClone() });

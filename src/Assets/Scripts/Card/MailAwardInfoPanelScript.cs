@@ -131,6 +131,7 @@ public class MailAwardInfoPanelScript : MonoBehaviour {
         AwardExchangeMoney exchangePanel = AwardExchangeMoney.CreateAwardExchangeMoneyPanel(this.transform);
         exchangePanel.setContextIdAndRank(context_id,rank_id);
         exchangePanel.setBaseRoot(baseRoot);
+        exchangePanel.setAward(exchangeMoney);
 	
     }
 
