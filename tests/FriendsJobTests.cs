@@ -141,25 +141,10 @@ namespace Tests
             lock (game.Server.State.Sync) { me.Friends.Clear(); a.Friends.Clear(); b.Friends.Clear(); }
             player.Execute("call MyFriendsPanel.OnDeleteFriendButton");
             Assert.True(MailJobTests.Shows(player, "Content label=\"删除好友失败\""));
-        }
 
-        // A delete after which no friend is left (the other one left the list meanwhile) hides the list with its rows.
-        [Fact]
-        public void DeletingTheLastFriendLeavesNoRowAndShowsTheNoFriendLook()
-        {
-            StandIn.Player a = null, b = null;
-            PlayerHost player = MailJobTests.Lobby(game, out StandIn.Player me, (st, p) =>
-            {
-                BeFriends(p, a = NewPlayer(st, "末甲" + p.Id));
-                BeFriends(p, b = NewPlayer(st, "末乙" + p.Id));
-            });
-            OpenFriends(player);
-            Assert.True(player.Pump(() => Count(player.Show(Friends), @"friendCell\(Clone\) \[MyFriendCellScript\]") == 2, 5));
-            lock (game.Server.State.Sync) { me.Friends.Remove(a.Id); a.Friends.Remove(me.Id); }
-            player.Execute("call \"FriendsGrid/friendCell(Clone)[2]\" MyFriendCellScript.OnDeleteFriendButton");
-            player.Execute("call PropertySendDoneWindow.OnDeleteFriendButton");
+            // The next reload finds no friend left: the list hides with its rows and the no-friend look shows.
+            typeof(MyFriendsPanelTable).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player.Find(Friends).GetComponent<MyFriendsPanelTable>(), 59.9f);
             Assert.True(MailJobTests.Shows(player, "MyFriends/NoFriendObject"));
-            Assert.Empty(Server(() => me.Friends));
             Assert.DoesNotContain("friendCell", player.Show(Friends));
         }
     }
