@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using LanraVio;
 using MTexasPokerFrame;
 using MTexasPokerUI;
@@ -117,6 +118,28 @@ namespace Tests
             Assert.Equal(game.Server.State.FindAccount(name).Player.Id, GameContext.Instance.Player.getID());
             Assert.Equal(name, PlayerPrefs.GetString(ScriptVariable.key_playername));
             Assert.Equal("secret1", PlayerPrefs.GetString(ScriptVariable.key_playerpwd));
+        }
+
+        [Fact]
+        public void LogInWritesNoPasswordToTheLog()
+        {
+            string pwd = "pw" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = NewAccount(pwd);
+            var log = new List<string>();
+            Action<string> keep = l => { lock (log) log.Add(l); };
+            EngineLoop.Logged += keep;
+            try
+            {
+                PlayerHost player = AtLogin();
+                PlayerPrefs.SetInt("key_first_CG", 1);
+                LogIn(player, name, pwd);
+                Assert.True(player.Pump(() => In("scene_lobby"), 15));
+            }
+            finally
+            {
+                EngineLoop.Logged -= keep;
+            }
+            lock (log) Assert.DoesNotContain(log, l => l.Contains(pwd));
         }
 
         [Theory]

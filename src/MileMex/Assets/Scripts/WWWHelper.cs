@@ -22,7 +22,7 @@ namespace MTexasPokerFrame
                 foreach (string key in data.AllKeys)
                 {
                     form.AddField(key, data[key]);
-                    params_str += (key + "=" + data[key] + "&");
+                    params_str += (key + "&");
                 }
             }
             Debug.Log("WWWHelper >> " + url + "=>" + params_str);
