@@ -45,6 +45,14 @@ namespace Tests
 
         static bool In(string scene) { return EngineLoop.LevelName == scene; }
 
+        // Runs test while the stand-in answers path with answer; the account routes are put back after it.
+        void Answer(string path, Func<StandIn.HttpRequest, StandIn.HttpResponse> answer, Action test)
+        {
+            game.Server.Http.Route(path, answer);
+            try { test(); }
+            finally { StandIn.AccountApi.Register(game.Server); }
+        }
+
         void Register(PlayerHost player, string name, string pwd, string repeat)
         {
             player.Execute("call Scene_Login.OnClickRegesterButton");
@@ -140,6 +148,23 @@ namespace Tests
                 EngineLoop.Logged -= keep;
             }
             lock (log) Assert.DoesNotContain(log, l => l.Contains(pwd));
+        }
+
+        [Fact]
+        public void RegisterAndLogInSendTheirPasswordsOverTls()
+        {
+            var tls = new List<string>();
+            Func<StandIn.HttpRequest, StandIn.HttpResponse> seen = r => { lock (tls) tls.Add(r.Path + " " + r.Tls); return StandIn.AccountApi.Fail("暂停服务"); };
+            Answer("/app/register.do", seen, () => Answer("/app/login.do", seen, () =>
+            {
+                PlayerHost player = AtLogin();
+                Register(player, NewName(), "secret1", "secret1");
+                Assert.True(player.Pump(() => Dialog(player) == "暂停服务", 10));
+                player.Execute("click Scene_Login/CommonDialogPrefab/ButtonMiddle");
+                LogIn(player, NewName(), "secret1");
+                Assert.True(player.Pump(() => { lock (tls) return tls.Count == 2; }, 10));
+            }));
+            Assert.Equal(new[] { "/app/register.do True", "/app/login.do True" }, tls);
         }
 
         [Theory]

@@ -71,7 +71,7 @@ namespace MTexasPokerFrame
             data.Add(HttpHelper.Key_username, userName);
             data.Add(HttpHelper.Key_usernick, nickName);
             data.Add(HttpHelper.Key_password, pwd);
-            return POST( "http://api.example/json/register.do" , data,callback);
+            return POST( "https://api.example/json/register.do" , data,callback);
         }
 
         public static IEnumerator GetUserInfo(ulong userId, System.Action<string, string> callback)
@@ -571,7 +571,7 @@ namespace MTexasPokerFrame
 			HttpHelper.SetCommonNameValue(out data);
 			data.Add(HttpHelper.Key_username, username);
 			data.Add(HttpHelper.Key_password, password);
-			return POST( "http://api.example"  + "/app/register.do" , data,(error, response) => {
+			return POST( "https://api.example"  + "/app/register.do" , data,(error, response) => {
                 if (error != null)
                 {
 						Debug.Log("WWWHelper.RegisterMTAccount  >> error:" + error);
@@ -606,7 +606,7 @@ namespace MTexasPokerFrame
 			data.Add("deviceid", macStr);
 			data.Add("appversion", iAPToiOS.ApplicationVersion);
 			data.Add("deviceostype", Config.DevicesName);
-			return POST( "http://api.example"  + "/app/quicklogin.do" , data, responseCallback);
+			return POST( "https://api.example"  + "/app/quicklogin.do" , data, responseCallback);
 		}
 
 		public static IEnumerator LoginMTAccount(string username, string password, System.Action<string, string> responseCallback)
@@ -626,7 +626,7 @@ namespace MTexasPokerFrame
 			data.Add("appversion", iAPToiOS.ApplicationVersion);
 
 			data.Add("deviceostype", Config.DevicesName);
-			return POST( "http://api.example"  + "/app/login.do" , data, responseCallback);
+			return POST( "https://api.example"  + "/app/login.do" , data, responseCallback);
 		}
 
 		public static IEnumerator BindMTAccount(string username, string password, System.Action<string, string> responseCallback)
@@ -638,7 +638,7 @@ namespace MTexasPokerFrame
 			data.Add("gameid", "128");
 			string macStr = "aabbccddeeff";
 			data.Add("clientmac", macStr);
-			return POST( "http://api.example"  + "/app/editusername.do" , data, responseCallback);
+			return POST( "https://api.example"  + "/app/editusername.do" , data, responseCallback);
 		}
 		
 		public static IEnumerator ChangeMTPassword(string oldPwd, string newPwd, System.Action<string, string> callback)
@@ -647,7 +647,7 @@ namespace MTexasPokerFrame
 			HttpHelper.SetCommonNameValue(out data);
 			data.Add(HttpHelper.Key_password, oldPwd);
 			data.Add(HttpHelper.Key_password_new, newPwd);
-			return POST("http://api.example" + "/app/changepwd.do", data, callback);
+			return POST("https://api.example" + "/app/changepwd.do", data, callback);
 
 		}
 
