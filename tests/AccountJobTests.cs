@@ -167,6 +167,19 @@ namespace Tests
             Assert.Equal(new[] { "/app/register.do True", "/app/login.do True" }, tls);
         }
 
+        [Fact]
+        public void RegisterAnsweredWithABrokenReplyShowsAFailure()
+        {
+            PlayerHost player = AtLogin();
+            Answer("/app/register.do", r => StandIn.HttpResponse.Text("<html>busy</html>", "text/html"), () =>
+            {
+                Register(player, NewName(), "secret1", "secret1");
+                Assert.True(player.Pump(() => Dialog(player) != null, 10));
+            });
+            Assert.Equal("注册失败", Dialog(player));
+            Assert.True(In("scene_login"));
+        }
+
         [Theory]
         [InlineData("", "secret1", "用户名不能为空")]
         [InlineData("nobody.example", "secret1", "用户名不符合要求，请使用邮箱地址")]

@@ -575,6 +575,9 @@ namespace MTexasPokerFrame
                 if (error != null)
                 {
 						Debug.Log("WWWHelper.RegisterMTAccount  >> error:" + error);
+                    JsonData failed = new JsonData();
+                    failed["msg"] = error;
+                    responseCallback(failed);
                 }
                 else
                 {
@@ -585,7 +588,9 @@ namespace MTexasPokerFrame
                     }
                     catch (Exception ex)
                     {
-						
+                        JsonData failed = new JsonData();
+                        failed["msg"] = "注册失败";
+                        responseCallback(failed);
                     }
                 }
             });
