@@ -222,6 +222,23 @@ namespace Tests
         }
 
         [Fact]
+        public void QuickLogInSendsEachMachinesOwnDeviceId()
+        {
+            var ids = new List<string>();
+            Answer("/app/quicklogin.do", r => { lock (ids) ids.Add(r["deviceid"]); return StandIn.AccountApi.Fail("暂停服务"); }, () =>
+            {
+                for (int i = 1; i <= 2; i++)
+                {
+                    PlayerHost player = AtLogin();
+                    player.Execute("call Scene_Login.LoginByGuest");
+                    Assert.True(player.Pump(() => { lock (ids) return ids.Count == i; }, 10));
+                }
+            });
+            Assert.NotEqual("", ids[0]);
+            Assert.NotEqual(ids[0], ids[1]);
+        }
+
+        [Fact]
         public void QuickLogInWithASavedAccountLogsThatAccountIn()
         {
             string name = NewAccount("secret1");

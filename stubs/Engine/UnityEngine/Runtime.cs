@@ -1,5 +1,5 @@
-// Stand-in for the UnityEngine static services: Application, PlayerPrefs, Time, Screen, Debug, Input, Handheld,
-// Physics, Resources, and the Android bridge (a no-op; reached only when UNITY_PLATFORM names Android).
+// Stand-in for the UnityEngine static services: Application, PlayerPrefs, SystemInfo, Time, Screen, Debug, Input,
+// Handheld, Physics, Resources, and the Android bridge (a no-op; reached only when UNITY_PLATFORM names Android).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,6 +97,20 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
         public static void Save() { lock (gate) Write(); }
+    }
+
+    // The machine's id: made on its first use and kept in the file deviceid under persistentDataPath.
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string f = Path.Combine(Application.persistentDataPath, "deviceid");
+                if (!File.Exists(f)) File.WriteAllText(f, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(f);
+            }
+        }
     }
 
     public static class Time

@@ -606,7 +606,7 @@ namespace MTexasPokerFrame
 			data.Add("channelid", "201400000");
 			data.Add("childchannel", "90215");
 			data.Add("clientid", "YOUR_CLIENT_ID");
-			string macStr = "aabbccddeeff";
+			string macStr = SystemInfo.deviceUniqueIdentifier;
 			data.Add("clientmac", macStr);
 			data.Add("deviceid", macStr);
 			data.Add("appversion", iAPToiOS.ApplicationVersion);
@@ -625,7 +625,7 @@ namespace MTexasPokerFrame
 			data.Add("gameserverid", "1");
 			data.Add("channelid", "201400000");
 			data.Add("clientid", "YOUR_CLIENT_ID");
-			string macStr = "aabbccddeeff";
+			string macStr = SystemInfo.deviceUniqueIdentifier;
 			data.Add("clientmac", macStr);
 			data.Add("deviceid", macStr);
 			data.Add("appversion", iAPToiOS.ApplicationVersion);
@@ -641,7 +641,7 @@ namespace MTexasPokerFrame
 			data.Add(HttpHelper.Key_username, username);
 			data.Add(HttpHelper.Key_password, password);
 			data.Add("gameid", "128");
-			string macStr = "aabbccddeeff";
+			string macStr = SystemInfo.deviceUniqueIdentifier;
 			data.Add("clientmac", macStr);
 			return POST( "https://api.example"  + "/app/editusername.do" , data, responseCallback);
 		}
@@ -735,7 +735,7 @@ namespace MTexasPokerFrame
 			data.Add("ordermoney", money.ToString());
 			data.Add("clientid", "YOUR_CLIENT_ID");
 			data.Add("producttype", productType.ToString());
-            string macStr = "aabbccddeeff";
+            string macStr = SystemInfo.deviceUniqueIdentifier;
 
 			data.Add("mac", macStr);
 
