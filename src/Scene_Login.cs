@@ -411,6 +411,7 @@ public class Scene_Login : MonoBehaviour
     {
         if (isLoginByGuest)
         {
+            stopLoading();
             CommonDialog.showMsg(this.transform, "游客登录失败！ 请稍后重试");
         }
         else

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using LanraVio;
 using MTexasPokerFrame;
 using MTexasPokerUI;
@@ -236,6 +237,24 @@ namespace Tests
             });
             Assert.NotEqual("", ids[0]);
             Assert.NotEqual(ids[0], ids[1]);
+        }
+
+        [Fact]
+        public void AGuestRefusedByTheLobbyGetsTheFailureWithoutTheLoadingScreen()
+        {
+            PlayerHost player = AtLogin();
+            string name = NewName();
+            PlayerPrefs.SetString(ScriptVariable.key_playername, name);
+            PlayerPrefs.SetString(ScriptVariable.key_playerpwd, "secret1");
+            PlayerPrefs.SetInt(ScriptVariable.key_isGuest, 1);
+            // the account server lets the guest in, the lobby knows no such account
+            Answer("/app/login.do", r => StandIn.HttpResponse.Json(new JsonObject { ["success"] = true, ["username"] = name, ["password"] = "secret1", ["isguest"] = true }), () =>
+            {
+                player.Execute("call Scene_Login.LoginByGuest");
+                Assert.True(player.Pump(() => Dialog(player) != null, 10));
+            });
+            Assert.Equal("游客登录失败！ 请稍后重试", Dialog(player));
+            Assert.DoesNotContain("[CommonLoading]", player.Execute("show"));
         }
 
         [Fact]
