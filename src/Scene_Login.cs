@@ -224,8 +224,8 @@ public class Scene_Login : MonoBehaviour
     {
         isLoginByGuest = false;
 
-        UILabel input = loginPanel.transform.FindChild("UserName").FindChild("Label").GetComponent<UILabel>();
-        mtUserName = input.text.Trim();
+        UIInput input = loginPanel.transform.FindChild("UserName").GetComponent<UIInput>();
+        mtUserName = input.value.Trim();
 
         UIInput pwdinput = loginPanel.transform.FindChild("Password").GetComponent<UIInput>();
         mtUserPwd = pwdinput.value.Trim();

@@ -128,6 +128,23 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailedInfoSendsAFieldLeftEmptyAsEmptyAndNotItsPlaceholder()
+        {
+            PlayerHost player = OpenInfo(MailJobTests.Lobby(game, out StandIn.Player me));
+            player.Execute("call UserInfomationPanel.OnDetailInfomationButton");
+            player.Execute("set DetailInfomationPanel/NameInupt 李四");
+            player.Execute("set DetailInfomationPanel/EmailInupt li@mail.example");
+            // an empty input's label shows its placeholder, as NGUI does
+            player.Execute("set DetailInfomationPanel/PhoneInupt \"\"");
+            player.Execute("set DetailInfomationPanel/PhoneInupt/Label 请输入手机号码");
+            player.Execute("set DetailInfomationPanel/AddressInupt \"\"");
+            player.Execute("set DetailInfomationPanel/AddressInupt/Label 请输入地址");
+            player.Execute("call DetailInformationPanel.OnSubmitButton");
+            Assert.True(Shows(player, "Camera/CommonDialogPrefab/Content label=\"更新用户信息成功\""));
+            Assert.Equal(("李四", "", ""), Server(() => (me.FullName, me.Mobile, me.Address)));
+        }
+
+        [Fact]
         public void GameStatisticsShowWinRateAndBestHand()
         {
             PlayerHost player = OpenInfo(MailJobTests.Lobby(game, out StandIn.Player me, (st, p) =>

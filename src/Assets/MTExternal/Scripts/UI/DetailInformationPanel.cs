@@ -23,10 +23,10 @@ public class DetailInformationPanel : MonoBehaviour {
 	public void OnSubmitButton()
 	{
 		bool bMan = ManToggle.transform.GetComponent<UIToggle>().value;
-		string sName = NameInupt.transform.FindChild("Label").GetComponent<UILabel>().text;
-		string sPhone = PhoneInupt.transform.FindChild("Label").GetComponent<UILabel>().text;
-		string sEmail = EmailInupt.transform.FindChild("Label").GetComponent<UILabel>().text;
-		string sAddress = AddressInupt.transform.FindChild("Label").GetComponent<UILabel>().text;
+		string sName = NameInupt.GetComponent<UIInput>().value;
+		string sPhone = PhoneInupt.GetComponent<UIInput>().value;
+		string sEmail = EmailInupt.GetComponent<UIInput>().value;
+		string sAddress = AddressInupt.GetComponent<UIInput>().value;
 
 
 		string sValideEmail = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"; 
