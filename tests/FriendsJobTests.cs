@@ -147,5 +147,15 @@ namespace Tests
             Assert.True(MailJobTests.Shows(player, "MyFriends/NoFriendObject"));
             Assert.DoesNotContain("friendCell", player.Show(Friends));
         }
+
+        [Fact]
+        public void DeletingSomeoneWhoIsNoFriendByTheHttpHelperSaysItFailed()
+        {
+            StandIn.Player other = null;
+            PlayerHost player = MailJobTests.Lobby(game, out StandIn.Player me, (st, p) => other = NewPlayer(st, "路人" + p.Id));
+            MTexasPokerFrame.HttpHelper.DeleteFriend((ulong)other.Id);
+            Assert.True(MailJobTests.Shows(player, "Content label=\"删除好友失败\""));
+            Assert.DoesNotContain("删除好友成功", player.Execute("show"));
+        }
     }
 }

@@ -133,6 +133,20 @@ namespace Tests
         }
 
         [Fact]
+        public void MarkingAndDeletingAMailByTheHttpHelperAnswerTheCaller()
+        {
+            StandIn.Mail mail = null;
+            PlayerHost player = Lobby(game, out StandIn.Player me, (st, p) => mail = MailApi.Send(st, p, Other(st).Id, MailApi.FriendRequest, "信", "<p>1</p>"));
+            HttpManagerCallback read = null, deleted = null;
+            HttpHelper.UpdateMailStatus(mail.Id, c => read = c);
+            Assert.True(player.Pump(() => read != null, 5), "marking a mail read did not answer");
+            HttpHelper.DeleteMail(mail.Id, c => deleted = c);
+            Assert.True(player.Pump(() => deleted != null, 5), "deleting a mail did not answer");
+            Assert.True(HttpHelper.ParseResult(read.Response) && HttpHelper.ParseResult(deleted.Response));
+            Assert.False(Server(() => me.Mails.Contains(mail)));
+        }
+
+        [Fact]
         public void DeleteAllReadMailReloadsTheListAndFailsWhenNoneIsRead()
         {
             PlayerHost player = Lobby(game, out StandIn.Player me, (st, p) =>

@@ -226,6 +226,31 @@ namespace Tests
             Assert.Equal((1L, 1L), Server(() => (me.Owned(101), friend.Owned(101))));
         }
 
+        [Fact]
+        public void AFailedLoadOfMyItemsKeepsTheItemsLoadedBefore()
+        {
+            PlayerHost player = Lobby(out _);
+            MTexasPokerFrame.MyProperties before = new MTexasPokerFrame.MyProperties();
+            PropertyPresenter.Instance.MyPropertyArray = before;
+            bool asked = false, told = false;
+            Action<EventBase> listen = e => told = true;
+            EventDispatcher.Instance().RegistEventListener(MTexasPokerFrame.HttpHelper.CallBack_GetMyProperties, listen);
+            game.Server.Http.Route("/json/listproperty.do", r => { asked = true; return new StandIn.HttpResponse { Status = 500 }; });
+            try
+            {
+                MTexasPokerFrame.HttpHelper.GetMyProperties(0, 10);
+                Assert.True(player.Pump(() => asked, 5));
+                player.Pump(null, 1);
+            }
+            finally
+            {
+                StandIn.LobbyStartApi.Register(game.Server);
+                EventDispatcher.Instance().UnregistEventListener(MTexasPokerFrame.HttpHelper.CallBack_GetMyProperties, listen);
+            }
+            Assert.Same(before, PropertyPresenter.Instance.MyPropertyArray);
+            Assert.False(told);
+        }
+
         StandIn.Player Friend(StandIn.Player me)
         {
             FriendsPresenter.Instance.Friends.Clear();

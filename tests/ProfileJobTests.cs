@@ -145,6 +145,27 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailedInfoRefusedByTheServerIsShownAsFailedAndNotKept()
+        {
+            PlayerHost player = OpenInfo(MailJobTests.Lobby(game, out StandIn.Player me));
+            player.Execute("call UserInfomationPanel.OnDetailInfomationButton");
+            player.Execute("set DetailInfomationPanel/NameInupt 王五");
+            player.Execute("set DetailInfomationPanel/PhoneInupt 13900139000");
+            player.Execute("set DetailInfomationPanel/EmailInupt wang@mail.example");
+            game.Server.Http.Route("/json/userchange.do", r => AccountApi.Fail("资料审核中"));
+            try
+            {
+                player.Execute("call DetailInformationPanel.OnSubmitButton");
+                Assert.True(Shows(player, "Camera/CommonDialogPrefab/Content label=\"更新用户信息失败\""));
+            }
+            finally
+            {
+                FriendsApi.Register(game.Server);
+            }
+            Assert.NotEqual("13900139000", GameContext.Instance.Player.getMobileNumber());
+        }
+
+        [Fact]
         public void GameStatisticsShowWinRateAndBestHand()
         {
             PlayerHost player = OpenInfo(MailJobTests.Lobby(game, out StandIn.Player me, (st, p) =>

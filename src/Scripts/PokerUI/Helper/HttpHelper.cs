@@ -160,7 +160,7 @@ namespace MTexasPokerFrame
 			data.Add("type", "basic");
 			HttpManager.PostDataToUrlAsync("https://game-server.example/json/userchange.do", data, delegate(HttpManagerCallback callback)
 			{	
-				if(callback.Error != null)
+				if(callback.Error != null || !ParseResultSuccess(callback.Response))
 				{
 					Debug.Log("GetUserInfo error");
 					EventDispatcher.Instance().DispatchEvent(CallBack_AlertTip, "更新用户信息失败");
@@ -190,7 +190,7 @@ namespace MTexasPokerFrame
 			data.Add("friendId", friendid.ToString());
 			HttpManager.PostDataToUrlAsync("https://game-server.example/json/deletefriend.do", data, delegate(HttpManagerCallback callback)
 			{	
-				if(callback.Error != null)
+				if(callback.Error != null || !ParseResult(callback.Response))
 				{
 					Debug.Log("DeleteFriend error");
 					EventDispatcher.Instance().DispatchEvent(CallBack_AlertTip, "删除好友失败");
@@ -435,6 +435,10 @@ namespace MTexasPokerFrame
 				{
 					GetTotalNewMails();
 				}
+				if(responseCallback != null)
+				{
+					responseCallback(callback);
+				}
 			});
 		}
 		
@@ -449,6 +453,10 @@ namespace MTexasPokerFrame
 				if(success)
 				{
 					MTexasPokerUI.MailPresenter.Instance.MailList.RemoveAll(item => item.Mid == mailId);
+				}
+				if(responseCallback != null)
+				{
+					responseCallback(callback);
 				}
 			});
 		}
@@ -555,6 +563,10 @@ namespace MTexasPokerFrame
 			HttpManager.PostDataToUrlAsync("https://game-server.example/json/listproperty.do", data, delegate (HttpManagerCallback callback) 
 			{	
 				Debug.Log("response to GetMyProperties");
+				if(callback.Error != null)
+				{
+					return;
+				}
 				MTexasPokerUI.PropertyPresenter.Instance.MyPropertyArray = ParseMyProperties(callback.Response);
 				EventDispatcher.Instance().DispatchEvent(CallBack_GetMyProperties, null);
 			});
