@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The stand-in server reached as the game reaches it: HTTP through the proxy settings, the lobby socket through
-    // Connection, ResponseFactory and ResponseDelegate.
+    // The stand-in server reached as the game reaches it: HTTP through the proxy settings (HttpManager's upload and
+    // download too), the lobby socket through Connection, ResponseFactory and ResponseDelegate.
     [Collection("game")]
     public class ServerLoginTests
     {
@@ -59,6 +59,35 @@ namespace Tests
                 ResponseDelegate.Instance.RemoveHandler(recorder);
                 LobbyPresenter.Instance.LobbyConnection = null;
             }
+        }
+
+        [Fact]
+        public void AnUploadedImageReachesTheServerAsAFileWithItsName()
+        {
+            PlayerHost player = game.NewPlayer();
+            GameContext.Instance.Player = null;
+            (string FileName, byte[] Data) got = (null, null);
+            game.Server.Http.Route("/json/thumbnail.do", r => { r.Files.TryGetValue("image", out got); return StandIn.AccountApi.Ok(""); });
+            byte[] image = { 0xFF, 0xD8, 0xFF, 0xE0, 0, 16, (byte)'J', (byte)'F', (byte)'I', (byte)'F', 0xFF, 0xD9 };
+            HttpManagerCallback answer = null;
+            HttpHelper.UploadImage(image, c => answer = c);
+            Assert.True(player.Pump(() => answer != null, 10));
+            Assert.Null(answer.Error);
+            Assert.Equal("thumbnail.jpg", got.FileName);
+            Assert.Equal(image, got.Data);
+        }
+
+        [Fact]
+        public void AFailedDownloadReachesItsHandlerWithTheError()
+        {
+            PlayerHost player = game.NewPlayer();
+            bool called = false;
+            Exception error = null;
+            byte[] bytes = { 1 };
+            HttpManager.DownloadFile("http://thumbs.example/files/none-" + Guid.NewGuid().ToString("N") + ".dat", (e, b) => { error = e; bytes = b; called = true; });
+            Assert.True(player.Pump(() => called, 10));
+            Assert.NotNull(error);
+            Assert.Null(bytes);
         }
     }
 }

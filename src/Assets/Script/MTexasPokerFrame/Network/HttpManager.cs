@@ -321,12 +321,12 @@ namespace MTexasPokerFrame{
 
 			sb.Append("--" + boundary);
 			sb.Append("\r\n");
-			sb.Append("Content-Disposition: form-data; name=\"image\";filename\""+ name + "\"");
+			sb.Append("Content-Disposition: form-data; name=\"image\";filename=\""+ name + "\"");
 			sb.Append("\r\n");
 			sb.Append("Content-Type:" + type);
 			sb.Append("\r\n\r\n");
 			byte[] preBytes = Encoding.UTF8.GetBytes(sb.ToString());
-			byte[] postBytes= Encoding.UTF8.GetBytes("\r\n --" + boundary + "--\r\n");
+			byte[] postBytes= Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
 
 			byte[] bytes = new byte[preBytes.Length + fileData.Length+ postBytes.Length];
 			preBytes.CopyTo(bytes, 0);
@@ -382,7 +382,7 @@ namespace MTexasPokerFrame{
 					HttpCache.GetInstance().SetData( url , e.Result );
 				}
 				
-				handler(e.Error,  e.Result);
+				handler(e.Error,  e.Error == null ? e.Result : null);
 			});
 			
 			client.DownloadDataAsync(new System.Uri(url));
