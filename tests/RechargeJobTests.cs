@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using MTexasPokerFrame;
@@ -73,6 +74,28 @@ namespace Tests
             Assert.Null(player.Find("RechargePayWebPanel"));
             lock (game.Server.State.Sync) Assert.Equal((false, 20000L), (order.Paid, me.Money));
             Assert.Contains("GoldMoneyLabel label=\"20,000\"", player.Execute("show"));
+        }
+
+        [Fact]
+        public void APackPricedWithCentsIsBoughtAtItsPriceWhereTheDecimalMarkIsAComma()
+        {
+            PayItem six;
+            lock (game.Server.State.Sync) { six = game.Server.State.PayItems.First(); six.Price = 6.5m; }
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PlayerHost player = Recharge(out StandIn.Player me);
+                Assert.True(Shows(player, "GoldItem/goldLabel label=\"6万\""));
+                player.Execute("call RechargeItemGold.clickBuyButton");
+                Assert.True(player.Pump(() => player.Find("RechargePayWebPanel/_webView") != null, 5), "no pay page");
+                lock (game.Server.State.Sync) Assert.Equal(6.5m, game.Server.State.Orders.Values.Single(o => o.Player == me).Item.Price);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                lock (game.Server.State.Sync) six.Price = 6;
+            }
         }
 
         [Fact]

@@ -691,7 +691,7 @@ namespace MTexasPokerFrame
 						}
 						else if (e.Tag == "Price")
 						{
-							item.Price = float.Parse(e.Text);
+							item.Price = float.Parse(e.Text, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						else if (e.Tag == "Points")
 						{
@@ -732,7 +732,7 @@ namespace MTexasPokerFrame
 			data.Add("productid", productId);
 			data.Add("productCount", "1");
 			data.Add("deviceid", string.Empty);
-			data.Add("ordermoney", money.ToString());
+			data.Add("ordermoney", money.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			data.Add("clientid", "YOUR_CLIENT_ID");
 			data.Add("producttype", productType.ToString());
             string macStr = SystemInfo.deviceUniqueIdentifier;
@@ -1692,7 +1692,7 @@ namespace MTexasPokerFrame
 			string[] strs = str.Split(',');
 			if (strs.Length == 2)
 			{
-				return new UnityEngine.Vector2(float.Parse(strs[0]), float.Parse(strs[1]));
+				return new UnityEngine.Vector2(float.Parse(strs[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
 			
 			return UnityEngine.Vector2.zero;
