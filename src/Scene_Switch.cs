@@ -20,27 +20,27 @@ public class Scene_Switch : MonoBehaviour {
 
     public static string GetSceneDisplayName()
     {
-        if (switchTo.Equals(LanraVio.ScriptVariable.Scene_Lobby))
+        if (switchTo == LanraVio.ScriptVariable.Scene_Lobby)
         {
             return "游戏大厅";
         }
-        else if (switchTo.Equals(LanraVio.ScriptVariable.Scene_Login))
+        else if (switchTo == LanraVio.ScriptVariable.Scene_Login)
         {
             return "登录界面";
         }
-        else if (switchTo.Equals(LanraVio.ScriptVariable.Scene_TableList))
+        else if (switchTo == LanraVio.ScriptVariable.Scene_TableList)
         {
             return "牌桌列表";
         }
-        else if (switchTo.Equals(LanraVio.ScriptVariable.Scene_ContestList))
+        else if (switchTo == LanraVio.ScriptVariable.Scene_ContestList)
         {
             return "竞技场列表";
         }
-        else if (switchTo.Equals(LanraVio.ScriptVariable.Scene_Table))
+        else if (switchTo == LanraVio.ScriptVariable.Scene_Table)
         {
             return "游戏牌桌";
         }
-        else if (switchTo.Equals(LanraVio.ScriptVariable.Scene_SlotMachine))
+        else if (switchTo == LanraVio.ScriptVariable.Scene_SlotMachine)
         {
             return "摇摇乐";
         } 

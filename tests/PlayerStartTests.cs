@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The start: the player loads scene_loading, and with no saved account the game goes on to scene_login.
+    // The start: the player loads scene_loading, and with no saved account the game goes on to scene_login; the switch
+    // scene loaded with no scene to go to goes on to scene_loading.
     [Collection("game")]
     public class PlayerStartTests
     {
@@ -25,6 +26,15 @@ namespace Tests
             string screen = player.Execute("show");
             Assert.Contains("UI Root/Scene_Login [Scene_Login]", screen);
             Assert.DoesNotContain("Scene_Loading", screen);
+        }
+
+        [Fact]
+        public void TheSwitchSceneLoadedWithNoTargetGoesOnToTheLoadingScene()
+        {
+            PlayerHost player = game.NewPlayer();
+            Scene_Switch.switchTo = null;
+            player.Load("scene_switch");
+            Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_loading", 5));
         }
     }
 }
