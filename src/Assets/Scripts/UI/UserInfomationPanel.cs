@@ -50,6 +50,7 @@ public class UserInfomationPanel : MonoBehaviour
     private void clickButton(UserinfoState st) {
         if (CurrentUserInfoState != st)
         {
+            CurrentUserInfoState = st;
             if (btnsGroup == null)
             {
                 btnsGroup = transform.FindChild("Top_kuang").transform.GetComponent<ButtonGroup>();

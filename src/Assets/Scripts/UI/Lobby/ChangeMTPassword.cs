@@ -71,6 +71,7 @@ public class ChangeMTPassword : MonoBehaviour {
 				}
 			}catch(System.Exception e){
 				Debug.LogWarning("changeCallback "+e.Message);
+				CommonDialog.showMsg(this.transform, "密码修改失败！");
 			}
 		}
 	}

@@ -192,6 +192,7 @@ public class MyInfomationPanel : MonoBehaviour {
 					CommonDialog.showMsg (baseRoot.transform, msg);
 				}
 			} catch (System.Exception) {
+				CommonDialog.showMsg (baseRoot.transform, "账号绑定失败！");
 			}
 		}
 	}
