@@ -224,10 +224,34 @@ namespace Tests
             player.Execute("set EmailLabel not-an-email");
             player.Execute("call AwardGoods.onSubmitButton");
             Assert.True(Shows(player, "Content label=\"邮箱地址不合法，请自己查看！\""));
+            player.Execute("set ReceiveManLabel 张三");
+            player.Execute("set PhoneLabel 13800000000");
             player.Execute("set EmailLabel me@mail.example");
             player.Execute("call AwardGoods.onSubmitButton");
             Assert.True(Shows(player, "Content label=\"兑换奖品成功\""));
             Assert.NotNull(Server(() => me.Prizes.Single().Claimed));
+
+            // The award is claimed with the details entered, not exchanged for coins.
+            Assert.Equal(("1", "张三", "13800000000", "me@mail.example"),
+                Server(() => (me.Prizes.Single().Receiver?["awardId"], me.Prizes.Single().Receiver?["userFullname"],
+                    me.Prizes.Single().Receiver?["mobileNumber"], me.Prizes.Single().Receiver?["email"])));
+            player.Execute("call UniWebView.Navigate " + ReadNewest(player, "submitAwardUSerInfo"));
+            Assert.True(Shows(player, "领取了耳机。\\n姓名：张三"));
+        }
+
+        [Fact]
+        public void ClaimingACashAwardSendsTheBankDetails()
+        {
+            PlayerHost player = Lobby(game, out StandIn.Player me, (st, p) => MailApi.SendPrize(st, p, 79, "周赛", 1, 0, ("现金500元", 3)));
+            player.Execute("call UniWebView.Navigate " + ReadNewest(player, "submitAwardUSerInfo"));
+            Assert.True(Shows(player, "labelObj label=\"现金500元\""));
+            player.Execute("call MailAwardInfoPanelScript.OnClickAddressButton");
+            Assert.True(Shows(player, "[AwardMoney]"));
+            player.Execute("set ReceiveManLabel 李四");
+            player.Execute("set BankCardLabel 6222000011112222");
+            player.Execute("call AwardMoney.onSubmitButton");
+            Assert.True(Shows(player, "Content label=\"兑换奖品成功\""));
+            Assert.Equal(("李四", "6222000011112222"), Server(() => (me.Prizes.Single().Receiver?["userFullname"], me.Prizes.Single().Receiver?["rankCard"])));
         }
     }
 }

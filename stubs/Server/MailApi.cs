@@ -1,13 +1,15 @@
 // Part of the stand-in for the game's servers: mail and prizes (the mailbox, friend requests and contest prizes sent by mail).
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Security;
 using System.Text.Json.Nodes;
 
 namespace StandIn
 {
-    /// <summary>A contest prize sent by mail: coins it can be exchanged for, the awards on offer, and when it was claimed.</summary>
+    /// <summary>A contest prize sent by mail: coins it can be exchanged for, the awards on offer, and when it was claimed
+    /// (with the winner's details when an award was claimed instead of the coins).</summary>
     public sealed class Prize
     {
         public long ContestId;
@@ -16,6 +18,7 @@ namespace StandIn
         public long ExchangeMoney;
         public readonly List<(string Name, int Type)> Awards = new List<(string, int)>();
         public DateTime? Claimed;
+        public NameValueCollection Receiver;
     }
 
     public sealed partial class Player
@@ -149,6 +152,17 @@ namespace StandIn
                             ["id"] = x.i + 1, ["award"] = x.a.Name, ["type"] = x.a.Type, ["imgurl"] = st.ImageBase + "awards/prize_" + x.a.Type + ".png",
                         }),
                     };
+                if (z.Receiver != null)
+                {
+                    var info = new JsonObject { ["createAt"] = z.Claimed.Value.ToString("yyyy-MM-dd HH:mm") };
+                    foreach (string k in new[] { "userFullname", "address", "mobileNumber", "rankInfo", "rankCard" }) info[k] = z.Receiver[k] ?? "";
+                    (string Name, int Type) award = z.Awards.ElementAtOrDefault(int.TryParse(z.Receiver["awardId"], out int id) ? id - 1 : 0);
+                    return new JsonObject
+                    {
+                        ["hasConfirm"] = 1, ["operateType"] = 1, ["userinfo"] = info,
+                        ["awards"] = new JsonArray(new JsonObject { ["award"] = award.Name, ["type"] = award.Type }),
+                    };
+                }
                 return new JsonObject
                 {
                     ["hasConfirm"] = 1, ["operateType"] = 0,
@@ -156,7 +170,18 @@ namespace StandIn
                 };
             }));
 
-            // Every claim form of the client calls this one: the prize is taken as its coins.
+            // The prize is taken as the chosen award, to be delivered with the winner's details that the claim form sends.
+            http.Route("/json/saveawarduserinfo.do", auth((r, p) =>
+            {
+                Prize z = prizeOf(r, p);
+                if (z == null) return Result(false, "奖品不存在");
+                if (z.Claimed != null) return Result(false, "奖品已领取");
+                z.Claimed = DateTime.Now;
+                z.Receiver = new NameValueCollection(r.Form);
+                return Result(true, "提交成功");
+            }));
+
+            // The prize is taken as its coins.
             http.Route("/json/exchangeawardmoney.do", auth((r, p) =>
             {
                 Prize z = prizeOf(r, p);

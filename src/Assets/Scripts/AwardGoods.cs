@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -79,12 +80,17 @@ public class AwardGoods : MonoBehaviour
             return;
         }
 
-        StartCoroutine(MTexasPokerFrame.WWWHelper.ExchangePrizeMoney(context_id, rank_id, (error, response) =>
+        NameValueCollection values = new NameValueCollection();
+        values.Add("awardId", item.id.ToString());
+        values.Add("userFullname", ReceiveManLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+        values.Add("mobileNumber", PhoneLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+        values.Add("email", Email);
+        StartCoroutine(MTexasPokerFrame.WWWHelper.CommitAward(context_id, rank_id, values, (error, response) =>
         {
             string message = "兑换奖品失败";
             if (error == null)
             {
-                bool success = MTexasPokerFrame.HttpHelper.ParseResult(response);  
+                bool success = MTexasPokerFrame.HttpHelper.ParseResultSuccess(response);  
                 if (success)
                 {
                     message = "兑换奖品成功";

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using UnityEngine;
 
 public class AwardMoney : MonoBehaviour {
@@ -59,10 +60,16 @@ public class AwardMoney : MonoBehaviour {
 	}
 
 	public void onSubmitButton() {
-		StartCoroutine (MTexasPokerFrame.WWWHelper.ExchangePrizeMoney (context_id, rank_id, (error, response) => {
+		NameValueCollection values = new NameValueCollection();
+		values.Add("awardId", item.id.ToString());
+		values.Add("userFullname", ReceiveManLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+		values.Add("mobileNumber", PhoneLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+		values.Add("rankInfo", BankInfoLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+		values.Add("rankCard", BankCardLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+		StartCoroutine (MTexasPokerFrame.WWWHelper.CommitAward (context_id, rank_id, values, (error, response) => {
 			string result_text = "兑换奖品失败";
 			if (error == null) {
-				bool result = MTexasPokerFrame.HttpHelper.ParseResult (response);
+				bool result = MTexasPokerFrame.HttpHelper.ParseResultSuccess (response);
 				if (result) {
 					result_text = "兑换奖品成功";
 				}

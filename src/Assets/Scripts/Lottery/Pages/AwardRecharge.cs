@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using UnityEngine;
 
 public class AwardRecharge : MonoBehaviour {
@@ -94,10 +95,14 @@ public class AwardRecharge : MonoBehaviour {
 						break;
 			}
 
-			StartCoroutine(MTexasPokerFrame.WWWHelper.ExchangePrizeMoney(context_id, rank_id, (error, response) => {
+			NameValueCollection values = new NameValueCollection();
+			values.Add("awardId", item.id.ToString());
+			values.Add("userFullname", ReceiveManLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+			values.Add("mobileNumber", PhoneLabel.transform.FindChild("Label").GetComponent<UILabel>().text);
+			StartCoroutine(MTexasPokerFrame.WWWHelper.CommitAward(context_id, rank_id, values, (error, response) => {
 				string result_text = "兑换话费失败";
 				if (error == null) {
-					bool result = MTexasPokerFrame.HttpHelper.ParseResult (response);
+					bool result = MTexasPokerFrame.HttpHelper.ParseResultSuccess (response);
 					if (result) {
 						result_text = "兑换话费成功";
 					}
