@@ -67,12 +67,47 @@ namespace Tests
             Assert.Contains("MyFriends/IdLabel label=\"" + friend.Id + "\"", panel);
             Assert.Contains("MyFriends/WinProLabel label=\"25%\"", panel);
             Assert.Contains("MyFriends/MaxWinLabel label=\"5000\"", panel);
+            Assert.True(MailJobTests.Shows(player, "MyFriends/MoneyLabel label=\"76543\""));
             Assert.Equal(5, Count(panel, @"MyFriends/Best/Card\d sprite=\S+"));
 
             // While open, the list reloads every 60 s.
             lock (game.Server.State.Sync) BeFriends(me, NewPlayer(game.Server.State, "好友乙" + me.Id));
             typeof(MyFriendsPanelTable).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player.Find(Friends).GetComponent<MyFriendsPanelTable>(), 59.9f);
             Assert.True(MailJobTests.Shows(player, "friendCell(Clone)/PlayerNameLabel label=\"好友乙" + me.Id + "\""), "the list did not reload after 60 s");
+        }
+
+        [Fact]
+        public void ScrollingOnBeforeAFriendsStatsArriveKeepsEachFriendsOwn()
+        {
+            PlayerHost player = MailJobTests.Lobby(game, out StandIn.Player me, (st, p) =>
+            {
+                StandIn.Player a = NewPlayer(st, "统计甲" + p.Id), b = NewPlayer(st, "统计乙" + p.Id);
+                a.Hands = 4; a.HandsWon = 1;
+                b.Hands = 10; b.HandsWon = 5;
+                BeFriends(p, a);
+                BeFriends(p, b);
+            });
+            OpenFriends(player);
+            player.Execute("call MyFriendsPanel.queryFriends");
+            const string Grid = Friends + "/Scroll View/Grid";
+            Assert.True(player.Pump(() => player.Find(Grid) != null && player.Find(Grid).transform.childCount == 2, 5));
+            UICenterOnChild center = player.Find(Grid).GetComponent<UICenterOnChild>();
+            UnityEngine.Transform first = center.centeredObject.transform;
+            UnityEngine.Transform other = player.Find(Grid).transform.Cast<UnityEngine.Transform>().Single(t => t != first);
+            string firstStats = first.GetComponent<MyFriendItemScript>().player.getNick().StartsWith("统计甲") ? "1赢3输" : "5赢5输";
+            string otherStats = firstStats == "1赢3输" ? "5赢5输" : "1赢3输";
+            Assert.True(MailJobTests.Shows(player, "MyFriends/WinLostLabel label=\"" + firstStats + "\""));
+
+            // The other friend is centred for one frame (his stats are asked for), then the first again before they arrive.
+            center.CenterOn(other);
+            player.Frame();
+            center.CenterOn(first);
+            player.Pump(null, 1);
+            center.CenterOn(other);
+            Assert.True(MailJobTests.Shows(player, "MyFriends/WinLostLabel label=\"" + otherStats + "\""));
+            center.CenterOn(first);
+            player.Pump(null, 0.5);
+            Assert.Contains("MyFriends/WinLostLabel label=\"" + firstStats + "\"", player.Show(Friends));
         }
 
         [Fact]

@@ -256,7 +256,12 @@ public class MyFriendsPanel : MonoBehaviour {
                     StartCoroutine(WWWHelper.DownloadAndSaveFile(imageRelativePath,updateUserPortrait));
 					
 					if(item.LineStatus == -1){
-						StartCoroutine(WWWHelper.GetFriendInfo(item.getUserId(),null));
+						StartCoroutine(WWWHelper.GetFriendInfo(item.getUserId(), delegate(JsonData callback) {
+							if (SelectedPlayer == item)
+							{
+								MoneyLabel.GetComponent<UILabel>().text = item.getMoney().ToString();
+							}
+						}));
 					}else{
 						MoneyLabel.GetComponent<UILabel>().text = item.getMoney().ToString();
 					}
@@ -287,9 +292,9 @@ public class MyFriendsPanel : MonoBehaviour {
 
                                     int lost = tableCount -win;
 
-                                    item1.Win = win;
-                                    item1.Lost = lost;
-                                    item1.WinPro = twr;
+                                    item.Win = win;
+                                    item.Lost = lost;
+                                    item.WinPro = twr;
 
                                     if (item1.getUserId() == item.getUserId())
                                     {
