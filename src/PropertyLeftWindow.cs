@@ -228,14 +228,16 @@ public class PropertyLeftWindow : MonoBehaviour {
 					TipDialog("金币不足，请先充值");
 				}else{
 
-					StartCoroutine(WWWHelper.BuyMallProperty(MallProperty.GoodsId, count, (error, response) => {
+					MallProperty buyItem = MallProperty;
+					long buyCount = count;
+					StartCoroutine(WWWHelper.BuyMallProperty(buyItem.GoodsId, buyCount, (error, response) => {
 						string tipString = "购买成功";
 						if (error == null) {
 							bool result = HttpHelper.ParseResultSuccess(response);
 							if(result == false){
 								tipString = "购买失败";
 							}else{
-								AnalyticsHelper.Instance.onPurchase(MallProperty.GoodsId, MallProperty.Name, count, MallProperty.GemStonePrice);
+								AnalyticsHelper.Instance.onPurchase(buyItem.GoodsId, buyItem.Name, buyCount, buyItem.GemStonePrice);
 								GameObject camera = GameObject.Find("Camera");
 								Scene_Lobby sceneLobby = camera.transform.GetComponent<Scene_Lobby>();
 								sceneLobby.RefreshUserInformation();
@@ -354,7 +356,7 @@ public class PropertyLeftWindow : MonoBehaviour {
 				if(SendPlayerId != 0){
 					StartCoroutine(WWWHelper.SendProperty(MyPropertyItem.PropertyId, count, SendPlayerId, (error, response) => {
 						string tipDesc = "赠送好友道具失败";
-						if(error == null){
+						if(error == null && HttpHelper.ParseResultSuccess(response)){
 							tipDesc = "赠送好友道具成功";
 							RefreshMyPropertyPanel();
 						}

@@ -224,6 +224,12 @@ namespace Tests
             player.Execute(Button);
             Assert.True(Shows(player, "Content label=\"赠送好友道具成功\""));
             Assert.Equal((1L, 1L), Server(() => (me.Owned(101), friend.Owned(101))));
+
+            // The last ticket is gone meanwhile: the server refuses the next gift, and the player is told so.
+            lock (game.Server.State.Sync) me.Properties.Remove(101);
+            player.Execute(Button);
+            Assert.True(Shows(player, "Content label=\"赠送好友道具失败\""));
+            Assert.Equal((0L, 1L), Server(() => (me.Owned(101), friend.Owned(101))));
         }
 
         StandIn.Player Friend(StandIn.Player me)

@@ -242,7 +242,7 @@ public class PropertyPopWindow : MonoBehaviour {
 				{
 					StartCoroutine(WWWHelper.SendProperty(MyPropertyItem.PropertyId , count , SendPlayerId , delegate(string error , string response){
 						string message = "赠送好友道具失败";
-						if (error == null)
+						if (error == null && HttpHelper.ParseResult(response))
 						{
 							message = "赠送好友道具成功";
 						}

@@ -57,7 +57,7 @@ public class LoudSpeaker : MonoBehaviour {
     public void sendMessage() {
 	    string labelMessage = MessageLabel.text;
 
-	    if (labelMessage.Equals(string.Empty) || labelMessage.Equals(string.Empty))
+	    if (labelMessage.Equals(string.Empty) || labelMessage.Trim().Equals(string.Empty))
 	    {
 		    CommonDialog dlg =CommonDialog.ShowCommonDialog(transform.parent.transform, "喇叭消息不能为空", "警告");
             if (dlg != null)
