@@ -69,6 +69,7 @@ public class RechargeItem : MonoBehaviour
                 }
             }catch(Exception ex){
                 Debug.Log("login error "+ex.ToString());
+                CommonDialog.showMsg(baseRoot.transform,"下单失败！");
             }
         }
         

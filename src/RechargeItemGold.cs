@@ -32,8 +32,8 @@ public class RechargeItemGold : RechargeItem
         goldLabel.text=trimPriceZero(s);
         if(PayItem.Price>29.9){
             ticketObject.SetActive(true);
-            InitTicketsAndCount();
         }
+        InitTicketsAndCount();
         
     }
     void InitTicketsAndCount() {

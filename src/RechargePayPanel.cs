@@ -50,11 +50,12 @@ public class RechargePayPanel : MonoBehaviour
         }
         
         if (_webView == null) {
-            _webView = baseRoot.AddComponent<UniWebView>();
+            _webView = gameObject.AddComponent<UniWebView>();
             _webView.OnLoadComplete += OnLoadComplete;
             _webView.OnWebViewShouldClose += OnWebViewShouldClose;
             _webView.OnLoadBegin += OnLoadBegin;
         }
+        _webView.OnLoadBegin -= OnEvalBeginLoad;
         _webView.OnLoadBegin += OnEvalBeginLoad;
         int inset = 50*Screen.height/640;
         _webView.insets = new UniWebViewEdgeInsets( inset+10 , 0, 0, inset+10 );

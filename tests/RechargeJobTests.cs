@@ -43,6 +43,7 @@ namespace Tests
             Assert.True(Shows(player, "GoldItem/goldLabel label=\"128万\""));
             Assert.Equal(4, Regex.Matches(player.Show(Panel), @"\[RechargeItemGold\]").Count);
             Assert.Contains("GoldItem/priceLabel label=\"68\"", player.Show(Panel));
+            Assert.Contains("GoldItem/itemSprite sprite=recharge_gold_1", player.Show(Panel));
 
             player.Execute("call RechargeMallPanel.OnTicketPanel");
             Assert.True(Shows(player, "TicketItem/itemSprite sprite=recharge_ticket_month_2"));
@@ -73,6 +74,17 @@ namespace Tests
             Assert.Null(player.Find("RechargePayWebPanel"));
             lock (game.Server.State.Sync) Assert.Equal((false, 20000L), (order.Paid, me.Money));
             Assert.Contains("GoldMoneyLabel label=\"20,000\"", player.Execute("show"));
+        }
+
+        [Fact]
+        public void PayPanelWithoutAWebViewMakesOneForThePayPage()
+        {
+            PlayerHost player = Recharge(out _);
+            RechargePayPanel pay = RechargePayPanel.CreateRechargePayPanel(player.Find("UI Root").transform);
+            pay._webView = null;
+            pay.LoadingURL = "http://api.example/pay/page.do?orderId=1";
+            pay.updatePayShowPanel();
+            Assert.Equal(pay.LoadingURL, pay.GetComponent<UniWebView>().url);
         }
 
         [Fact]
