@@ -183,6 +183,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AFullMarqueeHistoryKeepsItsScrollAsOldEntriesDrop()
+        {
+            // The messages come one a frame, as the lobby hands each one to the marquee.
+            PlayerHost player = Lobby(out _);
+            player.Execute("call Scene_Lobby.addMessage \"公告 0\" 0");
+            player.Frame();
+            player.Execute("call SystemMessage.onCurrentClicked");
+            Transform grid = player.Find("UI Root/Camera/systemMessage/history/grid").transform;
+            for (int i = 1; i <= 22; i++)
+            {
+                player.Execute("call Scene_Lobby.addMessage \"公告 " + i + "\" 0");
+                player.Frame();
+            }
+            Assert.Contains("label=\"公告 22\"", player.Show("UI Root/Camera/systemMessage/history/grid"));
+            // Twenty rows (the history's limit) of the label's height: 20 * 100 - 400 + 320.
+            Assert.Equal(20, grid.childCount);
+            Assert.Equal(1920f, grid.localPosition.y);
+        }
+
+        [Fact]
         public void AMoneyChangeRefreshesThePlayerAndTheArenaListLabels()
         {
             PlayerHost player = Lobby(out StandIn.Player me);

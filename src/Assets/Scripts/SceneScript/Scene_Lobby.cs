@@ -341,7 +341,7 @@ public class Scene_Lobby : MonoBehaviour
 		List<GameServer> list = GameContext.Instance.getServerList(type);
 		if (list == null)
 		{
-			LobbyPresenter.Instance.sendGetServerList(GameType.GameType_TexasHD);
+			LobbyPresenter.Instance.sendGetServerList(type);
 			return;
 		}
 		tryFastFind();
@@ -723,7 +723,7 @@ public class Scene_Lobby : MonoBehaviour
 	private void setResetDate()
 	{
 		DateTime now = DateTime .Now;
-		int day = 7 - (int)now.DayOfWeek;
+		int day = (7 - (int)now.DayOfWeek) % 7;
 		int hour = 23 - now.Hour;
 		int min = 60 - now.Minute;
 		resetDateLabel.text = "重置排名时间: " + day.ToString ()+ "天" + hour.ToString () + "时" + min.ToString () + "分";

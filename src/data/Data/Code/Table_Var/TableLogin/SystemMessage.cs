@@ -248,6 +248,7 @@ public class SystemMessage : MonoBehaviour
 
 		if (removeFirst)
 		{
+			historyHeight -= grid.transform.GetChild(0).GetComponent<UILabel>().height;
 			UnityEngine.Object.DestroyObject(grid.transform.GetChild(0).gameObject);
 		}
 
