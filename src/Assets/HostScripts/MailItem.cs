@@ -91,8 +91,6 @@ public class MailItem : MonoBehaviour
 			Debug.Log("mail is empty");
 			return;
 		}
-		MTexasPokerUI.MailPresenter.Instance.MailList.Remove (mail);
-		
 		StartCoroutine(WWWHelper.DeleteMail(mail.Mid, delegate (string error,string response)
 		{
 			if (error == null)
@@ -101,6 +99,7 @@ public class MailItem : MonoBehaviour
 				if (bResult)
 				{
 					Debug.Log("OnDeleteMailItem OK");
+					MTexasPokerUI.MailPresenter.Instance.MailList.Remove (mail);
 					DeleteMailItem();
 					// 更新全局红点
 					Scene_Lobby.RefreshNewMail();

@@ -368,7 +368,7 @@ public class MailShowPanel : MonoBehaviour
 		string content = contentString.Replace("&lt;", "<");
 		content = content.Replace("&gt;", ">");
 		content = content.Replace("&amp;", "&");
-		content = content.Replace("&quot", "\\");
+		content = content.Replace("&quot;", "\"");
 		content = content.Replace("&ensp;", " ");
 		content = content.Replace("&emsp;", "  ");
 		content = content.Replace("&nbsp;", "  ");
