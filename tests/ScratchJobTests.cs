@@ -35,6 +35,13 @@ namespace Tests
             player.Execute("call Lobby_ScratchTickes.RequestInfo");
             Assert.Equal(drawn, player.Pump(() => ticket.awardId != 0, drawn ? 10 : 1));
             player.Execute("call Lobby_ScratchTickes.StartScratchData");
+            ScratchCells(player);
+            return ticket;
+        }
+
+        // Scratches every cell of the ticket started: press, the pointer over each cell, release.
+        private static void ScratchCells(PlayerHost player)
+        {
             player.Execute("call Lobby_ScratchTickes.onScratcherPress");
             for (int i = 0; i < 8; i++)
             {
@@ -44,7 +51,25 @@ namespace Tests
                 player.Pump(null, 0.1);
             }
             player.Execute("call Lobby_ScratchTickes.onScratcherRelease");
-            return ticket;
+        }
+
+        private static int WinMarks(PlayerHost player)
+        {
+            return Enumerable.Range(0, 8).Count(i => Active(player, "UI Root/GuaGuaKa/gameObjects/Award_" + i + "/win_" + i));
+        }
+
+        // Draws the next ticket on the open panel with the given chance of an award.
+        private void Draw(PlayerHost player, Lobby_ScratchTickes ticket, int winPercent)
+        {
+            var st = game.Server.State;
+            int drawn = ticket.awardId;
+            lock (st.Sync) st.ScratchWinPercent = winPercent;
+            try
+            {
+                player.Execute("call Lobby_ScratchTickes.RequestInfo");
+                Assert.True(player.Pump(() => ticket.awardId != drawn, 10));
+            }
+            finally { lock (st.Sync) st.ScratchWinPercent = 50; }
         }
 
         [Fact]
@@ -76,6 +101,53 @@ namespace Tests
             player.Execute("call Lobby_ScratchTickes.OnCloseButton");
             player.Pump(null, 0.1);
             Assert.Null(player.Find("UI Root/GuaGuaKa"));
+        }
+
+        [Fact]
+        public void AnotherTicketOnTheSamePanelStartsFromItsOwnCells()
+        {
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            Lobby_ScratchTickes ticket;
+            lock (game.Server.State.Sync) game.Server.State.ScratchWinPercent = 100;
+            try { ticket = Scratch(player, true); }
+            finally { lock (game.Server.State.Sync) game.Server.State.ScratchWinPercent = 50; }
+            Assert.True(player.Pump(() => Active(player, "UI Root/GuaGuaKa/showWin") && WinMarks(player) == 3, 10));
+
+            Draw(player, ticket, 0);
+            Assert.Equal(0, ticket.hjid);
+            Assert.Equal("", player.Execute("call Lobby_ScratchTickes.StartScratchData"));
+            Assert.False(Active(player, "UI Root/GuaGuaKa/showWin"));
+            Assert.Equal(0, WinMarks(player));
+            ScratchCells(player);
+            Assert.True(player.Pump(() => Active(player, "UI Root/GuaGuaKa/showLose"), 10));
+            player.Pump(null, 0.5);
+            Assert.False(Active(player, "UI Root/GuaGuaKa/showWin"));
+            Assert.Equal(0, WinMarks(player));
+            lock (game.Server.State.Sync) Assert.Equal(1, account.ScratchTickets);
+        }
+
+        // Each cell shows an award of the pool, none more than twice: over a few tickets the pool's last award shows too.
+        [Fact]
+        public void TicketCellsAreFilledFromEveryAwardOfThePool()
+        {
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            int last = game.Server.State.ScratchAwards.Count - 1;
+            var filled = new System.Collections.Generic.HashSet<int>();
+            const string Fill = "With Item Index: ";
+            System.Action<string> keep = l => { int at = l.IndexOf(Fill); if (at >= 0) lock (filled) filled.Add(int.Parse(l.Substring(at + Fill.Length))); };
+            player.Execute("click UI Root/ScratchButton");
+            Lobby_ScratchTickes ticket = player.Find("UI Root/GuaGuaKa").GetComponent<Lobby_ScratchTickes>();
+            EngineLoop.Logged += keep;
+            try
+            {
+                for (int n = 0; n < 8 && !filled.Contains(last); n++)
+                {
+                    Draw(player, ticket, 0);
+                    Assert.Equal("", player.Execute("call Lobby_ScratchTickes.StartScratchData"));
+                }
+            }
+            finally { EngineLoop.Logged -= keep; }
+            Assert.Contains(last, filled);
         }
 
         [Fact]

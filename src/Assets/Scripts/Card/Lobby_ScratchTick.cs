@@ -143,6 +143,9 @@ public class Lobby_ScratchTickes : MonoBehaviour
 
     public void PrepareScratchData()
     {
+        // 同一面板再来一张时，清掉上一张的格子和中奖位置
+        winList.Clear();
+        cellInfoList.Clear();
         if(hjid!=0){
             // 先随机三个不同的设计作为中奖项
             while (true)
@@ -234,7 +237,7 @@ public class Lobby_ScratchTickes : MonoBehaviour
                 while (loop)
                 {
                     // 随机到一个位置
-                    assignIndex = Random.Range(0, MTexasPokerUI.GGLPresenter.Instance.AwardsList.Count - 1);
+                    assignIndex = Random.Range(0, MTexasPokerUI.GGLPresenter.Instance.AwardsList.Count);
 
                     // 看此物品在数组里边是不是已经出现过了
                     if(itemCounts.ContainsKey(assignIndex))
@@ -258,6 +261,7 @@ public class Lobby_ScratchTickes : MonoBehaviour
             cellInfo.cellName = "Sprite_" + i.ToString();
             cellInfo.cellPicture = itemInfo.url;
             cellInfo.index = i;
+            this.AwardsArray[i].transform.FindChild("win_" + i.ToString()).gameObject.SetActive(false);
             if (itemInfo.id == hjid)
             {
                 cellInfo.bAward = true;                
