@@ -150,6 +150,18 @@ namespace Tests
             Assert.Contains(last, filled);
         }
 
+        // The scratch-off panel asks for the award pool as it starts.
+        [Fact]
+        public void TheScratchOffPanelLoadsTheAwardPool()
+        {
+            PlayerHost player = game.StartInLobby(out StandIn.Player account);
+            var awards = MTexasPokerUI.GGLPresenter.Instance.AwardsList;
+            awards.Clear();
+            new GameObject("Scratch_Off").AddComponent<Scratch_Off_Message>();
+            Assert.True(player.Pump(() => awards.Count == game.Server.State.ScratchAwards.Count, 10));
+            Assert.Equal(game.Server.State.ScratchAwards.Select(a => a.Id), awards.Select(a => a.id));
+        }
+
         [Fact]
         public void WithNoTicketTheServerRefusesAndTheTicketShowsNoWin()
         {

@@ -213,7 +213,7 @@ public class Scratch_Off_Message : MonoBehaviour
 	/// </summary>
 	private void connectGGK_List()
 	{
-		StartCoroutine(WWWHelper.getGGK_Count(onAwardList));
+		StartCoroutine(WWWHelper.getGGK_Award(onAwardList));
 	}
 	
 	/// <summary>
@@ -311,11 +311,16 @@ public class Scratch_Off_Message : MonoBehaviour
 		return ret;
 	}
 	
-	private static void onAwardList(string error, string result)
+	private void onAwardList(string error, string result)
 	{
 		if (error == null)
 		{
 			WWWHelper.ParseGetGGK_Award(result);
+			AwardList = new List<AwardItem>();
+			foreach (MTexasPokerUI.AwardItem item in GGLPresenter.Instance.AwardsList)
+			{
+				AwardList.Add(new AwardItem { id = item.id, url = item.url });
+			}
 		}
 	}
 	
