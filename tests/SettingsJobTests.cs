@@ -92,6 +92,22 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt(ScriptVariable.key_settingMusicOn, 1));
         }
 
+        // An effect played through the sound presenter has a source of its own: the music keeps its source and clip.
+        [Fact]
+        public void AnEffectPlayedByTheSoundPresenterLeavesTheMusicItsSource()
+        {
+            StandIn.Player account;
+            PlayerHost player = game.StartInLobby(out account);
+            AudioSource music = Music();
+            AudioClip clip = music.clip;
+            Assert.NotNull(clip);
+            Assert.DoesNotContain("error", player.Execute("call SoundPresenter.PlaySoundEffect sound/slot_dian_ji"));
+            Assert.Same(music, Music());
+            Assert.Same(clip, music.clip);
+            player.Execute("call SoundPresenter.Play sound/music13");
+            Assert.Same(clip, music.clip);
+        }
+
         [Fact]
         public void SettingsOpenFromTheArenaListTheContestListAndTheSlotMachine()
         {

@@ -100,9 +100,14 @@ namespace MTexasPokerUI
 						
 		}
 
+		private GameObject effectObject;//音效用自己的AudioSource，不占用背景音乐的
 		public AudioSource PlaySoundEffect (string soundPath)
 				{
-						return PlaySoundEffect (soundPath, this.gameObject);
+						if (effectObject == null) {
+							effectObject = new GameObject ("Sound Effect");
+							effectObject.transform.parent = this.transform;
+						}
+						return PlaySoundEffect (soundPath, effectObject);
 				}
 			
 			private static bool isEffectOn(){
