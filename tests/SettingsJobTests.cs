@@ -108,6 +108,28 @@ namespace Tests
             Assert.Same(clip, music.clip);
         }
 
+        // The guide's recording of the replies: a shorter recording replaces a longer one in the file.
+        [Fact]
+        public void AShorterGuideRecordingReplacesALongerOne()
+        {
+            const string Dir = @"D:\WorkSapce_Unity\MTexasPoker\testFile", Rec = Dir + @"\testREC.resp";
+            try
+            {
+                GuideHelper.Instance.StartREC();
+                GuideHelper.Instance.AddLine("{\"CMD_ID\":1,\"BODY\":{}}\r\n");
+                GuideHelper.Instance.StopREC();
+                GuideHelper.Instance.StartREC();
+                GuideHelper.Instance.AddLine("{}\r\n");
+                GuideHelper.Instance.StopREC();
+                Assert.Equal("{}\r\n", System.IO.File.ReadAllText(Rec));
+            }
+            finally
+            {
+                System.IO.File.Delete(Rec);
+                if (System.IO.Directory.Exists(Dir) && System.IO.Directory.GetFileSystemEntries(Dir).Length == 0) System.IO.Directory.Delete(Dir);
+            }
+        }
+
         [Fact]
         public void SettingsOpenFromTheArenaListTheContestListAndTheSlotMachine()
         {

@@ -62,9 +62,9 @@ namespace MTexasPokerFrame
             {
                 System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(@"D:\WorkSapce_Unity\MTexasPoker\testFile");
             }
-            System.IO.FileStream fs = new System.IO.FileStream(@"D:\WorkSapce_Unity\MTexasPoker\testFile\testREC.resp", System.IO.FileMode.OpenOrCreate);
+            System.IO.FileStream fs = new System.IO.FileStream(@"D:\WorkSapce_Unity\MTexasPoker\testFile\testREC.resp", System.IO.FileMode.Create);
             System.IO.StreamWriter sw = new System.IO.StreamWriter(fs);
-            if (NewbiGuide_ResponseList.Count <= 0) { sw.Close(); return; }
+            if (NewbiGuide_ResponseList.Count <= 0) { sw.Close(); isRec = false; return; }
 
             foreach (string line in NewbiGuide_ResponseList)
             {
