@@ -81,6 +81,28 @@ namespace Tests
             Assert.True(Server(() => t.Act(t.Seats[t.Turn], action, amount)));
         }
 
+        // The table's moves and fades: a move given no time puts the item where it goes at once and says it is done;
+        // a fade done again on the same widget says so once, to its own caller.
+        [Fact]
+        public void AMoveWithNoTimeEndsAtOnceAndAFadeReportsOnlyItsOwnEnd()
+        {
+            PlayerHost player = game.NewPlayer();
+            Transform card = new GameObject("card").transform;
+            card.parent = new GameObject("cards").transform;
+            card.gameObject.AddComponent<UISprite>();
+            int moved = 0, faded = 0, shown = 0;
+            UIUtils.Move(card, new Vector3(500, 0, 0), new Vector3(10, 20, 0), 0f, 0f, UITweener.Method.Linear, new EventDelegate(() => moved++));
+            Assert.Equal(new Vector3(10, 20, 0), card.localPosition);
+            Assert.Equal(1, moved);
+
+            UIUtils.FadeTo(card, 0f, 0.1f, 0f, new EventDelegate(() => faded++));
+            Assert.True(player.Pump(() => faded == 1, 2));
+            UIUtils.FadeTo(card, 1f, 0.1f, 0f, new EventDelegate(() => shown++));
+            Assert.True(player.Pump(() => shown == 1, 2));
+            player.Pump(null, 0.2);
+            Assert.Equal((1, 1), (faded, shown));
+        }
+
         [Fact]
         public void PlayAHandRaiseBetCheckAllInAndTheWinnerTakesThePot()
         {

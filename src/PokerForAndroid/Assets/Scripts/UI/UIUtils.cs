@@ -345,6 +345,9 @@ public  class UIUtils:MonoBehaviour {
 	
 	public static void MoveTo(Transform toMove, Vector3 plus, float duration, float delay, UITweener.Method method, EventDelegate del){
 		if(toMove == null || plus == Vector3.zero){
+			if(toMove != null && del != null){
+				del.Execute();
+			}
 			return;
 		}
 		
@@ -419,7 +422,10 @@ public  class UIUtils:MonoBehaviour {
 		}
 		
 		if(duration <= 0) {
-			itemMove.localPosition = moveFrom;
+			itemMove.localPosition = moveTo;
+			if(del != null){
+				del.Execute();
+			}
 			return;
 		}
 		
@@ -432,6 +438,7 @@ public  class UIUtils:MonoBehaviour {
 	public static void FadeTo(Transform toMove, float alpha, float duration, float delay, EventDelegate del){
 		TweenAlpha ta = TweenAlpha.Begin(toMove.gameObject, duration, alpha);
 		if(ta != null){
+		ta.onFinished.Clear();
 		if(del != null){
 			ta.AddOnFinished(del);
 		}
