@@ -308,6 +308,36 @@ namespace Tests
             }
         }
 
+        // While a round's card turns and its result shows, the colour buttons take no second stake, also after a won round.
+        [Fact]
+        public void RedBlackTakesOneStakeARound()
+        {
+            PlayerHost player = Enter(out StandIn.Player account);
+            long stake = 0;
+            for (int k = 2; k < 60 && stake == 0; k++)
+            {
+                k = PlainDraw(k);
+                stake = (long)Spin(player, account).Last()["WIN_AMOUNT"];
+            }
+            Assert.True(stake > 0, "no winning spin");
+            player.Execute("call Slot_Machine.OnRedBackClick");
+            for (int round = 0; round < 2; round++)
+            {
+                player.Pump(null, 0.2);
+                lock (game.Server.State.Sync) game.Server.State.SlotRng = new System.Random(100 + round);
+                bool red = new System.Random(100 + round).Next(4) % 2 == 1;
+                long money = account.Money;
+                player.Execute(red ? "call Black_Red_Message.OnRedButton" : "call Black_Red_Message.OnBlackButton");
+                player.Pump(null, 0.6);
+                player.Execute(red ? "call Black_Red_Message.OnRedButton" : "call Black_Red_Message.OnBlackButton");
+                player.Pump(null, 0.5);
+                lock (game.Server.State.Sync) Assert.Equal(money + stake, account.Money);
+                Assert.True(player.Pump(() => Active(player, "Red_Back/win"), 10));
+                Assert.True(player.Pump(() => !Active(player, "Red_Back/win"), 5));
+                stake *= 2;
+            }
+        }
+
         [Fact]
         public void ReturnLeavesForTheLobbyAndClosesTheSlotConnection()
         {

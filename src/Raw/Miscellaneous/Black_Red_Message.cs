@@ -149,11 +149,11 @@ public class Black_Red_Message : MonoBehaviour
 					Destroy(m_poker[i].gameObject);
 			}	
 		}				
-		if(isShowWinEffect)
+		if(isShowWinEffect&&!win.activeSelf)
 		{
 			Win(false);
 		}
-		if(isShowLoseEffect)
+		if(isShowLoseEffect&&!lose.activeSelf)
 		{
 			Lose();
 		}
