@@ -10,7 +10,7 @@ public class Slot_Cube : MonoBehaviour {
 	void Start () {
         if (slotLines != null)
         {
-            slotLines.color = new Color(0, 76, 191);
+            slotLines.color = new Color(0, 76 / 255f, 191 / 255f);
         }
 	}
 	

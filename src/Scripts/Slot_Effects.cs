@@ -81,7 +81,7 @@ public class Slot_Effects : MonoBehaviour {
             {
                 SoundPresenter.PlaySoundEffect("sound/slot_Shandian", gameObject);
                 ain["shan_dian"].time = 0;
-                randomIndex = UnityEngine.Random.Range(0, lightningType.Length - 1);
+                randomIndex = UnityEngine.Random.Range(0, lightningType.Length);
                 float randomx = UnityEngine.Random.Range(-294,294);
                 Lightning.transform.localPosition = new Vector3(randomx, 0, 0);
                 Lightning.GetComponent<UI2DSprite>().nextSprite = lightningType[randomIndex];

@@ -26,7 +26,7 @@ public class PortaitPanelSelect : MonoBehaviour {
 	}
 	
 	static public void PlaySelectedAudio(){
-		GameObject go = GameObject.Find("UI Root/PortraitSelectPanel/ButtonAudio").gameObject;
+		GameObject go = GameObject.Find("UI Root/PortraitSelectPanel/ButtonAudio");
 		if( go != null ){
 			go.GetComponent<ButtonAudio>().ClickButton();	
 		}
