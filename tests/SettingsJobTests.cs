@@ -92,6 +92,44 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt(ScriptVariable.key_settingMusicOn, 1));
         }
 
+        // An effect played through the sound presenter has a source of its own: the music keeps its source and clip.
+        [Fact]
+        public void AnEffectPlayedByTheSoundPresenterLeavesTheMusicItsSource()
+        {
+            StandIn.Player account;
+            PlayerHost player = game.StartInLobby(out account);
+            AudioSource music = Music();
+            AudioClip clip = music.clip;
+            Assert.NotNull(clip);
+            Assert.DoesNotContain("error", player.Execute("call SoundPresenter.PlaySoundEffect sound/slot_dian_ji"));
+            Assert.Same(music, Music());
+            Assert.Same(clip, music.clip);
+            player.Execute("call SoundPresenter.Play sound/music13");
+            Assert.Same(clip, music.clip);
+        }
+
+        // The guide's recording of the replies: a shorter recording replaces a longer one in the file.
+        [Fact]
+        public void AShorterGuideRecordingReplacesALongerOne()
+        {
+            const string Dir = @"D:\WorkSapce_Unity\MTexasPoker\testFile", Rec = Dir + @"\testREC.resp";
+            try
+            {
+                GuideHelper.Instance.StartREC();
+                GuideHelper.Instance.AddLine("{\"CMD_ID\":1,\"BODY\":{}}\r\n");
+                GuideHelper.Instance.StopREC();
+                GuideHelper.Instance.StartREC();
+                GuideHelper.Instance.AddLine("{}\r\n");
+                GuideHelper.Instance.StopREC();
+                Assert.Equal("{}\r\n", System.IO.File.ReadAllText(Rec));
+            }
+            finally
+            {
+                System.IO.File.Delete(Rec);
+                if (System.IO.Directory.Exists(Dir) && System.IO.Directory.GetFileSystemEntries(Dir).Length == 0) System.IO.Directory.Delete(Dir);
+            }
+        }
+
         [Fact]
         public void SettingsOpenFromTheArenaListTheContestListAndTheSlotMachine()
         {
