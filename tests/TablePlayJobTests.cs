@@ -281,6 +281,20 @@ namespace Tests
             Assert.True(Shows(player, "UserInfo/portraitSprite picture=" + (1 + bot.BotId % 2) + "_large", 3));
         }
 
+        // A turn timer added while playing has no countdown sprite of its own (none is set on it): turns still come and end.
+        [Fact]
+        public void TurnsComeAndEndWithTimersThatHaveNoCountdownSprite()
+        {
+            PlayerHost player = AtTable(out _, out Table t);
+            foreach (Table_SeatInfo seat in UnityEngine.Object.FindObjectsOfType<Table_SeatInfo>())
+                EasyPlayerTimerCD.EnsureEasyAction(seat.playerBalanceSprite.gameObject).playerTimerCDSprite = null;
+            MyTurn(player);
+            Assert.True(Active(player, Seat0 + "/hilightSprite"));
+            player.Execute("call Scene_Table.onFoldClicked");
+            Assert.True(player.Pump(() => !Active(player, Seat0 + "/hilightSprite") && Server(() => t.Hand == "Finished"), 8));
+            MyTurn(player);
+        }
+
         [Fact]
         public void TheTableMenuOpensItsPanels()
         {

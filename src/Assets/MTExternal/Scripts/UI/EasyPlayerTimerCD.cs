@@ -13,6 +13,8 @@ public class EasyPlayerTimerCD : EasyAction
     private float all = 0;
 
 	private Color playerBalanceLabelOrgColor = new Color();
+	private Color tweenOrgFrom = new Color();
+	private bool tweenOrgFromSaved = false;
 	
 
 	void Start()
@@ -82,13 +84,18 @@ public class EasyPlayerTimerCD : EasyAction
 			
 		}
         // start tween
-        TweenColor tween = playerTimerCDSprite.GetComponent<TweenColor>();
+        TweenColor tween = playerTimerCDSprite != null ? playerTimerCDSprite.GetComponent<TweenColor>() : null;
         if (tween != null)
         {
             tween.enabled = false;
             tween.ResetToBeginning();
 
-            Color from = tween.from;
+            if (!tweenOrgFromSaved)
+            {
+                tweenOrgFrom = tween.from;
+                tweenOrgFromSaved = true;
+            }
+            Color from = tweenOrgFrom;
             Color to = tween.to;
 
             // play the animation from the current fade color
@@ -109,7 +116,7 @@ public class EasyPlayerTimerCD : EasyAction
 		{
             playerTimerCDSprite.fillAmount = 0;
 		}
-        TweenColor tween = playerTimerCDSprite.GetComponent<TweenColor>();
+        TweenColor tween = playerTimerCDSprite != null ? playerTimerCDSprite.GetComponent<TweenColor>() : null;
         if (tween != null)
         {
             tween.enabled = false;
