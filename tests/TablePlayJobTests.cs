@@ -279,6 +279,9 @@ namespace Tests
             Assert.Equal(bot.Nick, Label(player, T + "/UserInfo/nickLabel"));
             Assert.Equal(Util.numberToString(bot.Wallet), Label(player, T + "/UserInfo/moneyLabel"));
             Assert.True(Shows(player, "UserInfo/portraitSprite picture=" + (1 + bot.BotId % 2) + "_large", 3));
+            // The seat's hand picture is the one of the bot's portrait (portraits 1 and 2 have hands 0 and 1).
+            Table_SeatInfo botSeat = UnityEngine.Object.FindObjectsOfType<Table_SeatInfo>().First(x => x.getPlayerID() == bot.Id);
+            Assert.Equal(bot.BotId % 2 == 0 ? "hand1" : "hand2", botSeat.handSprite.spriteName);
         }
 
         // A turn timer added while playing has no countdown sprite of its own (none is set on it): turns still come and end.

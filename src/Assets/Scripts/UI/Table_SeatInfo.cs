@@ -110,7 +110,7 @@ public class Table_SeatInfo : MonoBehaviour
 
         if (handSprite != null)
         {
-            handSprite.name = item.handPic;
+            handSprite.spriteName = item.handPic;
         } 
         
     } 
@@ -144,7 +144,7 @@ public class Table_SeatInfo : MonoBehaviour
         if (PortraitPresenter.Instance.DictPortrait.ContainsKey(player.AvatarID))
         {
             PortraitItem item = PortraitPresenter.Instance.DictPortrait[player.AvatarID];
-            int soundName = (int)item.sounds[UnityEngine.Random.Range(0, item.sounds.Count - 1)];
+            int soundName = (int)item.sounds[UnityEngine.Random.Range(0, item.sounds.Count)];
             PlaySoundEffect(string.Format("sound/skill_strHitSound_{0:D4}", soundName));
         }
     }
