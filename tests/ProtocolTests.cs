@@ -33,7 +33,7 @@ namespace Tests
         public void CommandBodyKeysAreOverwritten()
         {
             JsonData body = JsonMapper.ToObject(new FastFindTableCommand(FastFindType.Table, GameCategory.Omaha).Data())["BODY"];
-            Assert.Equal(1, (int)body["GAME_TYPE"]);
+            Assert.Equal((int)GameCategory.Omaha, (int)body["GAME_TYPE"]);
             GetContestPrizeInfoCommand prize = new GetContestPrizeInfoCommand(9);
             prize.setFrom(1);
             prize.setFrom(2);

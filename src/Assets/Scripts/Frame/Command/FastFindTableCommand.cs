@@ -8,7 +8,6 @@ namespace MTexasPokerFrame {
             addCommandBody("GAME_TYPE", (int) category);
             addCommandBody("CASINO_ID", (int) 0);
             addCommandBody("FROM", (int)1);
-            addCommandBody("GAME_TYPE", (int)1);
         }
     }
 }
