@@ -1463,9 +1463,9 @@ namespace MTexasPokerFrame
 					player.setID(getIntValue(jsonObject, Command.PLAYER_ID));
 					player.setName(getStringValue(jsonObject, Command.USERNAME));
 					player.setNick(getStringValue(jsonObject, Command.USERNICK));
-					player.setThumbnailURL(getStringValue(jsonObject, Command.USER_THUMBNAIL));
+					player.setThumbnailURL(getStringValue(jsonObject, Command.USER_THUMBNAIL_URL));
 					player.setThumbnailCode(getIntValue(jsonObject, Command.USER_THUMBNAIL_CODE));
-					player.setMoney(getIntValue(jsonObject, Command.CHIP_COUNT));
+					player.setMoney(getLongValue(jsonObject, Command.CHIP_COUNT));
 					player.setSite(getIntValue(jsonObject, Command.SEAT_NO), true);
 					players.Add(player);
 				}

@@ -61,6 +61,16 @@ namespace Tests
         }
 
         [Fact]
+        public void PlayersInATableCarryTheirThumbnailUrl()
+        {
+            GetPlayersInTableResponse r = (GetPlayersInTableResponse)ResponseFactory.GetResponse("{\"CMD_ID\":32,\"CMD_STATUS\":1,\"BODY\":{\"TABLE_ID\":7,\"PLAYER_LIST\":[" +
+                "{\"PLAYER_ID\":5,\"USERNICK\":\"n\",\"USER_THUMBNAIL\":2,\"USER_THUMBNAIL_URL\":\"http://thumbs.example/5.png\",\"USER_THUMBNAIL_CODE\":1,\"CHIP_COUNT\":3000,\"SEAT_NO\":2}]}}");
+            Player p = Assert.Single(r.getPlayerList());
+            Assert.Equal("http://thumbs.example/5.png", p.getThumbnailURL());
+            Assert.Equal(3000, p.getMoney());
+        }
+
+        [Fact]
         public void FactoryDropsBrokenLinesAndMarksUnknownIds()
         {
             Assert.Null(ResponseFactory.GetResponse("{not json"));
