@@ -321,6 +321,57 @@ namespace Tests
             Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_contestlist", 8));
         }
 
+        // Out of a contest, the player stays at its table and watches (the table tells him he left it): chat and a
+        // hand's winner still show to him.
+        [Fact]
+        public void AWatcherAtAContestTableSeesChatAndTheWinner()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Action<string> keep = l => { lock (log) log.Add(l); };
+            EngineLoop.Logged += keep;
+            try
+            {
+                PlayerHost player = Lobby(out StandIn.Player me);
+                Contest c;
+                lock (game.Server.State.Sync)
+                {
+                    c = ContestApi.Add(game.Server, new Contest { Name = "旁观赛", Bots = 2, StartAt = DateTime.Now.AddHours(1) });
+                    c.Entries.Add(new ContestEntry { P = me, Nick = me.Nick, Popped = true });
+                    ContestApi.Start(game.Server, c);
+                }
+                Assert.True(player.Pump(() => GameContext.Instance.isMyContest(c.Id), 8));
+                player.Execute("call Scene_Lobby.onReturn2ContestClicked");
+                Assert.True(Says(player, "是否切换到比赛？"));
+                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                string nick = me.Nick.Substring(0, 6) + "...";
+                Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_table" && Label(player, Table + "/seats/seat0/playerNameLabel") == nick, 10));
+
+                StandIn.Table t = Server(() => c.EntryOf(me).Table);
+                Seat bot = Server(() => t.Occupied().First(s => !s.Human));
+                lock (game.Server.State.Sync)
+                {
+                    Seat mine = t.SeatOf(me);
+                    t.Seats[Array.IndexOf(t.Seats, mine)] = null;
+                    me.Table.Send(30, 1, new System.Text.Json.Nodes.JsonObject { ["PLAYER_ID"] = me.Id, ["TABLE_ID"] = t.Id, ["CONTEST_ID"] = c.Id, ["SEAT_NO"] = mine.No });
+                }
+                Assert.True(player.Pump(() => Label(player, Table + "/seats/seat0/playerNameLabel") != nick, 5));
+
+                lock (game.Server.State.Sync)
+                    me.Table.Send(29, 1, new System.Text.Json.Nodes.JsonObject { ["CHAT_MSG"] = "大家好", ["CHAT_MSG_TYPE"] = 1, ["CHAT_MSG_CHANNEL"] = 4, ["PLAYER_ID"] = bot.Id, ["USERNICK"] = bot.Nick, ["IS_ADMIN"] = 0 });
+                Assert.True(Shows(player, "bubbleChat label=\"大家好\""));
+                lock (game.Server.State.Sync)
+                {
+                    me.Table.Send(26, 1, new System.Text.Json.Nodes.JsonObject { ["WIN_AMOUNT"] = 100, ["PLAYER_ID"] = bot.Id, ["POT_TYPE"] = 0, ["SEAT_NO"] = bot.No });
+                }
+                player.Pump(null, 1);
+                lock (log) Assert.DoesNotContain(log, l => l.Contains("NullReferenceException") && (l.Contains("updateChatHistory") || l.Contains("showWinMoney")));
+            }
+            finally
+            {
+                EngineLoop.Logged -= keep;
+            }
+        }
+
         [Fact]
         public void ShortTableBreaksAndBlindsRise()
         {

@@ -1537,7 +1537,7 @@ public class Scene_Table : MonoBehaviour {
 			playWinSoundOnce = true;
 			if (isPlayerMainID(win.getPlayerID())) {
 				getPlayerMainSeatInfo().PlaySoundEffect(win.getWinAmount() > 10000 ? "sound/table_win_big" : "sound/table_win");
-			}else{
+			}else if (getPlayerMainSeatInfo() != null) {
 				getPlayerMainSeatInfo().PlaySoundEffect(PlayerMain.getMoney() == 0 ? "sound/table_lose_all" : "sound/table_lose");
 			}
 		}
@@ -1707,7 +1707,10 @@ public class Scene_Table : MonoBehaviour {
 			int flag = PlayerPrefs.GetInt(LanraVio.ScriptVariable.key_settingChat);
 			if (flag == 0) {
 				showBubbleMsg(playerId, chat.getMessage());
-				getPlayerMainSeatInfo().PlaySoundEffect("sound/table_talk");
+				Table_SeatInfo mainSeatInfo = getPlayerMainSeatInfo();
+				if (mainSeatInfo != null) {
+					mainSeatInfo.PlaySoundEffect("sound/table_talk");
+				}
 			}
 		}
 	}
