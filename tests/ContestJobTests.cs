@@ -122,6 +122,23 @@ namespace Tests
             Assert.DoesNotContain("contestDetailPanel", player.Show(List));
         }
 
+        // The pressed card bubbles (two at a time, short-lived, as its prefab sets them); a bubble used again keeps its one sprite.
+        [Fact]
+        public void ThePressedCardsBubblesKeepOneSpriteEach()
+        {
+            PlayerHost player = ContestList(out _, out Contest c, "德州每日锦标赛");
+            Cards2Ctrller card = UnityEngine.Object.FindObjectsOfType<Cards2Ctrller>().First(x => x.curContest != null && x.curContest.getID() == c.Id);
+            EasyBubble bubble = card.GetComponent<EasyBubble>();
+            Assert.True(bubble.Bubble);
+            bubble.BubblesOneTime = 2;
+            bubble.BubblesWaitTime = 0.1f;
+            bubble.BubblesDuration = 0.2f;
+            player.Pump(null, 2);
+            var bubbles = card.transform.Cast<Transform>().Where(x => x.name == "bubble").ToList();
+            Assert.InRange(bubbles.Count, 2, 8);
+            Assert.All(bubbles, b => Assert.Single(b.gameObject.GetComponents<UISprite>()));
+        }
+
         [Fact]
         public void SignUpPaysTheFee()
         {

@@ -103,7 +103,7 @@ public class EasyBubble : EasyAction
                 tempBubble = CreateOneBubble();
             }
             bubblesUsePool.Add(tempBubble);
-            UISprite sprite = tempBubble.AddComponent<UISprite>();
+            UISprite sprite = tempBubble.GetComponent<UISprite>();
 
             // can fluctuate to left up and left down and right down and right up
             // first root
