@@ -188,6 +188,9 @@ namespace Tests
             Assert.True(Says(player, "您已经成功退出"));
             Assert.Null(Server(() => c.EntryOf(me)));
             Assert.Contains("signupButtonSprite sprite=btnTxt_bao_ming_bi_sai", player.Show(List));
+            // The next poll of my contests finds none: the withdrawn contest is no longer mine.
+            Assert.True(player.Pump(() => !GameContext.Instance.isMyContest(c.Id), 8));
+            Assert.Null(GameContext.Instance.getMyContests());
         }
 
         [Fact]

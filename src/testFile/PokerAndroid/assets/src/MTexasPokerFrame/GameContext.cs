@@ -421,7 +421,7 @@ namespace MTexasPokerFrame
 
         public void setMyContests(List<Contest> contests)
         {
-            if (contests == null || contests.Count == 0)
+            if (contests == null)
             {
                 return;
             }
