@@ -193,6 +193,30 @@ namespace Tests
             Assert.Null(GameContext.Instance.getMyContests());
         }
 
+        // The server's join error codes read their own messages, the prize info of a contest without awards has no first
+        // award, and a contest with stars enabled asks for its rebuy in stars.
+        [Fact]
+        public void JoinErrorsPrizesWithoutAwardsAndStarRebuyFees()
+        {
+            JoinContestResponse join = (JoinContestResponse)ResponseFactory.GetResponse("{\"CMD_ID\":23,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_REG_ERROR\":9}}");
+            Assert.Equal("对不起，密码错误！", join.getResult());
+            join = (JoinContestResponse)ResponseFactory.GetResponse("{\"CMD_ID\":23,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_REG_ERROR\":1}}");
+            Assert.Equal("你已经参赛！", join.getResult());
+
+            GetContestPrizeInfoResponse prize = (GetContestPrizeInfoResponse)ResponseFactory.GetResponse(
+                "{\"CMD_ID\":58,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_ID\":1,\"CONTEST_PRIZE\":{\"totalPot\":3000,\"awardList\":[],\"rankedPrizeList\":[]}}}");
+            Assert.Equal(string.Empty, prize.getFirstAward());
+
+            MTexasPokerFrame.Contest contest = new MTexasPokerFrame.Contest();
+            contest.setEnableStar(true);
+            contest.setRegFee(2000);
+            Assert.Equal(2, contest.getRebuyStarFee());
+            contest.setRebuyFee(3500);
+            Assert.Equal(4, contest.getRebuyStarFee());
+            contest.setRebuyStarFee(3);
+            Assert.Equal(3, contest.getRebuyStarFee());
+        }
+
         [Fact]
         public void SignUpWithTooLittleMoneyOffersRecharge()
         {

@@ -392,7 +392,7 @@ namespace MTexasPokerFrame {
 		}
 
 		public long getRebuyStarFee() {
-			if (enableStar) return (long)Math.Ceiling((double)rebuyFee/STAR_RATIO);
+			if (enableStar) return rebuyStarFee != 0 ? rebuyStarFee : (long)Math.Ceiling((double)getRebuyFee()/STAR_RATIO);
 			return 0;
 		}
 			

@@ -24,7 +24,7 @@ namespace MTexasPokerFrame
             string result = string.Empty;
             if (getJoinErrorCode() != 0)
             {
-                result = msg[getJoinErrorCode()];
+                result = getMsg(getJoinErrorCode());
             }
             else
             {

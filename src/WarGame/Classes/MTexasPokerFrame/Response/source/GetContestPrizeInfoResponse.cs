@@ -145,6 +145,10 @@ namespace MTexasPokerFrame
             {
                 JsonData jd = getPrize()["awardList"];
 
+                if (jd == null || jd.Count == 0)
+                {
+                    return buffer.ToString();
+                }
                 JsonData item = jd[0];
                 if (JsonUtil.hasKey(item, "award"))
                 {
