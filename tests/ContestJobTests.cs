@@ -193,6 +193,44 @@ namespace Tests
             Assert.Null(GameContext.Instance.getMyContests());
         }
 
+        // No contest is open when the list opens; a contest listed later shows with its prizes, and its details open.
+        [Fact]
+        public void AnEmptyListThatGetsAContestShowsItsPrizesAndDetails()
+        {
+            PlayerHost player = Lobby(out _);
+            // As in the scene, the prize labels sit in a group of their own, which the empty list hides.
+            Action build = EngineLoop.Scenes["scene_contestlist"];
+            EngineLoop.Scenes["scene_contestlist"] = () =>
+            {
+                build();
+                Scene_ContestList scene = UnityEngine.Object.FindObjectsOfType<Scene_ContestList>().First();
+                Transform prizes = scene.transform.Find("prizes");
+                scene.prizeInfo1.transform.parent = scene.prizeInfo2.transform.parent = scene.prizeInfo3.transform.parent = prizes;
+            };
+            var hidden = Server(() => game.Server.State.Contests.Where(x => x.Listed).ToList());
+            try
+            {
+                lock (game.Server.State.Sync) foreach (Contest x in hidden) x.Listed = false;
+                player.Execute("call Scene_Lobby.OnContestButtonClick");
+                Assert.True(player.Pump(() => Label(player, List + "/noContestLabel") == "当前没有比赛", 8));
+                Assert.False(player.Find(List + "/prizes").activeSelf);
+
+                // The clock starts the new contest and lists its next occurrence (74).
+                Contest c;
+                lock (game.Server.State.Sync) c = ContestApi.Add(game.Server, new Contest { Name = "空后新赛", Award = "空后奖杯", Bots = 2, StartAt = DateTime.Now }).Next;
+                Assert.True(Shows(player, "titleLabel label=\"空后新赛"));
+                Assert.True(player.Pump(() => Label(player, List + "/prizes/prizeInfo1") == "空后奖杯", 8));
+                Assert.True(player.Find(List + "/prizes/prizeInfo1").activeInHierarchy);
+                player.Execute("call Scene_ContestList.OnClickButtonShowDetail");
+                Assert.Contains("contestDetailPanel", player.Show(List));
+                Assert.Equal(c.StartAt.ToString("yyyy-MM-dd HH:mm:ss"), Label(player, List + "/contestStartTime"));
+            }
+            finally
+            {
+                lock (game.Server.State.Sync) foreach (Contest x in hidden) x.Listed = true;
+            }
+        }
+
         // The server's join error codes read their own messages, the prize info of a contest without awards has no first
         // award, and a contest with stars enabled asks for its rebuy in stars.
         [Fact]

@@ -44,6 +44,10 @@ public class Scene_ContestList : MonoBehaviour {
 
     public UILabel noContestLabel;
     public UILabel RefreshFailedLabel;
+    // 没有比赛时隐藏的对象,隐藏后 GameObject.Find 找不到它们
+    private GameObject userObj;
+    private GameObject signUpObj;
+    private GameObject prizePicObj;
     private bool isRefreshContestFailed = true;
 
     void Start()
@@ -343,14 +347,28 @@ public class Scene_ContestList : MonoBehaviour {
             prizeInfo2.transform.parent.gameObject.SetActive (false);
             prizeInfo3.transform.parent.gameObject.SetActive (false);
 
-            GameObject.Find ("User").SetActive (false);
-            GameObject.Find ("SignUp").SetActive (false);
-            GameObject.Find ("PrizePic").SetActive (false);
+            if (userObj == null) {
+                userObj = GameObject.Find ("User");
+                signUpObj = GameObject.Find ("SignUp");
+                prizePicObj = GameObject.Find ("PrizePic");
+            }
+            userObj.SetActive (false);
+            signUpObj.SetActive (false);
+            prizePicObj.SetActive (false);
 
             isSelectNull = true;
             return;
         } else {
             noContestLabel.gameObject.SetActive (false);
+            if (isSelectNull) {
+                prizeInfo1.transform.parent.gameObject.SetActive (true);
+                prizeInfo2.transform.parent.gameObject.SetActive (true);
+                prizeInfo3.transform.parent.gameObject.SetActive (true);
+                userObj.SetActive (true);
+                signUpObj.SetActive (true);
+                prizePicObj.SetActive (true);
+                isSelectNull = false;
+            }
 
             int iCnt = 0;
             if (contestList[0] != null && contestList[0].Count > 0) {
