@@ -193,6 +193,30 @@ namespace Tests
             Assert.Null(GameContext.Instance.getMyContests());
         }
 
+        // Leaving the list right after choosing the ticket: the sign-up's reply reaches the lobby, which takes it quietly.
+        [Fact]
+        public void ASignUpAnsweredAfterLeavingTheListIsTakenQuietly()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Action<string> keep = l => { lock (log) log.Add(l); };
+            EngineLoop.Logged += keep;
+            try
+            {
+                PlayerHost player = ContestList(out StandIn.Player me, out Contest c, "门票赛", p => p.Tickets = 1);
+                SignUp(player);
+                Assert.True(Says(player, "你有1张锦标赛门票。"));
+                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                player.Execute("call Scene_ContestList.OnClickButtonGoBack");
+                Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_lobby" && Server(() => c.EntryOf(me)) != null, 8));
+                Assert.True(player.Pump(() => ContestPresenter.Instance.ContestConnection == null, 2));
+                lock (log) Assert.DoesNotContain(log, l => l.Contains("NullReferenceException"));
+            }
+            finally
+            {
+                EngineLoop.Logged -= keep;
+            }
+        }
+
         // No contest is open when the list opens; a contest listed later shows with its prizes, and its details open.
         [Fact]
         public void AnEmptyListThatGetsAContestShowsItsPrizesAndDetails()

@@ -144,7 +144,7 @@ namespace MTexasPokerUI
                 case (int)CommandID.CMD_ID_JOIN_CONTEST:
                     Debug.Log("####### CommandID.CMD_ID_JOIN_CONTEST");
                     JoinContestResponse joinresp = (JoinContestResponse)response;
-                    if (joinresp.IsCommandSuccess())
+                    if (joinresp.IsCommandSuccess() && viewplace == VIEW_PLACE.ContestList && contestScene != null)
                     {
                         if (joinresp.getJoinErrorCode() == (int)JoinContestErrorCodes.OK)
                         {
