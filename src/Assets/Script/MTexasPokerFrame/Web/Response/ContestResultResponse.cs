@@ -39,14 +39,12 @@ namespace MTexasPokerFrame
 			string result = "恭喜您获得了第" + getBodyIntValue ("RANK") + "名";
 			try{
 				JsonData contestResultInfo = getBodyDataValue("CONTEST_RESULT_INFO");
-				string awards = JsonUtil.getStringValue(contestResultInfo, "award");
-				awards += JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
-				awards += ";";
+				string awards = string.Empty;
 				if(JsonUtil.hasKey(contestResultInfo, "award")){	
-					string value=JsonUtil.getStringValue(contestResultInfo, "award");
+					string value=JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
 				    if(value!=null && value.Length>0)
                         
-				           if(JsonUtil.hasKey((JsonData)JsonUtil.getStringValue(contestResultInfo, "award"), "name")){
+				           if(JsonUtil.hasKey(JsonUtil.getDataValue(contestResultInfo, "award"), "name")){
 					            awards += JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
 					            awards += ";";
 				}
@@ -94,14 +92,12 @@ namespace MTexasPokerFrame
 
 			try{
 				JsonData contestResultInfo = getBodyDataValue("CONTEST_RESULT_INFO");
-				awards = JsonUtil.getStringValue(contestResultInfo, "award");
-				awards += JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
-				awards += ";";
+				awards = string.Empty;
 				if(JsonUtil.hasKey(contestResultInfo, "award")){	
-					string value=JsonUtil.getStringValue(contestResultInfo, "award");
+					string value=JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
 				    if(value!=null && value.Length>0)
                         
-				           if(JsonUtil.hasKey((JsonData)JsonUtil.getStringValue(contestResultInfo, "award"), "name")){
+				           if(JsonUtil.hasKey(JsonUtil.getDataValue(contestResultInfo, "award"), "name")){
 					            awards += JsonUtil.getStringValue(JsonUtil.getDataValue(contestResultInfo, "award"), "name");
 					            awards += ";";
 				}
