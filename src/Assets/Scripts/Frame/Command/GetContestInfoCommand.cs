@@ -21,7 +21,6 @@ namespace MTexasPokerFrame {
 
         // 设置竞技场的ID
         public void setCasionID(long contestID) {
-            contestId = contestID;
             addCommandBody("CASINO_ID", contestID);
         }
 
