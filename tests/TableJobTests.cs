@@ -101,6 +101,16 @@ namespace Tests
             Assert.Equal(20000, Server(() => me.Money + t.SeatOf(me).Balance));
         }
 
+        // The quick start of the other game type finds a table of that type.
+        [Fact]
+        public void OmahaQuickStartSeatsThePlayerAtAnOmahaTable()
+        {
+            PlayerHost player = Lobby(out StandIn.Player me);
+            player.Execute("call Scene_Lobby.fastFind GameType_Omaha");
+            Assert.True(Shows(player, "tableName label=\"奥马哈初级场 50/100 "));
+            Assert.Equal(2, TableOf(me).A.GameType);
+        }
+
         [Fact]
         public void QuickStartFailsWhenEveryServerRefuses()
         {

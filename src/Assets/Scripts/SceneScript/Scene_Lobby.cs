@@ -341,7 +341,7 @@ public class Scene_Lobby : MonoBehaviour
 		List<GameServer> list = GameContext.Instance.getServerList(type);
 		if (list == null)
 		{
-			LobbyPresenter.Instance.sendGetServerList(GameType.GameType_TexasHD);
+			LobbyPresenter.Instance.sendGetServerList(type);
 			return;
 		}
 		tryFastFind();
