@@ -122,6 +122,23 @@ namespace Tests
             Assert.DoesNotContain("contestDetailPanel", player.Show(List));
         }
 
+        // The pressed card bubbles (two at a time, short-lived, as its prefab sets them); a bubble used again keeps its one sprite.
+        [Fact]
+        public void ThePressedCardsBubblesKeepOneSpriteEach()
+        {
+            PlayerHost player = ContestList(out _, out Contest c, "德州每日锦标赛");
+            Cards2Ctrller card = UnityEngine.Object.FindObjectsOfType<Cards2Ctrller>().First(x => x.curContest != null && x.curContest.getID() == c.Id);
+            EasyBubble bubble = card.GetComponent<EasyBubble>();
+            Assert.True(bubble.Bubble);
+            bubble.BubblesOneTime = 2;
+            bubble.BubblesWaitTime = 0.1f;
+            bubble.BubblesDuration = 0.2f;
+            player.Pump(null, 2);
+            var bubbles = card.transform.Cast<Transform>().Where(x => x.name == "bubble").ToList();
+            Assert.InRange(bubbles.Count, 2, 8);
+            Assert.All(bubbles, b => Assert.Single(b.gameObject.GetComponents<UISprite>()));
+        }
+
         [Fact]
         public void SignUpPaysTheFee()
         {
@@ -171,6 +188,95 @@ namespace Tests
             Assert.True(Says(player, "您已经成功退出"));
             Assert.Null(Server(() => c.EntryOf(me)));
             Assert.Contains("signupButtonSprite sprite=btnTxt_bao_ming_bi_sai", player.Show(List));
+            // The next poll of my contests finds none: the withdrawn contest is no longer mine.
+            Assert.True(player.Pump(() => !GameContext.Instance.isMyContest(c.Id), 8));
+            Assert.Null(GameContext.Instance.getMyContests());
+        }
+
+        // Leaving the list right after choosing the ticket: the sign-up's reply reaches the lobby, which takes it quietly.
+        [Fact]
+        public void ASignUpAnsweredAfterLeavingTheListIsTakenQuietly()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Action<string> keep = l => { lock (log) log.Add(l); };
+            EngineLoop.Logged += keep;
+            try
+            {
+                PlayerHost player = ContestList(out StandIn.Player me, out Contest c, "门票赛", p => p.Tickets = 1);
+                SignUp(player);
+                Assert.True(Says(player, "你有1张锦标赛门票。"));
+                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                player.Execute("call Scene_ContestList.OnClickButtonGoBack");
+                Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_lobby" && Server(() => c.EntryOf(me)) != null, 8));
+                Assert.True(player.Pump(() => ContestPresenter.Instance.ContestConnection == null, 2));
+                lock (log) Assert.DoesNotContain(log, l => l.Contains("NullReferenceException"));
+            }
+            finally
+            {
+                EngineLoop.Logged -= keep;
+            }
+        }
+
+        // No contest is open when the list opens; a contest listed later shows with its prizes, and its details open.
+        [Fact]
+        public void AnEmptyListThatGetsAContestShowsItsPrizesAndDetails()
+        {
+            PlayerHost player = Lobby(out _);
+            // As in the scene, the prize labels sit in a group of their own, which the empty list hides.
+            Action build = EngineLoop.Scenes["scene_contestlist"];
+            EngineLoop.Scenes["scene_contestlist"] = () =>
+            {
+                build();
+                Scene_ContestList scene = UnityEngine.Object.FindObjectsOfType<Scene_ContestList>().First();
+                Transform prizes = scene.transform.Find("prizes");
+                scene.prizeInfo1.transform.parent = scene.prizeInfo2.transform.parent = scene.prizeInfo3.transform.parent = prizes;
+            };
+            var hidden = Server(() => game.Server.State.Contests.Where(x => x.Listed).ToList());
+            try
+            {
+                lock (game.Server.State.Sync) foreach (Contest x in hidden) x.Listed = false;
+                player.Execute("call Scene_Lobby.OnContestButtonClick");
+                Assert.True(player.Pump(() => Label(player, List + "/noContestLabel") == "当前没有比赛", 8));
+                Assert.False(player.Find(List + "/prizes").activeSelf);
+
+                // The clock starts the new contest and lists its next occurrence (74).
+                Contest c;
+                lock (game.Server.State.Sync) c = ContestApi.Add(game.Server, new Contest { Name = "空后新赛", Award = "空后奖杯", Bots = 2, StartAt = DateTime.Now }).Next;
+                Assert.True(Shows(player, "titleLabel label=\"空后新赛"));
+                Assert.True(player.Pump(() => Label(player, List + "/prizes/prizeInfo1") == "空后奖杯", 8));
+                Assert.True(player.Find(List + "/prizes/prizeInfo1").activeInHierarchy);
+                player.Execute("call Scene_ContestList.OnClickButtonShowDetail");
+                Assert.Contains("contestDetailPanel", player.Show(List));
+                Assert.Equal(c.StartAt.ToString("yyyy-MM-dd HH:mm:ss"), Label(player, List + "/contestStartTime"));
+            }
+            finally
+            {
+                lock (game.Server.State.Sync) foreach (Contest x in hidden) x.Listed = true;
+            }
+        }
+
+        // The server's join error codes read their own messages, the prize info of a contest without awards has no first
+        // award, and a contest with stars enabled asks for its rebuy in stars.
+        [Fact]
+        public void JoinErrorsPrizesWithoutAwardsAndStarRebuyFees()
+        {
+            JoinContestResponse join = (JoinContestResponse)ResponseFactory.GetResponse("{\"CMD_ID\":23,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_REG_ERROR\":9}}");
+            Assert.Equal("对不起，密码错误！", join.getResult());
+            join = (JoinContestResponse)ResponseFactory.GetResponse("{\"CMD_ID\":23,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_REG_ERROR\":1}}");
+            Assert.Equal("你已经参赛！", join.getResult());
+
+            GetContestPrizeInfoResponse prize = (GetContestPrizeInfoResponse)ResponseFactory.GetResponse(
+                "{\"CMD_ID\":58,\"CMD_STATUS\":1,\"BODY\":{\"CONTEST_ID\":1,\"CONTEST_PRIZE\":{\"totalPot\":3000,\"awardList\":[],\"rankedPrizeList\":[]}}}");
+            Assert.Equal(string.Empty, prize.getFirstAward());
+
+            MTexasPokerFrame.Contest contest = new MTexasPokerFrame.Contest();
+            contest.setEnableStar(true);
+            contest.setRegFee(2000);
+            Assert.Equal(2, contest.getRebuyStarFee());
+            contest.setRebuyFee(3500);
+            Assert.Equal(4, contest.getRebuyStarFee());
+            contest.setRebuyStarFee(3);
+            Assert.Equal(3, contest.getRebuyStarFee());
         }
 
         [Fact]
@@ -319,6 +425,57 @@ namespace Tests
             Assert.Equal(5, Server(() => c.Status));
             player.Execute("call Scene_Table.OnClickButtonPlayContestAgain");
             Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_contestlist", 8));
+        }
+
+        // Out of a contest, the player stays at its table and watches (the table tells him he left it): chat and a
+        // hand's winner still show to him.
+        [Fact]
+        public void AWatcherAtAContestTableSeesChatAndTheWinner()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Action<string> keep = l => { lock (log) log.Add(l); };
+            EngineLoop.Logged += keep;
+            try
+            {
+                PlayerHost player = Lobby(out StandIn.Player me);
+                Contest c;
+                lock (game.Server.State.Sync)
+                {
+                    c = ContestApi.Add(game.Server, new Contest { Name = "旁观赛", Bots = 2, StartAt = DateTime.Now.AddHours(1) });
+                    c.Entries.Add(new ContestEntry { P = me, Nick = me.Nick, Popped = true });
+                    ContestApi.Start(game.Server, c);
+                }
+                Assert.True(player.Pump(() => GameContext.Instance.isMyContest(c.Id), 8));
+                player.Execute("call Scene_Lobby.onReturn2ContestClicked");
+                Assert.True(Says(player, "是否切换到比赛？"));
+                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                string nick = me.Nick.Substring(0, 6) + "...";
+                Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_table" && Label(player, Table + "/seats/seat0/playerNameLabel") == nick, 10));
+
+                StandIn.Table t = Server(() => c.EntryOf(me).Table);
+                Seat bot = Server(() => t.Occupied().First(s => !s.Human));
+                lock (game.Server.State.Sync)
+                {
+                    Seat mine = t.SeatOf(me);
+                    t.Seats[Array.IndexOf(t.Seats, mine)] = null;
+                    me.Table.Send(30, 1, new System.Text.Json.Nodes.JsonObject { ["PLAYER_ID"] = me.Id, ["TABLE_ID"] = t.Id, ["CONTEST_ID"] = c.Id, ["SEAT_NO"] = mine.No });
+                }
+                Assert.True(player.Pump(() => Label(player, Table + "/seats/seat0/playerNameLabel") != nick, 5));
+
+                lock (game.Server.State.Sync)
+                    me.Table.Send(29, 1, new System.Text.Json.Nodes.JsonObject { ["CHAT_MSG"] = "大家好", ["CHAT_MSG_TYPE"] = 1, ["CHAT_MSG_CHANNEL"] = 4, ["PLAYER_ID"] = bot.Id, ["USERNICK"] = bot.Nick, ["IS_ADMIN"] = 0 });
+                Assert.True(Shows(player, "bubbleChat label=\"大家好\""));
+                lock (game.Server.State.Sync)
+                {
+                    me.Table.Send(26, 1, new System.Text.Json.Nodes.JsonObject { ["WIN_AMOUNT"] = 100, ["PLAYER_ID"] = bot.Id, ["POT_TYPE"] = 0, ["SEAT_NO"] = bot.No });
+                }
+                player.Pump(null, 1);
+                lock (log) Assert.DoesNotContain(log, l => l.Contains("NullReferenceException") && (l.Contains("updateChatHistory") || l.Contains("showWinMoney")));
+            }
+            finally
+            {
+                EngineLoop.Logged -= keep;
+            }
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace Tests
         public void CommandBodyKeysAreOverwritten()
         {
             JsonData body = JsonMapper.ToObject(new FastFindTableCommand(FastFindType.Table, GameCategory.Omaha).Data())["BODY"];
-            Assert.Equal(1, (int)body["GAME_TYPE"]);
+            Assert.Equal((int)GameCategory.Omaha, (int)body["GAME_TYPE"]);
             GetContestPrizeInfoCommand prize = new GetContestPrizeInfoCommand(9);
             prize.setFrom(1);
             prize.setFrom(2);
@@ -58,6 +58,16 @@ namespace Tests
             BaseResponse failed = ResponseFactory.GetResponse("{\"CMD_ID\":4,\"CMD_STATUS\":2,\"BODY\":{}}");
             Assert.False(failed.IsCommandSuccess());
             Assert.Equal(2, failed.getCommandStatus());
+        }
+
+        [Fact]
+        public void PlayersInATableCarryTheirThumbnailUrl()
+        {
+            GetPlayersInTableResponse r = (GetPlayersInTableResponse)ResponseFactory.GetResponse("{\"CMD_ID\":32,\"CMD_STATUS\":1,\"BODY\":{\"TABLE_ID\":7,\"PLAYER_LIST\":[" +
+                "{\"PLAYER_ID\":5,\"USERNICK\":\"n\",\"USER_THUMBNAIL\":2,\"USER_THUMBNAIL_URL\":\"http://thumbs.example/5.png\",\"USER_THUMBNAIL_CODE\":1,\"CHIP_COUNT\":3000,\"SEAT_NO\":2}]}}");
+            Player p = Assert.Single(r.getPlayerList());
+            Assert.Equal("http://thumbs.example/5.png", p.getThumbnailURL());
+            Assert.Equal(3000, p.getMoney());
         }
 
         [Fact]

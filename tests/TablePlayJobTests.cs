@@ -301,6 +301,23 @@ namespace Tests
             Assert.Equal(bot.Nick, Label(player, T + "/UserInfo/nickLabel"));
             Assert.Equal(Util.numberToString(bot.Wallet), Label(player, T + "/UserInfo/moneyLabel"));
             Assert.True(Shows(player, "UserInfo/portraitSprite picture=" + (1 + bot.BotId % 2) + "_large", 3));
+            // The seat's hand picture is the one of the bot's portrait (portraits 1 and 2 have hands 0 and 1).
+            Table_SeatInfo botSeat = UnityEngine.Object.FindObjectsOfType<Table_SeatInfo>().First(x => x.getPlayerID() == bot.Id);
+            Assert.Equal(bot.BotId % 2 == 0 ? "hand1" : "hand2", botSeat.handSprite.spriteName);
+        }
+
+        // A turn timer added while playing has no countdown sprite of its own (none is set on it): turns still come and end.
+        [Fact]
+        public void TurnsComeAndEndWithTimersThatHaveNoCountdownSprite()
+        {
+            PlayerHost player = AtTable(out _, out Table t);
+            foreach (Table_SeatInfo seat in UnityEngine.Object.FindObjectsOfType<Table_SeatInfo>())
+                EasyPlayerTimerCD.EnsureEasyAction(seat.playerBalanceSprite.gameObject).playerTimerCDSprite = null;
+            MyTurn(player);
+            Assert.True(Active(player, Seat0 + "/hilightSprite"));
+            player.Execute("call Scene_Table.onFoldClicked");
+            Assert.True(player.Pump(() => !Active(player, Seat0 + "/hilightSprite") && Server(() => t.Hand == "Finished"), 8));
+            MyTurn(player);
         }
 
         [Fact]
