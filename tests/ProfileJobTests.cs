@@ -77,6 +77,9 @@ namespace Tests
 
             player.Execute("call MyInfomationPanel.OnBindClick");
             Assert.True(Shows(player, "Content label=\"该账号已绑定\""));
+            player.Execute("call UserInfomationPanel.OnDetailInfomationButton");
+            player.Execute("call UserInfomationPanel.OnMyInfomationButton");
+            Assert.True(Shows(player, Info + "/pwdLabel label=\"**********\""), "the bound password shows again");
         }
 
         [Fact]

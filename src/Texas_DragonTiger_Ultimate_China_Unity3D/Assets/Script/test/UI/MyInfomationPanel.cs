@@ -181,6 +181,7 @@ public class MyInfomationPanel : MonoBehaviour {
 				if(success){
 					setGuest(false);
 					PlayerPrefs.SetInt (ScriptVariable.key_isGuest, 0);
+					PlayerPrefs.SetInt (ScriptVariable.key_isGuest_Server, 0);
 					PlayerPrefs.SetString (ScriptVariable.key_playername, username);
 					PlayerPrefs.SetString (ScriptVariable.key_playerpwd, password);
 					CommonDialog.showMsg (baseRoot.transform, "账号绑定成功！");
