@@ -376,10 +376,17 @@ namespace Tests
             player.Execute("call Scene_Lobby.onReturn2ContestClicked");
             Assert.True(Says(player, "您当前没有正在进行中的比赛！"));
 
+            Contest c = ReturnToRunningContest(player, me, "回归赛");
+            Assert.Equal(c.Id, TablePresenter.Instance.TableData.ContestID);
+        }
+
+        // A contest that starts with the player in it; the lobby's return button takes him to its table.
+        private Contest ReturnToRunningContest(PlayerHost player, StandIn.Player me, string name)
+        {
             Contest c;
             lock (game.Server.State.Sync)
             {
-                c = ContestApi.Add(game.Server, new Contest { Name = "回归赛", Bots = 2, StartAt = DateTime.Now.AddHours(1) });
+                c = ContestApi.Add(game.Server, new Contest { Name = name, Bots = 2, StartAt = DateTime.Now.AddHours(1) });
                 c.Entries.Add(new ContestEntry { P = me, Nick = me.Nick, Popped = true });
                 ContestApi.Start(game.Server, c);
             }
@@ -388,7 +395,7 @@ namespace Tests
             Assert.True(Says(player, "是否切换到比赛？"));
             player.Execute("click CommonDialogPrefab/ButtonLeft");
             Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_table" && Label(player, Table + "/seats/seat0/playerNameLabel") == me.Nick.Substring(0, 6) + "...", 10));
-            Assert.Equal(c.Id, TablePresenter.Instance.TableData.ContestID);
+            return c;
         }
 
         [Fact]
@@ -438,19 +445,8 @@ namespace Tests
             try
             {
                 PlayerHost player = Lobby(out StandIn.Player me);
-                Contest c;
-                lock (game.Server.State.Sync)
-                {
-                    c = ContestApi.Add(game.Server, new Contest { Name = "旁观赛", Bots = 2, StartAt = DateTime.Now.AddHours(1) });
-                    c.Entries.Add(new ContestEntry { P = me, Nick = me.Nick, Popped = true });
-                    ContestApi.Start(game.Server, c);
-                }
-                Assert.True(player.Pump(() => GameContext.Instance.isMyContest(c.Id), 8));
-                player.Execute("call Scene_Lobby.onReturn2ContestClicked");
-                Assert.True(Says(player, "是否切换到比赛？"));
-                player.Execute("click CommonDialogPrefab/ButtonLeft");
+                Contest c = ReturnToRunningContest(player, me, "旁观赛");
                 string nick = me.Nick.Substring(0, 6) + "...";
-                Assert.True(player.Pump(() => EngineLoop.LevelName == "scene_table" && Label(player, Table + "/seats/seat0/playerNameLabel") == nick, 10));
 
                 StandIn.Table t = Server(() => c.EntryOf(me).Table);
                 Seat bot = Server(() => t.Occupied().First(s => !s.Human));
