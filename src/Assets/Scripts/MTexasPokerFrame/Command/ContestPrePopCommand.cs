@@ -8,9 +8,9 @@ namespace MTexasPokerFrame {
          * 构造方法
          */
         public ContestPrePopCommand(long contestId) {
-            CmdID = 64;
+            CmdID = (int)CommandID.CMD_ID_CONTEST_PREPOP;
             addCommandBody("CONTEST_ID", contestId);
-            addCommandBody("FROM", (int)0);
+            addCommandBody("FROM", 0);
             addPlayerID();
         }
     }

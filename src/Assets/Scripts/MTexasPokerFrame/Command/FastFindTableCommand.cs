@@ -6,8 +6,8 @@ namespace MTexasPokerFrame {
             addPlayerID();
             addCommandBody("FAST_FIND_TYPE", (int) type);
             addCommandBody("GAME_TYPE", (int) category);
-            addCommandBody("CASINO_ID", (int) 0);
-            addCommandBody("FROM", (int)1);
+            addCommandBody("CASINO_ID", 0);
+            addCommandBody("FROM", 1);
         }
     }
 }

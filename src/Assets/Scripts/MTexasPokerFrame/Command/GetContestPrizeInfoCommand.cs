@@ -8,7 +8,7 @@ namespace MTexasPokerFrame {
         /// </summary>
         /// <param name="contestID">比赛的ID</param>
         public GetContestPrizeInfoCommand(long contestID) {
-            CmdID = 58;
+            CmdID = (int)CommandID.CMD_ID_GET_CONTEST_PRIZE_INFO;
             addPlayerID();
             addCommandBody("CONTEST_ID", contestID);
             CmdStatus = 1;

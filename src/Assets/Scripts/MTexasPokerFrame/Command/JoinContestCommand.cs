@@ -7,7 +7,7 @@ namespace MTexasPokerFrame {
          */
 
         public JoinContestCommand(long contestId) {
-            CmdID = 23;
+            CmdID = (int)CommandID.CMD_ID_JOIN_CONTEST;
             addPlayerID();
             addCommandBody("CONTEST_ID", contestId);
             setPassword(string.Empty);

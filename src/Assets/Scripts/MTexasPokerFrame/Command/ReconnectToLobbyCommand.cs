@@ -12,10 +12,10 @@ namespace MTexasPokerFrame {
             CmdID = 87;
             addPlayerID();
             //添加信息来源,标记主要是为了平衡playerID来源
-            JsonData xx = new JsonData();
-            xx.Add(1);
-            xx.Add(2);
-            Body["FROM"] = xx;
+            JsonData from = new JsonData();
+            from.Add(1);
+            from.Add(2);
+            Body["FROM"] = from;
         }
     }
 }

@@ -4,7 +4,7 @@ namespace MTexasPokerFrame {
          * 构造函数
          */
         public WithdrawContestCommand(long contestId) {
-            CmdID = 24;
+            CmdID = (int)CommandID.CMD_ID_WITHDRAW_CONTEST;
             addPlayerID();
             setContestID(contestId);
         }
