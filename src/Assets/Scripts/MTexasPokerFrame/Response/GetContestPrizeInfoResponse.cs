@@ -87,12 +87,12 @@ namespace MTexasPokerFrame
             }
             if (awardList.Contains("\n"))
             {
-                string[] strArray = awardList.Split('\n');
-                if (n > strArray.Length)
+                string[] awards = awardList.Split('\n');
+                if (n > awards.Length)
                 {
                     return null;
                 }
-                return strArray[n - 1];
+                return awards[n - 1];
             }
             if (n == 1)
             {
@@ -244,15 +244,15 @@ namespace MTexasPokerFrame
             StringBuilder buffer = new StringBuilder();
             try {
                 ArrayList list = new ArrayList();
-                JsonData tmp = getPrize()["awardList"];
-                JsonData tmp2 = getPrize()["rankedPrizeList"];
-                for (int i = 0; i < tmp.Count; i++)
+                JsonData awards = getPrize()["awardList"];
+                JsonData rankedPrizes = getPrize()["rankedPrizeList"];
+                for (int i = 0; i < awards.Count; i++)
                 {
-                    list.Add(tmp[i]);
+                    list.Add(awards[i]);
                 }
-                for (int i = 0; i < tmp2.Count; i++)
+                for (int i = 0; i < rankedPrizes.Count; i++)
                 {
-                    list.Add(tmp2[i]);
+                    list.Add(rankedPrizes[i]);
                 }
                 int start;
                 int end;

@@ -151,12 +151,12 @@ namespace MTexasPokerFrame
 
         public int getActionTime()
         {
-            int repsonseTime = getBodyIntValue("SPEED_TYPE");
-            if (repsonseTime == 1)
+            int speedType = getBodyIntValue("SPEED_TYPE");
+            if (speedType == 1)
                 return 10;
-            else if (repsonseTime == 2)
+            else if (speedType == 2)
                 return 15;
-            else if (repsonseTime == 3)
+            else if (speedType == 3)
                 return 20;
             else
                 return 10;

@@ -128,8 +128,7 @@ namespace MTexasPokerFrame
      */
 		public int getStarCount ()
 		{
-			int currCount = getBodyIntValue ("STAR_COUNT") % 100;
-            return currCount;
+			return getBodyIntValue ("STAR_COUNT") % 100;
 		}
 
 		/**

@@ -31,10 +31,10 @@ namespace MTexasPokerFrame
                 try
                 {
                     list = new Dictionary<long, long>();
-                    LitJson.JsonData cards = this.getBodyDataValue("BLIND_LIST");
-                    for (int i = 0; i < cards.Count; i++)
+                    LitJson.JsonData blinds = this.getBodyDataValue("BLIND_LIST");
+                    for (int i = 0; i < blinds.Count; i++)
                     {
-                        LitJson.JsonData data = cards[i];
+                        LitJson.JsonData data = blinds[i];
                         list.Add(this.getLongValue(data, "PLAYER_ID"), this.getLongValue(data, "BIG_BLIND_AMOUNT"));
                     }
                 }

@@ -42,15 +42,15 @@ namespace MTexasPokerFrame
             PlayerAnteData[] list = null;
             try
             {
-                LitJson.JsonData cards = this.getBodyDataValue("PLAYER_ANTE");
-                if (cards.GetJsonType() == LitJson.JsonType.Array && cards.Count > 0)
+                LitJson.JsonData antes = this.getBodyDataValue("PLAYER_ANTE");
+                if (antes.GetJsonType() == LitJson.JsonType.Array && antes.Count > 0)
                 {
-                    list = new PlayerAnteData[cards.Count];
+                    list = new PlayerAnteData[antes.Count];
 
                     for (int i = 0; i < list.Length; ++i)
                     {
                         list[i] = new PlayerAnteData();
-                        LitJson.JsonData data = cards[i];
+                        LitJson.JsonData data = antes[i];
                         list[i].playerID = this.getIntValue(data, "PLAYER_ID");
                         list[i].anteStatus = this.getIntValue(data, "ANTE_STATUS") == 1;
                         list[i].ante = this.getIntValue(data, "ANTE");

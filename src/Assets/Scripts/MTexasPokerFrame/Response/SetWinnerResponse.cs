@@ -54,12 +54,12 @@ namespace MTexasPokerFrame
                         if (JsonUtil.hasKey(winnerJson, "CARD_POSITION"))
                         {
                             LitJson.JsonData card_position = winnerJson["CARD_POSITION"];
-                            int[] _Ts = new int[card_position.Count];
-                            for (int j = 0; j < _Ts.Length; j++)
+                            int[] positions = new int[card_position.Count];
+                            for (int j = 0; j < positions.Length; j++)
                             {
-                                _Ts[j] = (int)card_position[j];
+                                positions[j] = (int)card_position[j];
                             }
-                            winners[i].cardPosition = _Ts;
+                            winners[i].cardPosition = positions;
                         }
                    }
                 }
