@@ -70,7 +70,7 @@ namespace MTexasPokerFrame
 				else
 				{
 					Debug.Log("response:" + callback.Response);
-					string result = (string)callback.Response;
+					string result = callback.Response;
 					success = ParseResultSuccess(result);
 				}
 				
@@ -96,7 +96,7 @@ namespace MTexasPokerFrame
 				}
 				else if(GameContext.Instance.Player.getUserId() == userId)
 				{		
-					string result = (string)callback.Response;
+					string result = callback.Response;
 					Debug.Log("GetUserInfo success :" + result);
 					ParseUserInfo(result);
 					EventDispatcher.Instance().DispatchEvent(CallBack_GetUserInfo, result);
@@ -308,7 +308,7 @@ namespace MTexasPokerFrame
 				}
 				else
 				{
-					var result = (string)callback.Response;
+					var result = callback.Response;
 					int total = ParseTotalNewMails(result);
 					
 					EventDispatcher.Instance().DispatchEvent(CallBack_GetTotalNewMails,total);
@@ -345,7 +345,7 @@ namespace MTexasPokerFrame
 				}
 				else
 				{
-					var result = (string)callback.Response;
+					var result = callback.Response;
 					Debug.Log("GetMailList success:" + result);
 					var mailList = ParseMailList(result);
 					Debug.Log("ParseMailList success:");
@@ -392,7 +392,7 @@ namespace MTexasPokerFrame
 			int tCount = JsonUtil.getIntValue(jsonData, "totalCount");
 			Debug.Log("totalCount:10" + tCount.ToString());
 			MTexasPokerUI.MailPresenter.Instance.MailCount = tCount;
-			List<Mail> result2 = new List<Mail>();
+			List<Mail> mails = new List<Mail>();
 			if(JsonUtil.hasKey(jsonData, "items"))
 			{	 
 				LitJson.JsonData items = jsonData["items"];
@@ -416,11 +416,11 @@ namespace MTexasPokerFrame
 					content = content.Replace("&nbsp;", "  ");
 					mail.Content = content;
 					
-					result2.Add(mail);
+					mails.Add(mail);
 				}
 				Debug.Log("parse suc");
 			}
-			return result2;
+			return mails;
 		}
 		
 		public static void UpdateMailStatus(int mailId, Action<HttpManagerCallback> responseCallback)

@@ -397,9 +397,6 @@ namespace MTexasPokerFrame{
 			}
 			return null;
 		}
-		
-		private static Action<HttpManagerCallback> testcallback;
-		private static Action<HttpManagerCallback> testcallback1;
 	}
 	
 	/**

@@ -991,8 +991,7 @@ namespace MTexasPokerFrame
 				Debug.Log(e);
 				return 0;
 			}
-			double n = JsonUtil.getIntValue(jd, "second");
-			return n;
+			return JsonUtil.getIntValue(jd, "second");
 		}
 		/// <summary>
 		/// Gets the GGK_ count.刮刮卡
@@ -1641,8 +1640,7 @@ namespace MTexasPokerFrame
 			UnityEngine.Debug.Log("ParseGetMTUserCartoonByUserId:" + result);
 
 			JsonData jd = LitJson.JsonMapper.ToObject(result);
-			string thumb = JsonUtil.getStringValue(jd, "frontface");
-			return thumb;
+			return JsonUtil.getStringValue(jd, "frontface");
 		}
 		/// <summary>
 		/// Gets the MT user cartoon.根据playerID取头像
