@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CGameLevel
 {
     public static GameLevel fromInt(int v)

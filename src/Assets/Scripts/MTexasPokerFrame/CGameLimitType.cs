@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CGameLimitType
 {
     public static GameLimitType fromInt(int v)

@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CGamePage
 {
     public static GamePage fromInt(int v)

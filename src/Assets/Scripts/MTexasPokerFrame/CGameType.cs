@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CGameType
 {
     public static GameType fromInt(int v)

@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CTexasPokerAction
 {
     public static TexasPokerAction fromInt(int v)

@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class CTexasPokerCardType
 {
     public static TexasPokerCardType fromInt(int v)

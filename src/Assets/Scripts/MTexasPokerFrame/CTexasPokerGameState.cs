@@ -1,13 +1,10 @@
 namespace MTexasPokerFrame
 {
 using System;
-using System.Runtime.CompilerServices;
 
 public class CTexasPokerGameState
 {
-    public 
-
-    static TexasPokerGameState fromString(string str)
+    public static TexasPokerGameState fromString(string str)
     {
         if ((str == null) || (str.Length == 0))
         {

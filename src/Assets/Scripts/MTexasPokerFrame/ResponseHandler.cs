@@ -1,7 +1,5 @@
 namespace MTexasPokerFrame
 {
-using System.Runtime.CompilerServices;
-
 public class ResponseHandler
 {
     public virtual void HandleResponse(BaseResponse response)

@@ -10,9 +10,6 @@ namespace MTexasPokerFrame
 	/**
 	 * GET_ARENA_LIST response
 	 */
-	
-	using UnityEngine;
-	using Object = UnityEngine.Object;
 	public class GetArenaListResponse : BaseResponse
 	{
 		public GetArenaListResponse()

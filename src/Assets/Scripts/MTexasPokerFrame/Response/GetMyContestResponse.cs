@@ -10,11 +10,6 @@ namespace MTexasPokerFrame
 	/**
 	 * GET_MY_CONTEST response
 	 */
-	using System;
-	using System.Collections;
-	using System.Collections.Generic;
-	using UnityEngine;
-	using Object = UnityEngine.Object;
 	public class GetMyContestResponse : BaseResponse
 	{
 		public GetMyContestResponse()

@@ -11,11 +11,6 @@ namespace MTexasPokerFrame
 	/**
 	 * GET_PLAYER_IN_TABLE response
 	 */
-	using System;
-	using System.Collections;
-	using System.Collections.Generic;
-	using UnityEngine;
-	using Object = UnityEngine.Object;
 	public class GetPlayersInTableResponse : BaseResponse
 	{
 		public GetPlayersInTableResponse()

@@ -10,9 +10,6 @@ namespace MTexasPokerFrame
 	/**
 	 * GET_SERVER_LIST response
 	 */
-	
-	using UnityEngine;
-	using Object = UnityEngine.Object;
 	public class GetServerListResponse : BaseResponse
 	{
 		public GetServerListResponse()

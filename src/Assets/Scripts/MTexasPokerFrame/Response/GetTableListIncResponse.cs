@@ -10,8 +10,6 @@ namespace MTexasPokerFrame
 	/**
 	 * GET_TABLE_LIST_INC response
 	 */
-	using UnityEngine;
-	using Object = UnityEngine.Object;
 	public class GetTableListIncResponse : BaseResponse
 	{
 		public GetTableListIncResponse()
