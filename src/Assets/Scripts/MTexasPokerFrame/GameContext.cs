@@ -112,7 +112,7 @@ namespace MTexasPokerFrame
 
         public Hashtable getContestBySNG(bool isSNG)
         {
-            Hashtable rl = new Hashtable();
+            Hashtable contests = new Hashtable();
 
             Contest c;
             foreach (DictionaryEntry i in contestCacheTexas)
@@ -120,7 +120,7 @@ namespace MTexasPokerFrame
                 c = (Contest)i.Value;
                 if (c.isSNG() == isSNG)
                 {
-                    rl.Add(i.Key, i.Value);
+                    contests.Add(i.Key, i.Value);
                 }
             }
             foreach (DictionaryEntry i in contestCacheOmaha)
@@ -128,11 +128,11 @@ namespace MTexasPokerFrame
                 c = (Contest)i.Value;
                 if (c.isSNG() == isSNG)
                 {
-                    rl.Add(i.Key, i.Value);
+                    contests.Add(i.Key, i.Value);
                 }
             }
 
-            return rl;
+            return contests;
         }
 
 

@@ -93,21 +93,21 @@ namespace MTexasPokerFrame
 							sb.Append (JsonUtil.getStringValue (awardJson, "name"));
 							sb.Append (";");
 						}
-						long bonusJson = JsonUtil.getLongValue(prizeJson, "bonus");
-						if (bonusJson > 0)
+						long bonus = JsonUtil.getLongValue(prizeJson, "bonus");
+						if (bonus > 0)
 						{
-							sb.Append (string.Format ("{0}游戏币;", bonusJson));
+							sb.Append (string.Format ("{0}游戏币;", bonus));
 						}
-						long customGemsJson = JsonUtil.getLongValue(prizeJson, "customGems");
-						if (customGemsJson > 0)
+						long customGems = JsonUtil.getLongValue(prizeJson, "customGems");
+						if (customGems > 0)
 						{
 							int gemType = JsonUtil.getIntValue (prizeJson, "customGemType");
-							sb.Append (string.Format ("{0}{1};", customGemsJson, gemType == 7 ? "票根" : "参赛星"));
+							sb.Append (string.Format ("{0}{1};", customGems, gemType == 7 ? "票根" : "参赛星"));
 						}
-						long pointsJson= JsonUtil.getLongValue(prizeJson, "points");
-						if (pointsJson > 0)
+						long points= JsonUtil.getLongValue(prizeJson, "points");
+						if (points > 0)
 						{
-							sb.Append (string.Format ("{0}排行榜积分;", pointsJson));
+							sb.Append (string.Format ("{0}排行榜积分;", points));
 						}
 					}
 					if (sb.Length > 0)
