@@ -27,7 +27,7 @@ public class MyInfomationPanel : MonoBehaviour {
 	void Start () {
 	
 
-		bool isGuest = (PlayerPrefs.GetInt ("key_isGuest_Server", 0) == 1);
+		bool isGuest = (PlayerPrefs.GetInt (ScriptVariable.key_isGuest_Server, 0) == 1);
 
 
 		setGuest (isGuest);
@@ -67,7 +67,7 @@ public class MyInfomationPanel : MonoBehaviour {
 		accountLabel.text = account;
 		pwdLabel.text = pwd;
 		
-		bool isGuest = (PlayerPrefs.GetInt ("key_isGuest_Server", 0) == 1);
+		bool isGuest = (PlayerPrefs.GetInt (ScriptVariable.key_isGuest_Server, 0) == 1);
 		if (!isGuest) {
 			UIInput input = pwdLabel.transform.parent.GetComponent<UIInput>();
 			if(input != null){
