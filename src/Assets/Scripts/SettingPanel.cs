@@ -247,9 +247,9 @@ public class SettingPanel : MonoBehaviour {
 
     private void updateOnOffButton(GameObject button, bool on)
     {
-        OnOffButton button2 = button.GetComponent<OnOffButton>();
-        button2.bOn = on;
-        button2.updateOnOffButton();
+        OnOffButton onOffButton = button.GetComponent<OnOffButton>();
+        onOffButton.bOn = on;
+        onOffButton.updateOnOffButton();
     }
 
     private void setMusicValue()
