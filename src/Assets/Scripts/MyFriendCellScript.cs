@@ -35,7 +35,7 @@ public class MyFriendCellScript : MonoBehaviour {
 			
 			this.gameObject.SetActive(true);
 			
-			Transform labelTrans = ((Transform)(PlayerNameLabel.transform));
+			Transform labelTrans = PlayerNameLabel.transform;
 			labelTrans.GetComponent<UILabel>().text = UIUtils.TrimNickName( player.getNick() );
 			
 		}

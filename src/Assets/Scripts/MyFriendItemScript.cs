@@ -36,7 +36,7 @@ public class MyFriendItemScript : MonoBehaviour
             
             StartCoroutine(WWWHelper.GetFriendInfo(player.getUserId(), delegate(LitJson.JsonData callback){
 				
-				Transform labelTrans = ((Transform)(PlayerNameLabel.transform));
+				Transform labelTrans = PlayerNameLabel.transform;
                 labelTrans.GetComponent<UILabel>().text = UIUtils.TrimNickName(player.getNick());
 
 				if(player.LineStatus == 0)

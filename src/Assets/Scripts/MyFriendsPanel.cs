@@ -191,10 +191,10 @@ public class MyFriendsPanel : MonoBehaviour {
 			var cards = new Card[cardList.Count];
 			
 			for (int i=0; i<cards.Length;i++){
-				int integer =(int)cardList[i];
-				var value = integer%13+2;
+				int cardIndex =(int)cardList[i];
+				var value = cardIndex%13+2;
 				value= value==14 ?1:value;
-				CardColor c = (CardColor)(int)Util.EnumParse(typeof(CardColor), integer/13, CardColor.CardColor_Invaild);
+				CardColor c = (CardColor)(int)Util.EnumParse(typeof(CardColor), cardIndex/13, CardColor.CardColor_Invaild);
 				cards[i] = new Card( c , value);
 				if(MaxCards[i] != null){
 					MaxCards[i].SetActive(true);
@@ -240,15 +240,15 @@ public class MyFriendsPanel : MonoBehaviour {
 		            Debug.Log("player:"+item.getNick()+ "url:" + item.getThumbnailURL());
                     
                     MaxWinLabel.SetActive(false);
-                    foreach( GameObject humanSprite in MaxCards)
+                    foreach( GameObject cardSprite in MaxCards)
                     {
-                        humanSprite.SetActive(false);
+                        cardSprite.SetActive(false);
                     }
 
                     StartCoroutine(WWWHelper.getMTBastData(item.getUserId(), CallBackMaxWinAndCards));
-                    Transform nickNameTrans = ((Transform)(NickNameLabel.transform));
+                    Transform nickNameTrans = NickNameLabel.transform;
                     nickNameTrans.GetComponent<UILabel>().text=UIUtils.TrimNickName(item.getNick());
-                    Transform idTrans = ((Transform)(IdLabel.transform));
+                    Transform idTrans = IdLabel.transform;
                     idTrans.GetComponent<UILabel>().text=item.getUserId().ToString();
 
                     string imageRelativePath = item.getThumbnailURL();
@@ -278,13 +278,13 @@ public class MyFriendsPanel : MonoBehaviour {
                     else
                     {
                         StartCoroutine(WWWHelper.GetFriendAnalytic(item.getUserId(), delegate(JsonData callback) {
-                            UIGrid grid1 = FriendsGrid.GetComponent<UIGrid>();
-                            GameObject currentObj1 = grid1.GetComponent<UICenterOnChild>().centeredObject;
-                            if (currentObj1 != null)
+                            UIGrid listGrid = FriendsGrid.GetComponent<UIGrid>();
+                            GameObject centeredObj = listGrid.GetComponent<UICenterOnChild>().centeredObject;
+                            if (centeredObj != null)
                             {
-                                MyFriendItemScript dialog1 = currentObj1.GetComponent<MyFriendItemScript>();
-                                Player item1 = dialog1.player;
-                                if (item1 != null)
+                                MyFriendItemScript centeredItem = centeredObj.GetComponent<MyFriendItemScript>();
+                                Player centeredPlayer = centeredItem.player;
+                                if (centeredPlayer != null)
                                 {
                                     int win = JsonUtil.getIntValue(callback, "win");
                                     int tableCount = JsonUtil.getIntValue(callback, "tableCount");
@@ -296,7 +296,7 @@ public class MyFriendsPanel : MonoBehaviour {
                                     item.Lost = lost;
                                     item.WinPro = twr;
 
-                                    if (item1.getUserId() == item.getUserId())
+                                    if (centeredPlayer.getUserId() == item.getUserId())
                                     {
                                         WinLostLabel.GetComponent<UILabel>().text = win.ToString() + "赢" + lost.ToString() + "输";
                                         WinProLabel.GetComponent<UILabel>().text = twr;
