@@ -128,21 +128,21 @@ public class PlayerSearchPanel : MonoBehaviour   {
             int addNum = 0;
             foreach (Player player in nowPlayerList)
             {
-                GameObject mailItem = Resources.Load("prefabs/friend_seek") as GameObject;
-                if (mailItem == null)
+                GameObject playerItem = Resources.Load("prefabs/friend_seek") as GameObject;
+                if (playerItem == null)
                 {
                     Debug.LogError("MailItem is null");
                     return;
                 }
-                GameObject mailItemObject = NGUITools.AddChild(PlayerGrid.gameObject, mailItem);
-                if (mailItemObject != null)
+                GameObject playerItemObject = NGUITools.AddChild(PlayerGrid.gameObject, playerItem);
+                if (playerItemObject != null)
                 {
-                    mailItemObject.name = mailItem.name;
-                    mailItemObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
-                    mailItemObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-                    mailItemObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    mailItemObject.layer = PlayerGrid.layer;
-                    PlayerSearchCellScript ms = mailItemObject.GetComponent<PlayerSearchCellScript>();
+                    playerItemObject.name = playerItem.name;
+                    playerItemObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
+                    playerItemObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+                    playerItemObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    playerItemObject.layer = PlayerGrid.layer;
+                    PlayerSearchCellScript ms = playerItemObject.GetComponent<PlayerSearchCellScript>();
                     if (ms != null)
                     {
                         ms.player = player;
