@@ -79,8 +79,8 @@ public class MailItem : MonoBehaviour
 		Destroy (this.gameObject);		
 		
 		GameObject dialog = baseRoot.transform.FindChild("MailBoxPanel").gameObject;			
-		MailBoxPanel mail = dialog.GetComponent<MailBoxPanel>();
-		mail.UpdateMailBox();
+		MailBoxPanel mailBoxPanel = dialog.GetComponent<MailBoxPanel>();
+		mailBoxPanel.UpdateMailBox();
 	}
 
 	public void OnDeleteMailItem()

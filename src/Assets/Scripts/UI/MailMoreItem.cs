@@ -25,8 +25,8 @@ public class MailMoreItem : MonoBehaviour
 		if (baseRoot != null) 
 		{
 			Debug.Log("name" + baseRoot.name);
-			GameObject gameObject = baseRoot.transform.FindChild ("MailBoxPanel").gameObject;
-			MailBoxPanel mailBoxPanel = gameObject.GetComponent<MailBoxPanel> ();
+			GameObject mailBoxObject = baseRoot.transform.FindChild ("MailBoxPanel").gameObject;
+			MailBoxPanel mailBoxPanel = mailBoxObject.GetComponent<MailBoxPanel> ();
 			mailBoxPanel.ReuqestMoreMail();
 		}
 		else 

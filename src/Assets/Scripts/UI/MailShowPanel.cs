@@ -147,10 +147,10 @@ public class MailShowPanel : MonoBehaviour
 		{
 			bool accept = result.IndexOf(Key_acceptfriend) > -1;
 			long requestId = 0;
-			string[] result2 = result.Split(new char[]{','});
-			if (result2.Length >= 2)
+			string[] linkParts = result.Split(new char[]{','});
+			if (linkParts.Length >= 2)
 			{
-				requestId = Convert.ToInt64(result2[1]);
+				requestId = Convert.ToInt64(linkParts[1]);
 			}
 			long mailId = mail.Mid;			
 			StartCoroutine(WWWHelper.RequestFriend(accept,requestId,mailId,delegate (JsonData callback)
@@ -194,12 +194,12 @@ public class MailShowPanel : MonoBehaviour
 		else if( result.IndexOf( Key_submitAwardUSerInfo ) >-1){
 			
 			//result:submitAwardUSerInfo,1,11,2
-			string[] result2 = result.Split(new char[]{','});
-			if (result2.Length > 3)
+			string[] linkParts = result.Split(new char[]{','});
+			if (linkParts.Length > 3)
 			{
-				long prizeContestId = Convert.ToInt64(result2[1]);
-				int prizeRank = Convert.ToInt32(result2[2]);
-				int prize = Convert.ToInt32(result2[3]);
+				long prizeContestId = Convert.ToInt64(linkParts[1]);
+				int prizeRank = Convert.ToInt32(linkParts[2]);
+				int prize = Convert.ToInt32(linkParts[3]);
 				StartCoroutine(WWWHelper.GetAwardInfo(prizeContestId, prizeRank, prize, delegate (string error, string response)
 				                                      {
 					if (error == null)
@@ -304,8 +304,8 @@ public class MailShowPanel : MonoBehaviour
 										}
 									}
 
-									CommonDialog dialo = CommonDialog.ShowCommonDialog(baseRoot.transform, fillPrizeinfo, "确定");
-									dialo.setButton(CommonDialog.CommonButton.ButtonMiddle, "退出", null);
+									CommonDialog dialog = CommonDialog.ShowCommonDialog(baseRoot.transform, fillPrizeinfo, "确定");
+									dialog.setButton(CommonDialog.CommonButton.ButtonMiddle, "退出", null);
 								}
 							}
 						}
