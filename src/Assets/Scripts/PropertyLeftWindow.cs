@@ -291,7 +291,7 @@ public class PropertyLeftWindow : MonoBehaviour {
 			if (MyPropertyItem != null) {
 				if(MyPropertyItem.Type == 200){//赛事卡
 
-					CommonDialog mDialog = CommonDialog.ShowCommonDialog(transform.parent,"是否激活",(string.Empty));
+					CommonDialog mDialog = CommonDialog.ShowCommonDialog(transform.parent,"是否激活",string.Empty);
 					if(mDialog != null){
 						mDialog.setButton(CommonDialog.CommonButton.ButtonLeft, "关闭", null);
 						mDialog.setButton(CommonDialog.CommonButton.ButtonRight, "激活", delegate

@@ -83,7 +83,7 @@ public class PropertySendShowMallPanel : MonoBehaviour {
 				return;
 			}
 
-			int maxPerLine = (count % 2) == 0 ? count / 2 : count / 2 + 1;;
+			int maxPerLine = (count % 2) == 0 ? count / 2 : count / 2 + 1;
 			propertyGrid.GetComponent<UIGrid>().maxPerLine = maxPerLine;
 
 			for (int i = 0; i < PropertiesCount; ++i)

@@ -59,12 +59,12 @@ public class LoudSpeaker : MonoBehaviour {
 
 	    if (labelMessage.Equals(string.Empty) || labelMessage.Trim().Equals(string.Empty))
 	    {
-		    CommonDialog dlg =CommonDialog.ShowCommonDialog(transform.parent.transform, "喇叭消息不能为空", "警告");
+		    CommonDialog dlg =CommonDialog.ShowCommonDialog(transform.parent, "喇叭消息不能为空", "警告");
             if (dlg != null)
             {
                 dlg.GetComponent<UIPanel>().depth = 10001; //此处为解决此提示框会被包名等遮住的问题
 
-                dlg.setButton(CommonDialog.CommonButton.ButtonMiddle, "关闭", (EventDelegate.Callback)(null));
+                dlg.setButton(CommonDialog.CommonButton.ButtonMiddle, "关闭", null);
             }
 	    }
 	    else {
@@ -85,7 +85,7 @@ public class LoudSpeaker : MonoBehaviour {
 				    CommonDialog dlg =CommonDialog.ShowCommonDialog(transform, "发送消息失败", "警告");
                     if (dlg != null)
                     {
-                        dlg.setButton(CommonDialog.CommonButton.ButtonMiddle, "关闭", (EventDelegate.Callback)(null));
+                        dlg.setButton(CommonDialog.CommonButton.ButtonMiddle, "关闭", null);
                     }
 			    }
 		    }

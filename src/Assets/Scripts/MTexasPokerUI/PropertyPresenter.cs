@@ -40,9 +40,8 @@ namespace MTexasPokerUI
 					return null;
 				}
 				ArrayList Array_tem= new ArrayList();
-				foreach(MallProperty o in MallPropertyArray.Properties)
+				foreach(MallProperty m in MallPropertyArray.Properties)
 				{
-					MallProperty m = (MallProperty)o;
 					if (m.PropertyType != 1)
 						Array_tem.Add(m);
 				
@@ -64,9 +63,8 @@ namespace MTexasPokerUI
 					return null;
 				}
 				ArrayList Array_tem= new ArrayList();
-				foreach(MallProperty o in MallPropertyArray.Properties)
+				foreach(MallProperty m in MallPropertyArray.Properties)
 				{
-					MallProperty m = (MallProperty)o;
 					if (m.PropertyType == 1)
 						Array_tem.Add(m);
 

@@ -82,7 +82,7 @@ public class PropertyPopWindow : MonoBehaviour {
 	public void updateUI()
 	{
 		if (transform.FindChild("close") != null){
-			transform.FindChild("close").gameObject.layer = (gameObject.layer);
+			transform.FindChild("close").gameObject.layer = gameObject.layer;
 		}
 		transform.FindChild("Container/AddButton").gameObject.layer = gameObject.layer;
 		transform.FindChild("Container/SubButton").gameObject.layer = gameObject.layer;
