@@ -183,9 +183,9 @@ public class PortaitPanelSelect : MonoBehaviour {
 	
 	private IEnumerator updateGridPosition(){
 		yield return new WaitForFixedUpdate();
-		Transform transform = GridTransform;
-		if( transform != null ){
-			UIGrid grid = transform.GetComponent<UIGrid>();
+		Transform gridTransform = GridTransform;
+		if( gridTransform != null ){
+			UIGrid grid = gridTransform.GetComponent<UIGrid>();
 			if( grid != null ){
 				grid.repositionNow = true;
 				grid.Reposition();
