@@ -65,7 +65,7 @@ public class Slot_Machine : MonoBehaviour {
 	private int[] m_bet = new int[]{ 50, 100, 250, 500, 1000, 2500, 10000, 25000, 50000,100000,250000,500000 ,1000000,2500000,5000000,10000000};
 
 	private Slot_State slotState = Slot_State.Slot_State_Normal;
-	private string s_state = string.Empty;
+	private string s_stake = string.Empty;
 
 
 
@@ -337,10 +337,10 @@ public class Slot_Machine : MonoBehaviour {
 			ShowPlusMinus(true,true);
 		}
 		this.i_stake = betAmount;
-		s_state = Util.numberToString(i_stake);
-		if(s_state != string.Empty)
+		s_stake = Util.numberToString(i_stake);
+		if(s_stake != string.Empty)
 		{
-			stakeLabel.text = s_state;
+			stakeLabel.text = s_stake;
 		}
 
 
@@ -799,8 +799,8 @@ public class Slot_Machine : MonoBehaviour {
 		PlayerPrefs.SetInt("bet_index",m_betIndex);
 
 		i_stake = betAmount;
-		s_state = Util.numberToString(i_stake);
-		stakeLabel.text = s_state;
+		s_stake = Util.numberToString(i_stake);
+		stakeLabel.text = s_stake;
 	}
 
 	private int GetIndexValue(int[] obj, int value,bool isPlus)
@@ -853,8 +853,8 @@ public class Slot_Machine : MonoBehaviour {
 		PlayerPrefs.SetInt("bet_index",m_betIndex);
 
 		i_stake = this.betAmount;
-		s_state = Util.numberToString(this.i_stake);
-		stakeLabel.text = s_state;
+		s_stake = Util.numberToString(this.i_stake);
+		stakeLabel.text = s_stake;
 	}
 
 	private void ShowPlusMinus(bool bShowPlus , bool bShowMinus)

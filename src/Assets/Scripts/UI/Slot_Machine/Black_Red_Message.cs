@@ -81,11 +81,11 @@ public class Black_Red_Message : MonoBehaviour
 			us.GetComponent<UISprite>().height =(int)ToHighMin;
 			if(savePoker[i]==string.Empty)
 			{
-				us.GetComponent<UISprite>().spriteName=(string)PokerName[UnityEngine.Random.Range(0,PokerName.Length)];
+				us.GetComponent<UISprite>().spriteName=PokerName[UnityEngine.Random.Range(0,PokerName.Length)];
 			}
 			else
 			{
-				us.GetComponent<UISprite>().spriteName=(string)savePoker[i];
+				us.GetComponent<UISprite>().spriteName=savePoker[i];
 			}
 			us.GetComponent<UISprite>().depth =6-i;	
 			PlayerPrefs.SetString(my_name+i,us.GetComponent<UISprite>().spriteName);

@@ -9,7 +9,7 @@ public class Slot_Panel : MonoBehaviour {
     public const int cubesCount = 5;
 
     // current cube sprite
-    private GameObject[] curCubes = new GameObject[5];
+    private GameObject[] curCubes = new GameObject[cubesCount];
 
     // loaded cube prefab
     [HideInInspector]
