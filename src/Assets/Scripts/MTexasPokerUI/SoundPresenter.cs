@@ -44,7 +44,7 @@ namespace MTexasPokerUI
 									{
 											music.Stop ();
 									}
-                                AudioClip clip = (AudioClip)Resources.Load(soundPath) as AudioClip;
+                                AudioClip clip = Resources.Load(soundPath) as AudioClip;
 								music.clip = clip;
 									music.volume = PlayerPrefs.GetFloat(ScriptVariable.key_settingMusic, 1);
 								
@@ -141,7 +141,7 @@ namespace MTexasPokerUI
 									effect.Stop ();
 								}
 
-						AudioClip clip = (AudioClip)Resources.Load (soundPath) as AudioClip;
+						AudioClip clip = Resources.Load (soundPath) as AudioClip;
 								
 		effect.volume = PlayerPrefs.GetFloat(ScriptVariable.key_settingEffect, 1);
 
