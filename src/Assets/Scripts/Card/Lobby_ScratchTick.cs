@@ -299,15 +299,15 @@ public class Lobby_ScratchTickes : MonoBehaviour
 
     private void initArea()
     {
-        circle = new char[80 * 80];
+        circle = new char[scratchWidth * scratchHeight];
         int i, j;
-        float radius = Mathf.Pow(80 / 2, 2);
-        for (i = 0; i < 80; i++)
+        float radius = Mathf.Pow(scratchWidth / 2, 2);
+        for (i = 0; i < scratchHeight; i++)
         {
-            for (j = 0; j < 80; j++)
+            for (j = 0; j < scratchWidth; j++)
             {
                 bool bInOut = ((Mathf.Pow(((float)j - 40), 2) + Mathf.Pow(((float)i - 40), 2)) <= (radius));
-                circle[i * 80 + j] = (bInOut ? (char)1 : (char)0);
+                circle[i * scratchWidth + j] = (bInOut ? (char)1 : (char)0);
             }
         }
     }
@@ -407,12 +407,12 @@ public class Lobby_ScratchTickes : MonoBehaviour
                 return;
             }
 
-            for (int i = 0; i < 80 * 80; i++)
+            for (int i = 0; i < scratchWidth * scratchHeight; i++)
             {
                 if (circle[i] == 1)
                 {
-                    int convertX = i % 80 - 40 + midX;
-                    int convertY = i / 80 - 40 + midY;
+                    int convertX = i % scratchWidth - 40 + midX;
+                    int convertY = i / scratchWidth - 40 + midY;
                     if (convertX < 0 || convertX >= spVect2.x)
                     {
                         continue;

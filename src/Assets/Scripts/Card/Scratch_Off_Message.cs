@@ -333,9 +333,6 @@ public class Scratch_Off_Message : MonoBehaviour
 		}
 	}
 
-	private static Action<string, string> awardListHandler;
-	private static Action<JsonData> ticketHandler;
-	
 	private List<AwardItem> AwardList;
 	class AwardItem
 	{
