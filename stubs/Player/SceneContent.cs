@@ -1,9 +1,10 @@
 // What the game's scenes and prefabs held that its code needs and never makes itself: the slot machine's five reels
 // (also the columns its win lines are drawn on), its auto/stop buttons, its panels (closed) and the yellow start button
 // of a long free-spin chain with that button's clip, the scratch-ticket buttons of the lobby and the table, the reel
-// symbol prefab, the settings sliders, the scratch ticket's eight cells, the lobby's seven log-in days, the lobby
-// marquee's history (closed, holding its rows) and message, the log-in screen's bottom buttons, the guide's pages and
-// the red/black cards.
+// symbol prefab, the list rows' prefabs (mail, "more", player search), the settings sliders, the scratch ticket's eight
+// cells, the lobby's user-info panels (friends, best hand's cards), the lobby's seven log-in days, the lobby marquee's
+// history (closed, holding its rows) and message, the log-in screen's bottom buttons, the guide's pages and the
+// red/black cards.
 using UnityEngine;
 
 public static class SceneContent

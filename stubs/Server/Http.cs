@@ -189,9 +189,9 @@ namespace StandIn
         static async Task Write(Stream s, HttpResponse resp, bool close, bool head = false)
         {
             string reason = resp.Status == 200 ? "OK" : resp.Status == 404 ? "Not Found" : resp.Status == 400 ? "Bad Request" : resp.Status == 502 ? "Bad Gateway" : "Error";
-            string head1 = "HTTP/1.1 " + resp.Status + " " + reason + "\r\nContent-Type: " + resp.ContentType + "\r\nContent-Length: " + resp.Body.Length
+            string header = "HTTP/1.1 " + resp.Status + " " + reason + "\r\nContent-Type: " + resp.ContentType + "\r\nContent-Length: " + resp.Body.Length
                 + "\r\nConnection: " + (close ? "close" : "keep-alive") + "\r\n\r\n";
-            byte[] hb = Encoding.ASCII.GetBytes(head1);
+            byte[] hb = Encoding.ASCII.GetBytes(header);
             await s.WriteAsync(hb, 0, hb.Length);
             if (!head) await s.WriteAsync(resp.Body, 0, resp.Body.Length);
             await s.FlushAsync();

@@ -231,7 +231,7 @@ public class UICamera : MonoBehaviour
 		get
 		{
 			list.RemoveAll(c => c == null);
-			foreach (UICamera uc0 in list) if (uc0.enabled && uc0.gameObject.activeInHierarchy) return uc0.GetComponent<Camera>();
+			foreach (UICamera listed in list) if (listed.enabled && listed.gameObject.activeInHierarchy) return listed.GetComponent<Camera>();
 			if (Camera.main != null) return Camera.main;
 			GameObject go = new GameObject("Camera");
 			go.transform.parent = GameObject.Find("UI Root").transform;
