@@ -120,8 +120,7 @@ public class Scene_ContestList : MonoBehaviour {
 
 	void OnApplicationPause(bool paused)
 	{
-		GameContext gameContext = GameContext.Instance;
-		gameContext.onPause (paused);
+		GameContext.Instance.onPause (paused);
 	}
 
     public void OnPurchaseButtonClick()
@@ -206,7 +205,7 @@ public class Scene_ContestList : MonoBehaviour {
         {
             Contest contest = (Contest)de.Value;
             if (contest.getStatus () == ContestStatus.Register || contest.getStatus () == ContestStatus.RegFull || 
-				(contest.getStatus () == ContestStatus.Run && contest.getLateRegStatus () == 1)) {
+				(contest.getStatus () == ContestStatus.Run && contest.getLateRegStatus () == (int)LateRegistrationStatus.Open)) {
                 if (contest.isFixTop())
                 {
                     hotlist.Add(contest);
@@ -490,7 +489,7 @@ public class Scene_ContestList : MonoBehaviour {
                     dialog.setButton(PasswordDialog.PasswordButton.ButtonLeft, "确定", 
                         delegate ()
                         {
-                            doInputPswd(((PasswordDialog)dialog).getPswd());
+                            doInputPswd(dialog.getPswd());
                         }
                     );
                 }
@@ -540,7 +539,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = true;
                                     currencyType = 0;
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -551,7 +550,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = false;
                                     currencyType = resp.getCurrencyType();
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -562,7 +561,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = false;
                                     currencyType = 0;
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -638,7 +637,7 @@ public class Scene_ContestList : MonoBehaviour {
     }
 
     public void JoinContestOK(){
-        if (getCurSelectedContestObject().getLateRegStatus() == 1)
+        if (getCurSelectedContestObject().getLateRegStatus() == (int)LateRegistrationStatus.Open)
         {
             signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
             GameObject signGOB = signupButtonSprite.transform.parent.gameObject;
@@ -742,7 +741,7 @@ public class Scene_ContestList : MonoBehaviour {
         UIImageButton signGOBmageBtn = signGOB.GetComponent<UIImageButton>();
         signGOBmageBtn.isEnabled = true;
         if (GameContext.Instance.isMyContest (getCurSelectedContestObject ().getID ())) {
-            if (getCurSelectedContestObject().getLateRegStatus() == 1 && getCurSelectedContestObject().getStatus () == ContestStatus.Run)
+            if (getCurSelectedContestObject().getLateRegStatus() == (int)LateRegistrationStatus.Open && getCurSelectedContestObject().getStatus () == ContestStatus.Run)
             {
                 signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
 
