@@ -16,7 +16,7 @@ public class Scene_ArenaList : MonoBehaviour
 
     UILabel nickNameLabel;
     UILabel moneyLabel;
-    private GameObject tmpObj;
+    private GameObject arenaItemPrefab;
     private CommonLoading loading;
     float heartbeatTimer = 30f;//30s
     float checkMyContestTime = 5f; //与服务器同步，检查是否有比赛信息
@@ -42,8 +42,8 @@ public class Scene_ArenaList : MonoBehaviour
         UIUtils.resetBackgroundMusicVolume(gameObject);
         UIUtils.ResetModalWidgetRefCount(gameObject);
         UIUtils.removeAllChild(tableGrid.gameObject);
-        if (tmpObj == null){
-            tmpObj =  Resources.Load("prefabs/cards_yuan") as GameObject;
+        if (arenaItemPrefab == null){
+            arenaItemPrefab =  Resources.Load("prefabs/cards_yuan") as GameObject;
         }
         setButtonStatus(true);
         if (LobbyPresenter.Instance.CurTableListType == GameType.GameType_TexasHD) {
@@ -90,7 +90,7 @@ public class Scene_ArenaList : MonoBehaviour
     void OnDestroy()
     {
         stopLoading();
-        tmpObj = null;
+        arenaItemPrefab = null;
         LobbyPresenter.Instance.TableListScene = null;
         TablePresenter.Instance.TableListScene = null;
     }
@@ -297,16 +297,16 @@ public class Scene_ArenaList : MonoBehaviour
 
     private GameObject loadPrefab(int iCnt)
     {
-        GameObject tmpObj = Resources.Load("prefabs/cards_yuan") as GameObject;
-        if(tmpObj == null)
+        GameObject prefab = Resources.Load("prefabs/cards_yuan") as GameObject;
+        if(prefab == null)
         {
             return null;
         }
 
-        GameObject objCards = NGUITools.AddChild(tableGrid.gameObject, tmpObj);
+        GameObject objCards = NGUITools.AddChild(tableGrid.gameObject, prefab);
         if( objCards != null )
         {
-            objCards.name = tmpObj.name;
+            objCards.name = prefab.name;
             objCards.transform.position = new Vector3(0, 0, 0);
             objCards.transform.localPosition = new Vector3(0, 0, 0);
             objCards.transform.localScale = new Vector3(1, 1, 1);

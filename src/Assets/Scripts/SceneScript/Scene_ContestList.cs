@@ -38,7 +38,7 @@ public class Scene_ContestList : MonoBehaviour {
     public Contest selectContest;
     public UIPanel contestDetailPanel;
     private GetContestPrizeInfoResponse contestPrizeInfoResp;
-    private UnityEngine.Object tmpObj;
+    private UnityEngine.Object cards2Prefab;
 
     private CommonLoading loading;
 
@@ -69,8 +69,8 @@ public class Scene_ContestList : MonoBehaviour {
         UIUtils.resetBackgroundMusicVolume(this.gameObject);
         UIUtils.ResetModalWidgetRefCount(this.gameObject);
 
-        if (tmpObj == null) {
-            tmpObj = Resources.Load("prefabs/cards2", typeof(UnityEngine.Object));
+        if (cards2Prefab == null) {
+            cards2Prefab = Resources.Load("prefabs/cards2", typeof(UnityEngine.Object));
         }
 
         noContestLabel.gameObject.SetActive (true);
@@ -96,7 +96,7 @@ public class Scene_ContestList : MonoBehaviour {
     }
 
     void OnDestroy(){
-        tmpObj = null;
+        cards2Prefab = null;
         LobbyPresenter.Instance.ContestScene = null;
         ContestPresenter.Instance.ContestScene = null;
     }
@@ -641,8 +641,8 @@ public class Scene_ContestList : MonoBehaviour {
         {
             signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
             GameObject signGOB = signupButtonSprite.transform.parent.gameObject;
-            UIImageButton signGOBmageBtn = signGOB.GetComponent<UIImageButton>();
-            signGOBmageBtn.isEnabled = false;
+            UIImageButton signImageBtn = signGOB.GetComponent<UIImageButton>();
+            signImageBtn.isEnabled = false;
         }
         else
         {
@@ -738,14 +738,14 @@ public class Scene_ContestList : MonoBehaviour {
 		regFee.text = getCurSelectedContestObject ().getRegisterFeeValue () == 0 ? "免费" : getCurSelectedContestObject ().getRegisterFeeValue () + "游戏币";
 
         GameObject signGOB = signupButtonSprite.transform.parent.gameObject;
-        UIImageButton signGOBmageBtn = signGOB.GetComponent<UIImageButton>();
-        signGOBmageBtn.isEnabled = true;
+        UIImageButton signImageBtn = signGOB.GetComponent<UIImageButton>();
+        signImageBtn.isEnabled = true;
         if (GameContext.Instance.isMyContest (getCurSelectedContestObject ().getID ())) {
             if (getCurSelectedContestObject().getLateRegStatus() == (int)LateRegistrationStatus.Open && getCurSelectedContestObject().getStatus () == ContestStatus.Run)
             {
                 signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
 
-                signGOBmageBtn.isEnabled = false;
+                signImageBtn.isEnabled = false;
             }
             else
             {

@@ -1889,7 +1889,7 @@ public class Scene_Table : MonoBehaviour {
 	public UILabel miniPlayerCountLabel;
 
 	public GameObject rankGrid;
-	private GameObject tmpObj;
+	private GameObject lieBiaoPrefab;
 	private int offset_Height = 30;
 	private List<lie_biaoCtrller> itemList;
 	private lie_biaoCtrller getListItem(int index){
@@ -1899,10 +1899,10 @@ public class Scene_Table : MonoBehaviour {
 		if (index < itemList.Count) {
 			return itemList[index];
 		}
-		if (tmpObj == null) {
-			tmpObj = Resources.Load("prefabs/lie_biao") as GameObject;
+		if (lieBiaoPrefab == null) {
+			lieBiaoPrefab = Resources.Load("prefabs/lie_biao") as GameObject;
 		}
-		GameObject obj = NGUITools.AddChild(rankGrid, tmpObj);
+		GameObject obj = NGUITools.AddChild(rankGrid, lieBiaoPrefab);
 		obj.transform.localPosition = new Vector3(12, offset_Height - 42*index, 0);
 		obj.transform.localScale = new Vector3(1, 1, 1);
 		lie_biaoCtrller listctrl = obj.GetComponentInChildren<lie_biaoCtrller>();
