@@ -531,7 +531,7 @@ public class Scene_Table : MonoBehaviour {
 				playerCount.SetActive(true);
 				MTexasPokerFrame.Contest contest = MTexasPokerFrame.GameContext.Instance.getContestById(TableData.ContestID);
 				if (contest != null) {
-					rc = contest.getRegisterCount();
+					registerCount = contest.getRegisterCount();
 					tableContestTitle.text = contest.getName();
 				}else{
 					tableContestTitle.text = string.Empty;
@@ -744,13 +744,12 @@ public class Scene_Table : MonoBehaviour {
 		    || availableActions[0] == MTexasPokerFrame.TexasPokerAction.TexasPokerAction_BigBlind);
 		
 		// 设置倒计时
-		Table_SeatInfo actionSeat = seatInfo;
-		if (!blindAction && null != actionSeat) {
+		if (!blindAction && null != seatInfo) {
 			int remainingTime = playerAction.getRemainingTime();
-			actionTimer = EasyPlayerTimerCD.EnsureEasyAction(actionSeat.playerBalanceSprite.gameObject);
+			actionTimer = EasyPlayerTimerCD.EnsureEasyAction(seatInfo.playerBalanceSprite.gameObject);
 			actionTimer.StartTimerCD(remainingTime, MTexasPokerFrame.Config.PLAYER_WAIT_TIME);
-			actionSeat.ShowPlayerHilight(true);
-			actionSeat.ShowPlayerBalanceHilight(true);
+			seatInfo.ShowPlayerHilight(true);
+			seatInfo.ShowPlayerBalanceHilight(true);
 		}
 		
 		if (tableAction.checkStatus_or( StatusType.Back2Game, StatusType.Allin, StatusType.Fold)) {
@@ -814,7 +813,6 @@ public class Scene_Table : MonoBehaviour {
 		}
 		
 		// 取得玩家可选操作集
-		MTexasPokerFrame.TexasPokerAction[] availableAction = availableActions;
 		bool canCheck = false;
 		bool canFold = false;
 		bool canRaise = false;
@@ -823,7 +821,7 @@ public class Scene_Table : MonoBehaviour {
 
 		// 对操作集里的操作，进行分类处理
 
-		foreach (MTexasPokerFrame.TexasPokerAction action in availableAction) {
+		foreach (MTexasPokerFrame.TexasPokerAction action in availableActions) {
 			switch (action) {
 				case MTexasPokerFrame.TexasPokerAction.TexasPokerAction_Dealer:
 					return;
@@ -1912,17 +1910,17 @@ public class Scene_Table : MonoBehaviour {
 	public void SetContestRankData(MTexasPokerFrame.GetContestPlayerRankResponse resp){
 		List<MTexasPokerFrame.GetContestPlayerRankResponse.ContestPlayer> list = resp.getRegisterPlayerList();
 		bool top = false;
-		long top10 = -1;
+		long myRank = -1;
 		long chips = -1;
 		long playerId = MTexasPokerFrame.GameContext.Instance.Player.getID();
 		foreach (MTexasPokerFrame.GetContestPlayerRankResponse.ContestPlayer cp in list) {
 			if (playerId == cp.id) {
-				top10 = cp.contestRank;
+				myRank = cp.contestRank;
 				chips = cp.contestChips;
 				break;
 			}
 		}
-		if (top10 > listLen && top10 < 31) {
+		if (myRank > listLen && myRank < 31) {
 			top = true;
 		}
 		for (int i = 0; i < list.Count && i < listLen; ++i) {
@@ -1930,11 +1928,11 @@ public class Scene_Table : MonoBehaviour {
 			lie_biaoCtrller listItem = getListItem(i);
 			string rank = null;
 			string chip = null;
-			bool showTop10 = false;
+			bool showMyRank = false;
 			if (top && i == listLen-1) {
 				rank = MTexasPokerFrame.GameContext.Instance.Player.getNick();
 				chip = chips.ToString();
-				showTop10 = true;
+				showMyRank = true;
 			}else{
 				rank = MTexasPokerFrame.Util.disposeUserNick(entry.nick);
 				chip = entry.contestChips.ToString();
@@ -1943,7 +1941,7 @@ public class Scene_Table : MonoBehaviour {
 				if (rank.Length > 10) {
 					rank = rank.Substring(0, 10) + "...";
 				}
-				rank = "[ffa42f]" + (showTop10 ? top10 : i+1) + "[-]   " + rank; 
+				rank = "[ffa42f]" + (showMyRank ? myRank : i+1) + "[-]   " + rank; 
 			}
 			if (listItem != null) {
 				listItem.SetContent(rank, chip);
@@ -1959,17 +1957,17 @@ public class Scene_Table : MonoBehaviour {
 	public void SetContestPlayerCount(MTexasPokerFrame.GetContestDetailInfoResponse resp){
 		MTexasPokerFrame.Contest contest = MTexasPokerFrame.GameContext.Instance.getContestById(TableData.ContestID);
 		if (contest != null) {
-			rc = contest.getRegisterCount();
+			registerCount = contest.getRegisterCount();
 		}
-		ac = resp.getAliveCount();
-		rc = ac >= rc ? ac:rc;
-		miniPlayerCountLabel.text = ac + "/" + rc;
-		spriteSlider.fillAmount = (float)ac/(float)rc;
+		aliveCount = resp.getAliveCount();
+		registerCount = aliveCount >= registerCount ? aliveCount:registerCount;
+		miniPlayerCountLabel.text = aliveCount + "/" + registerCount;
+		spriteSlider.fillAmount = (float)aliveCount/(float)registerCount;
 		tableAction.SetContestPlayerCount(resp);
 	}
 
-	int rc = 0;
-	int ac = 0;
+	int registerCount = 0;
+	int aliveCount = 0;
 
 	public void SetContestBetCount(string s){
 		tableBetCount.text = "盲注：" + s;
