@@ -205,12 +205,12 @@ namespace MTexasPokerUI
                 
                 case (int)CommandID.CMD_ID_CONTEST_START:
             
-                    ContestStartResponse tleResp = (ContestStartResponse)response;
+                    ContestStartResponse startResp = (ContestStartResponse)response;
 
                     
-                    if(tleResp.IsCommandSuccess())
+                    if(startResp.IsCommandSuccess())
                     {
-                        ShowSwitchGameTableDlg(tleResp);
+                        ShowSwitchGameTableDlg(startResp);
                     }
                     ContestConnection = null;
 

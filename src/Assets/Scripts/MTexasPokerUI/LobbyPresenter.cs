@@ -389,7 +389,7 @@ namespace MTexasPokerUI
 							nick=string.Empty;
 						}
 						msg=nick+": " + msg;
-						if(channel==5){
+						if(channel==(int)MTexasPokerFrame.ChatMessageChannel.ChatMessageChannel_LoudSpeaker){
 							msg="[喇叭]"+" "+msg;
 						}
 

@@ -1107,18 +1107,18 @@ namespace MTexasPokerUI
 				}
 				case 99909://	InnerConnectionStatusResponse		
 				{
-					InnerConnectionStatusResponse tmp = (InnerConnectionStatusResponse) response;
+					InnerConnectionStatusResponse statusResponse = (InnerConnectionStatusResponse) response;
 					if (tableConnection == null)
 						break;
 					
-					if (tmp.connInfoStatus.GetConnectionInfo().IsEqualTo(tableConnection.GetConnectionInfoStatus().GetConnectionInfo()))
+					if (statusResponse.connInfoStatus.GetConnectionInfo().IsEqualTo(tableConnection.GetConnectionInfoStatus().GetConnectionInfo()))
 					{
-						bool lIsReconnecting = (tmp.connInfoStatus.ConnectionStatus == ConnectionInfoStatus.CONNECTION_STATUS.CONNECTION_STATUS_RECONNECTING);
+						bool isReconnecting = (statusResponse.connInfoStatus.ConnectionStatus == ConnectionInfoStatus.CONNECTION_STATUS.CONNECTION_STATUS_RECONNECTING);
 						if (tableScene && tableScene.gameObject) 
-							UIUtils.CreateNetworkIssue(tableScene.gameObject, lIsReconnecting);
+							UIUtils.CreateNetworkIssue(tableScene.gameObject, isReconnecting);
 						
 						if (slotScene && slotScene.gameObject)
-							UIUtils.CreateNetworkIssue(slotScene.gameObject, lIsReconnecting);
+							UIUtils.CreateNetworkIssue(slotScene.gameObject, isReconnecting);
 					}
 					
 				} break;
@@ -1129,16 +1129,16 @@ namespace MTexasPokerUI
         
 		private void HandleJoinArenaResponse(BaseResponse response)
 		{
-			JoinArenaResponse jar5 = (JoinArenaResponse) response;
+			JoinArenaResponse r304 = (JoinArenaResponse) response;
 			
-			if(jar5.table != null)
+			if(r304.table != null)
 			{
 				if(PuppetMaster.Instance.ViewPlace == VIEW_PLACE.Table)
 				{
 					Debug.Log("-----Table----");
-					if(TablePresenter.Instance.TableData.ID == jar5.table.ID)
+					if(TablePresenter.Instance.TableData.ID == r304.table.ID)
 					{
-						Debug.Log("-----Table----same ID >>" + jar5.table.ID);
+						Debug.Log("-----Table----same ID >>" + r304.table.ID);
 						if(tableScene != null)
 						{
 							tableScene.hideLoading_ChangeTable();
@@ -1147,7 +1147,7 @@ namespace MTexasPokerUI
 					}
 					
 					TablePresenter.Instance.sendQuitGameTableCommand(QuitGameTableCommand.MAX_IDLE);
-					TablePresenter.Instance.TableData = jar5.table;
+					TablePresenter.Instance.TableData = r304.table;
 					TablePresenter.Instance.Connect();
 					TablePresenter.Instance.sendGameTableStatusCommand();
 								
@@ -1157,13 +1157,13 @@ namespace MTexasPokerUI
 					{
 						tableScene.hideLoading_ChangeTable();
 						
-						CommonDialog cd = CommonDialog.ShowCommonDialog(tableScene.transform, "牌桌已成功切换到：" + jar5.table.Name + "(ID:" + jar5.table.ID + ")", "提示");
+						CommonDialog cd = CommonDialog.ShowCommonDialog(tableScene.transform, "牌桌已成功切换到：" + r304.table.Name + "(ID:" + r304.table.ID + ")", "提示");
                         cd.setButton(CommonDialog.CommonButton.ButtonMiddle, "确定", null); 
 					}
 				}
 				else
 				{
-					TablePresenter.Instance.TableData = jar5.table;
+					TablePresenter.Instance.TableData = r304.table;
 					
 					if(tableListScene != null && PuppetMaster.Instance.ViewPlace == VIEW_PLACE.TableList)
 					{
