@@ -194,7 +194,7 @@ public class Scene_Lobby : MonoBehaviour
 		prop.baseRoot = uiRoot;
 		UIUtils.CreateModalBack(prop.gameObject);
 		prop.transform.localPosition = new Vector3(0, 0, 0);
-		PropertyMallPanel propPanle = prop.transform.transform.GetComponent<PropertyMallPanel> () as PropertyMallPanel;
+		PropertyMallPanel propPanle = prop.transform.transform.GetComponent<PropertyMallPanel> ();
 		propPanle.enabled = true;
 		propPanle.propertyLeftWindow.setSendPlayerId(FriendsPresenter.Instance.getCurrentSelectedFriend().getUserId());
 		propPanle.ClearUI ();
@@ -207,7 +207,7 @@ public class Scene_Lobby : MonoBehaviour
 		
 		UserinfoGameObject.SetActive(true);
 		UIUtils.CreateModalBack(this.gameObject);
-		UserInfomationPanel  info = UserinfoGameObject.transform.GetComponent<UserInfomationPanel> () as UserInfomationPanel;
+		UserInfomationPanel  info = UserinfoGameObject.transform.GetComponent<UserInfomationPanel> ();
 		info.enabled = true;
 		info.OnMyInfomationButton ();
 	}
@@ -215,7 +215,7 @@ public class Scene_Lobby : MonoBehaviour
 	public static void RefreshNewMail()
 	{
 		GameObject go = GameObject.Find("Camera");
-		Scene_Lobby scene = go.transform.GetComponent<Scene_Lobby>() as Scene_Lobby;
+		Scene_Lobby scene = go.transform.GetComponent<Scene_Lobby>();
 		scene.UpdatePlayerNewMail();
 	}
 	
@@ -254,7 +254,7 @@ public class Scene_Lobby : MonoBehaviour
 		propPanel.baseRoot = uiRoot;
 		UIUtils.CreateModalBack(propPanel.gameObject);
 		propPanel.transform.localPosition = new Vector3(0, 0, 0);
-		PropertyMallPanel propPanle = propPanel.transform.transform.GetComponent<PropertyMallPanel> () as PropertyMallPanel;
+		PropertyMallPanel propPanle = propPanel.transform.transform.GetComponent<PropertyMallPanel> ();
 		propPanle.enabled = true;
 		propPanle.ClearUI ();
 		propPanle.OnTicketPropertyButton ();
@@ -317,7 +317,7 @@ public class Scene_Lobby : MonoBehaviour
 	{	
 		mailPanel.SetActive(true);
 		mailPanel.transform.localPosition = new Vector3(0, 0,0);
-		MailBoxPanel mail = mailPanel.transform.GetComponent<MailBoxPanel> () as MailBoxPanel;
+		MailBoxPanel mail = mailPanel.transform.GetComponent<MailBoxPanel> ();
 		mail.enabled = true;
 		mail.UpdateMailBox();
 	}
@@ -328,7 +328,7 @@ public class Scene_Lobby : MonoBehaviour
 		if (systemMessage != null)
 		{
 			systemMessage.SetActive (true);
-			SystemMessage message = systemMessage.GetComponent<SystemMessage>() as SystemMessage;
+			SystemMessage message = systemMessage.GetComponent<SystemMessage>();
 			message.enabled = true;
 			message.addMessage(msg, type);
 		}
@@ -356,7 +356,7 @@ public class Scene_Lobby : MonoBehaviour
 		if (GameContext.Instance.tryServerIndex >= list.Count)
 		{
 			CommonDialog common = CommonDialog.ShowCommonDialog(transform, "快速入座失败！", "提示");
-			common.setButton(CommonDialog.CommonButton.ButtonMiddle, "确定", (EventDelegate.Callback)null);
+			common.setButton(CommonDialog.CommonButton.ButtonMiddle, "确定", null);
 			return;
 		}
 
@@ -429,7 +429,7 @@ public class Scene_Lobby : MonoBehaviour
 		if (UserinfoGameObject.activeSelf)
 		{
 			//show user information
-			UserInfomationPanel userInfo = UserinfoGameObject.transform.GetComponent<UserInfomationPanel>() as UserInfomationPanel;
+			UserInfomationPanel userInfo = UserinfoGameObject.transform.GetComponent<UserInfomationPanel>();
 			if(userInfo)
 			{
 				MyInfomationPanel myInfo = userInfo.MyInfomationPanel.GetComponent<MyInfomationPanel>();
@@ -461,7 +461,7 @@ public class Scene_Lobby : MonoBehaviour
 		Debug.Log("TestInTableListScene");
 		
 		GetTableListCommand cmd = new GetTableListCommand();
-		cmd.setGameType(1);
+		cmd.setGameType((int)GameType.GameType_TexasHD);
 		cmd.setPlayerId(682213);
 		LobbyPresenter.Instance.LobbyConnection.Send(cmd.Data());
 		
@@ -679,7 +679,7 @@ public class Scene_Lobby : MonoBehaviour
 
 	public void OnClickButtonGoback()
 	{
-		UserInfomationPanel  info = UserinfoGameObject.transform.GetComponent<UserInfomationPanel> () as UserInfomationPanel;
+		UserInfomationPanel  info = UserinfoGameObject.transform.GetComponent<UserInfomationPanel> ();
 		info.enabled=true;
 		info.OnBackButton ();
 		topNode.SetActive (true);
