@@ -42,11 +42,11 @@ public class MyGameInfoPanel : MonoBehaviour
 		
 		string userNick = Util.disposeUserNick(player.getNick());
 		
-		Transform nickNameTrans = ((Transform)(NickNameLabel.transform));
+		Transform nickNameTrans = NickNameLabel.transform;
 		nickNameTrans.GetComponent<UILabel>().text=userNick;
-		Transform idTrans = ((Transform)(IDLabel.transform));
+		Transform idTrans = IDLabel.transform;
 		idTrans.GetComponent<UILabel>().text=player.getUserId().ToString();
-		Transform moneyTrans = ((Transform)(MoneyLabel.transform));
+		Transform moneyTrans = MoneyLabel.transform;
 		moneyTrans.GetComponent<UILabel>().text=Util.numberToString(player.getMoney());
 		
 		requestUserAnalysis();
@@ -102,7 +102,7 @@ public class MyGameInfoPanel : MonoBehaviour
 	}
     
     
-	public void CallBackUserAnalysis (string error,string callback)
+	public void CallBackUserAnalysis (string error,string response)
 	{
         if(error != null)
 		{
@@ -110,11 +110,10 @@ public class MyGameInfoPanel : MonoBehaviour
 		}
 		else
 		{
-            string toParse = callback;
             JsonData json;
             try
             {
-                json = JsonMapper.ToObject(toParse);
+                json = JsonMapper.ToObject(response);
             }
             catch (System.Exception)
             {
