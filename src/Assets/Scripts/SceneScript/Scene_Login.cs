@@ -370,10 +370,10 @@ public class Scene_Login : MonoBehaviour
     {
         Debug.Log("EventCallback:" + eb.eventValue.ToString());
 
-        bool bb = (bool)eb.eventValue;
-        if (bb)
+        bool success = (bool)eb.eventValue;
+        if (success)
         {
-            Debug.Log("RegisterCallBack success:" + bb);     
+            Debug.Log("RegisterCallBack success:" + success);     
             startLoading();
             userName = register_userName;
             userPwd = register_pwd;
@@ -389,7 +389,7 @@ public class Scene_Login : MonoBehaviour
         }
         else
         {
-            Debug.Log("RegisterCallBack failed" + bb);
+            Debug.Log("RegisterCallBack failed" + success);
 			CommonDialog.showMsg(this.transform, "注册失败");
             stopLoading();
         }
@@ -467,9 +467,7 @@ public class Scene_Login : MonoBehaviour
     string randomGUIDString()
     {
         System.Guid guid = System.Guid.NewGuid();
-        string ret = guid.ToString();
-
-        return ret;
+        return guid.ToString();
     }
 
     public void LoginByGuest()
