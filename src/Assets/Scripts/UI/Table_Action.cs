@@ -458,9 +458,9 @@ public class Table_Action : MonoBehaviour
 		}
 	}
 
-	public AutoAction autoActionSendCommond(AutoAction tmp, TexasPokerAction[] action)
+	public AutoAction autoActionSendCommond(AutoAction chosenAction, TexasPokerAction[] action)
 	{
-		AutoAction tmpAction = AutoAction.Null;
+		AutoAction actionToSend = AutoAction.Null;
 		bool bCheck = false;
 		bool bFold = false;
 		bool bRaise = false;
@@ -497,59 +497,59 @@ public class Table_Action : MonoBehaviour
 
 		}
 
-		if (tmp == AutoAction.Allin)
+		if (chosenAction == AutoAction.Allin)
 		{
-			tmpAction = AutoAction.Allin;
+			actionToSend = AutoAction.Allin;
 		}
-		else if (tmp == AutoAction.AutoFold)
+		else if (chosenAction == AutoAction.AutoFold)
 		{
 			if (bFold)
 			{
-				tmpAction = AutoAction.AutoFold;
+				actionToSend = AutoAction.AutoFold;
 			}
 		}
-		else if (tmp == AutoAction.AutoCheck)
+		else if (chosenAction == AutoAction.AutoCheck)
 		{
 			if (bCheck)
 			{
-				tmpAction = AutoAction.AutoCheck;
+				actionToSend = AutoAction.AutoCheck;
 			}
 		}
-		else if (tmp == AutoAction.AutoCheckFold)
+		else if (chosenAction == AutoAction.AutoCheckFold)
 		{
 			if (bCheck && bFold)
 			{
-				tmpAction = AutoAction.AutoCheck;
+				actionToSend = AutoAction.AutoCheck;
 			}
 			else if (bCheck)
 			{
-				tmpAction = AutoAction.AutoCheck;
+				actionToSend = AutoAction.AutoCheck;
 			}
 			else if (bFold)
 			{
-				tmpAction = AutoAction.AutoFold;
+				actionToSend = AutoAction.AutoFold;
 			}
 		}
-		else if (tmp == AutoAction.AutoCallAny)
+		else if (chosenAction == AutoAction.AutoCallAny)
 		{
 			if (bCall)
 			{
-				tmpAction = AutoAction.AutoCall;
+				actionToSend = AutoAction.AutoCall;
 			}
 			else if (!(bCheck))
 			{
-				tmpAction = AutoAction.AutoCallAny;
+				actionToSend = AutoAction.AutoCallAny;
 			}
 		}
-		else if (tmp == AutoAction.AutoCall)
+		else if (chosenAction == AutoAction.AutoCall)
 		{
 			if (bCall)
 			{
-				tmpAction = AutoAction.AutoCall;
+				actionToSend = AutoAction.AutoCall;
 			}
 			else if (!(bCheck))
 			{
-				tmpAction = AutoAction.AutoCallAny;
+				actionToSend = AutoAction.AutoCallAny;
 			}
 		}
 
@@ -562,7 +562,7 @@ public class Table_Action : MonoBehaviour
 			showButton(checkButton);
 		}
 
-		return tmpAction;
+		return actionToSend;
 	}
 
 	public void showAllinBtn()
