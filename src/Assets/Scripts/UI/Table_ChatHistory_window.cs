@@ -148,8 +148,7 @@ public class Table_ChatHistory_window : MonoBehaviour
                 }
                 //加载历史聊天信息的方法
                 Func<string[], int> add2UI = (string[] laber_str)=>{
-                    GameObject prefab = null;
-                    prefab = NGUITools.AddChild(grid.gameObject, chat_laber_prefab);
+                    GameObject prefab = NGUITools.AddChild(grid.gameObject, chat_laber_prefab);
                     if (prefab != null)
                     {
                         UILabel label = prefab.GetComponent<UILabel>();

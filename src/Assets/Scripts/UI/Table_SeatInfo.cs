@@ -119,8 +119,7 @@ public class Table_SeatInfo : MonoBehaviour
     {
         AVATAR_PORTRAIT avatarPortrait = AVATAR_PORTRAIT.TABLE_FACE;
 
-        int site = Site;
-        switch (site)
+        switch (Site)
         {
             case 0:
             case 3:

@@ -311,8 +311,7 @@ public class Cards2Ctrller : MonoBehaviour
 	}
 	int GetImageName()
 	{
-		int imageName = ( MTexasPokerFrame.Util.getRandomInt() ) % 5 + 1;
-		return imageName;
+		return ( MTexasPokerFrame.Util.getRandomInt() ) % 5 + 1;
 		
 	}
 }
