@@ -128,18 +128,18 @@ public class MyFriendsPanelTable : MonoBehaviour
         for( int i = 0; i < count; ++i )
         {
 			GameObject prefab =  Resources.Load("prefabs/friendCell") as GameObject;
-			GameObject dialog = NGUITools.AddChild(FriendsGrid.gameObject, prefab);
+			GameObject friendCell = NGUITools.AddChild(FriendsGrid.gameObject, prefab);
 			
-			if(dialog != null){
+			if(friendCell != null){
 				
-				dialog.transform.position = new Vector3( 0, 0, 0 );
-				dialog.transform.localScale = new Vector3( 1, 1, 1 );
+				friendCell.transform.position = new Vector3( 0, 0, 0 );
+				friendCell.transform.localScale = new Vector3( 1, 1, 1 );
 				
-				dialog.SetActive(true);
+				friendCell.SetActive(true);
 				
 				Player item = (Player)FriendsPresenter.Instance.Friends[i];
 		        
-		        MyFriendCellScript itemNode = dialog.GetComponent<MyFriendCellScript>();
+		        MyFriendCellScript itemNode = friendCell.GetComponent<MyFriendCellScript>();
 		        itemNode.updateData( item );
 				
 			}else{

@@ -331,9 +331,9 @@ public class Scene_ArenaList : MonoBehaviour
         }
         if (tableGrid.childCount < newArenas.Count) {
             ArenaItem.resetStartIndex();
-            int needAddedItemCount = tableGrid.transform.childCount;
+            int existingItemCount = tableGrid.transform.childCount;
             int index = 0;
-            for (; index < needAddedItemCount; index++) {
+            for (; index < existingItemCount; index++) {
                 GameArena arena = newArenas[index];
                 GameObject obj = tableGrid.GetChild(index).gameObject;
                 ArenaItem arenaItem = tableGrid.GetChild(index).GetComponent<ArenaItem>();

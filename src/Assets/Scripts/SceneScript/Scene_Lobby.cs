@@ -262,10 +262,10 @@ public class Scene_Lobby : MonoBehaviour
 
 	public void OnPurchaseButtonClick()
 	{
-		RechargeMallPanel prefab = RechargeMallPanel.CreateRechargeMallPanel(transform.parent);
-		if (prefab != null) 
+		RechargeMallPanel rechargeMallPanel = RechargeMallPanel.CreateRechargeMallPanel(transform.parent);
+		if (rechargeMallPanel != null) 
 		{
-			prefab.OnGoldPanel ();
+			rechargeMallPanel.OnGoldPanel ();
 		}
 	}
 

@@ -682,9 +682,9 @@ public class Table_Action : MonoBehaviour
 
 	public void onScrollBarValueChanged()
 	{
-		long i = (long)(scrollBar.value * (maxBarAmount - minBarAmount)) + minBarAmount;
-		barLabel.text = i.ToString();
-		if (Allin_light != null) Allin_light.SetActive(i == maxBarAmount);
+		long amount = (long)(scrollBar.value * (maxBarAmount - minBarAmount)) + minBarAmount;
+		barLabel.text = amount.ToString();
+		if (Allin_light != null) Allin_light.SetActive(amount == maxBarAmount);
 	}
 
 	public void setScrollBarEnabled(bool enabled)

@@ -95,7 +95,7 @@ public class Chips_Widget : MonoBehaviour {
 		if(totalCount==0)
 			return;
 		
-		int chipCountTest = (bDrawFromChildCount)?go.transform.childCount:0;
+		int chipIndex = (bDrawFromChildCount)?go.transform.childCount:0;
 		for(int i=gc_arrayChipCount; i>=0; --i)
 		{
 			if(!chipMap.Contains(i))
@@ -103,13 +103,13 @@ public class Chips_Widget : MonoBehaviour {
 			int count = System.Convert.ToInt32(chipMap[i]);
 			for(int j=0; j<count; ++j)
 			{
-				Vector3 pos = GetDefaultChipPosition(chipCountTest);
+				Vector3 pos = GetDefaultChipPosition(chipIndex);
 				UISprite currenChip = NGUITools.AddSprite(go,  UIUtils.GetTableAtlas(),  gc_arrayChipNames[i]);
 				currenChip.MakePixelPerfect();
 				EasyRemoveSelf.EnsureEasyAction(currenChip.gameObject);
 				EasyJump.EnsureEasyAction(currenChip.gameObject);
 				currenChip.transform.localPosition = pos;
-				++chipCountTest;
+				++chipIndex;
 			}
 		}
 	}
