@@ -38,7 +38,7 @@ public class Scene_ContestList : MonoBehaviour {
     public Contest selectContest;
     public UIPanel contestDetailPanel;
     private GetContestPrizeInfoResponse contestPrizeInfoResp;
-    private UnityEngine.Object tmpObj;
+    private UnityEngine.Object cards2Prefab;
 
     private CommonLoading loading;
 
@@ -69,8 +69,8 @@ public class Scene_ContestList : MonoBehaviour {
         UIUtils.resetBackgroundMusicVolume(this.gameObject);
         UIUtils.ResetModalWidgetRefCount(this.gameObject);
 
-        if (tmpObj == null) {
-            tmpObj = Resources.Load("prefabs/cards2", typeof(UnityEngine.Object));
+        if (cards2Prefab == null) {
+            cards2Prefab = Resources.Load("prefabs/cards2", typeof(UnityEngine.Object));
         }
 
         noContestLabel.gameObject.SetActive (true);
@@ -96,7 +96,7 @@ public class Scene_ContestList : MonoBehaviour {
     }
 
     void OnDestroy(){
-        tmpObj = null;
+        cards2Prefab = null;
         LobbyPresenter.Instance.ContestScene = null;
         ContestPresenter.Instance.ContestScene = null;
     }
@@ -120,8 +120,7 @@ public class Scene_ContestList : MonoBehaviour {
 
 	void OnApplicationPause(bool paused)
 	{
-		GameContext gameContext = GameContext.Instance;
-		gameContext.onPause (paused);
+		GameContext.Instance.onPause (paused);
 	}
 
     public void OnPurchaseButtonClick()
@@ -206,7 +205,7 @@ public class Scene_ContestList : MonoBehaviour {
         {
             Contest contest = (Contest)de.Value;
             if (contest.getStatus () == ContestStatus.Register || contest.getStatus () == ContestStatus.RegFull || 
-				(contest.getStatus () == ContestStatus.Run && contest.getLateRegStatus () == 1)) {
+				(contest.getStatus () == ContestStatus.Run && contest.getLateRegStatus () == (int)LateRegistrationStatus.Open)) {
                 if (contest.isFixTop())
                 {
                     hotlist.Add(contest);
@@ -490,7 +489,7 @@ public class Scene_ContestList : MonoBehaviour {
                     dialog.setButton(PasswordDialog.PasswordButton.ButtonLeft, "确定", 
                         delegate ()
                         {
-                            doInputPswd(((PasswordDialog)dialog).getPswd());
+                            doInputPswd(dialog.getPswd());
                         }
                     );
                 }
@@ -540,7 +539,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = true;
                                     currencyType = 0;
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -551,7 +550,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = false;
                                     currencyType = resp.getCurrencyType();
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -562,7 +561,7 @@ public class Scene_ContestList : MonoBehaviour {
                                 {
                                     isUseTicket = false;
                                     currencyType = 0;
-                                    doInputPswd(((PasswordDialog)dialog).getPswd());
+                                    doInputPswd(dialog.getPswd());
                                 }
                             );
                         }
@@ -638,12 +637,12 @@ public class Scene_ContestList : MonoBehaviour {
     }
 
     public void JoinContestOK(){
-        if (getCurSelectedContestObject().getLateRegStatus() == 1)
+        if (getCurSelectedContestObject().getLateRegStatus() == (int)LateRegistrationStatus.Open)
         {
             signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
             GameObject signGOB = signupButtonSprite.transform.parent.gameObject;
-            UIImageButton signGOBmageBtn = signGOB.GetComponent<UIImageButton>();
-            signGOBmageBtn.isEnabled = false;
+            UIImageButton signImageBtn = signGOB.GetComponent<UIImageButton>();
+            signImageBtn.isEnabled = false;
         }
         else
         {
@@ -739,14 +738,14 @@ public class Scene_ContestList : MonoBehaviour {
 		regFee.text = getCurSelectedContestObject ().getRegisterFeeValue () == 0 ? "免费" : getCurSelectedContestObject ().getRegisterFeeValue () + "游戏币";
 
         GameObject signGOB = signupButtonSprite.transform.parent.gameObject;
-        UIImageButton signGOBmageBtn = signGOB.GetComponent<UIImageButton>();
-        signGOBmageBtn.isEnabled = true;
+        UIImageButton signImageBtn = signGOB.GetComponent<UIImageButton>();
+        signImageBtn.isEnabled = true;
         if (GameContext.Instance.isMyContest (getCurSelectedContestObject ().getID ())) {
-            if (getCurSelectedContestObject().getLateRegStatus() == 1 && getCurSelectedContestObject().getStatus () == ContestStatus.Run)
+            if (getCurSelectedContestObject().getLateRegStatus() == (int)LateRegistrationStatus.Open && getCurSelectedContestObject().getStatus () == ContestStatus.Run)
             {
                 signupButtonSprite.spriteName = LABEL_HAD_SIGNUP;
 
-                signGOBmageBtn.isEnabled = false;
+                signImageBtn.isEnabled = false;
             }
             else
             {
